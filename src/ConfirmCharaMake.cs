@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Confirmation step of character creation, with no extra behaviour.
+/// </summary>
+public class ConfirmCharaMake : ConfirmMenuRoot
+{
+
+}
