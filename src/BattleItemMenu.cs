@@ -14,7 +14,7 @@ public class BattleItemMenu : ItemInventoryMenuRoot
 
     protected override bool ItemJudge(Item item)
     {
-        return item.ItemKind == Item.Kind.Recover &&
+        return item.ItemKind == ItemKind.Item &&
             item.GetType() != typeof(BookItem) &&
             item.Magic != null &&
             item.Magic.Battle;

@@ -310,11 +310,11 @@ public class BattlePlayer : MonoBehaviour
         {
             // This result is discarded, but the call still advances Unity's random state, so
             // removing it changes every later roll.
-            UnityEngine.Random.Range(1, BattleParameter.ClassParameter.hpGrowthRate + 1);
+            UnityEngine.Random.Range(1, (int)BattleParameter.ClassParameter.hpGrowthRate + 1);
             // Each level adds a random roll from 1 up to just under hpGrowthRate + 1, plus
             // sqrt(VitHosei * 10) - 10, truncated toward zero. With VitHosei 10 the bonus is 0;
             // with VitHosei 2.5 it is -5, so a level can lower the running total.
-            maxHp = maxHp + (int)(UnityEngine.Random.Range(1f, BattleParameter.ClassParameter.hpGrowthRate + 1f) + Mathf.Sqrt(BattleParameter.VitHosei * 10f) - 10f);
+            maxHp = maxHp + (int)(UnityEngine.Random.Range(1f, (int)BattleParameter.ClassParameter.hpGrowthRate + 1f) + Mathf.Sqrt(BattleParameter.VitHosei * 10f) - 10f);
         }
         // The rerolled total is capped at 999; a character already at 999 stays there.
         maxHp = Mathf.Min(maxHp, 999);

@@ -2775,7 +2775,7 @@ public class BattleSystem : MonoBehaviour
 
         RPGSceneManager.BattleSystem.BattleImageController.PlayAnime(party, "PlayerMagic");
 
-        if (item.ItemKind == ItemKind.magic && item.Magic != null && item.Magic.Battle)
+        if (item.ItemKind == ItemKind.Item && item.Magic != null && item.Magic.Battle)
         {
             yield return MagicFlash(item.Magic.Color, false);
             BattleManager.Items.Remove(item);

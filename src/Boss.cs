@@ -39,7 +39,7 @@ public class Boss : NPC
         {
             yield return RPGSceneManager.MessageWindow.ShowMessage("", Messages, true);
         }
-        yield return RPGSceneManager.BattleSystem.EncountEnemy(encounter, isHideEncount: false, isSpecialEncount: false, intro, loop);
+        yield return RPGSceneManager.BattleSystem.EncountEnemy(encounter, false, false, intro, loop);
         // A wiped-out party leaves the dungeon and the boss is kept.
         if (RPGSceneManager.BattleManager.IsZenmetsu)
         {

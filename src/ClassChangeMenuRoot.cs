@@ -3,7 +3,7 @@ using TMPro;
 
 /// <summary>
 /// Lists every member for a class change. The main character and anyone whose condition is not
-/// Normal are sent to the error menu.
+/// ふつう are sent to the error menu.
 /// </summary>
 public class ClassChangeMenuRoot : AllPlayersMenuRoot
 {
@@ -35,7 +35,7 @@ public class ClassChangeMenuRoot : AllPlayersMenuRoot
             }else if(battlePlayer.BattleParameter.Condition == Condition.のろい){
                 errorItem.Text = Localize.Get("GUILD_MESSAGE50", Local.OTHER).Replace("{name}",battlePlayer.CharaName);
             }else{
-                // Any other non-Normal condition falls back to the main-character message.
+                // Any other non-ふつう condition falls back to the main-character message.
                 errorItem.Text = Localize.Get("GUILD_MESSAGE46", Local.OTHER).Replace("{name}",battlePlayer.CharaName);
             }
         }
@@ -58,7 +58,7 @@ public class ClassChangeMenuRoot : AllPlayersMenuRoot
             if(battlePlayer != null && battlePlayer.IsMainCharacter)
             {
                 MenuItems[i].MoveTargetObj = ErrorMenu;
-            }else if(battlePlayer != null && battlePlayer.BattleParameter.Condition != Condition.Normal){
+            }else if(battlePlayer != null && battlePlayer.BattleParameter.Condition != Condition.ふつう){
                 MenuItems[i].MoveTargetObj = ErrorMenu;
             }else{
                 MenuItems[i].MoveTargetObj = NextMenu;

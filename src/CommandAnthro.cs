@@ -49,7 +49,7 @@ public class CommandAnthro : SpecialCommand
         yield return RPGSceneManager.BattleSystem.EnemyDead();
 
         //やわはだ
-        if (RPGSceneManager.BattleSystem.Encounter.Enemies[randomTarget].Data.Condition == Condition.なし &&
+        if (RPGSceneManager.BattleSystem.Encounter.Enemies[randomTarget].Data.Condition == Condition.ふつう &&
             UnityEngine.Random.Range(0.0f, 3.5f) < RPGSceneManager.BattleSystem.Encounter.Enemies[randomTarget].Data.ConditionResistance(Condition.まひ))
         {
             // Paralysis needs an enemy with no condition. It lands when Random.Range(0, 3.5) is

@@ -63,7 +63,7 @@ public class CommandNinja : SpecialCommand
         for (int i = 0; i < RPGSceneManager.BattleSystem.Encounter.Enemies.Count; i++)
         {
             //生きていて状態異常でない相手のみ判定
-            if (TargetList[i] && RPGSceneManager.BattleSystem.Encounter.Enemies[i].Data.Condition == Condition.Null)
+            if (TargetList[i] && RPGSceneManager.BattleSystem.Encounter.Enemies[i].Data.Condition == Condition.ふつう)
             {
                 // Hits are decided before the effect plays, but conditions are only applied after
                 // the effect wait below.

@@ -100,7 +100,7 @@ public class CommandSage : SpecialCommand
             yield return RPGSceneManager.Flash.FlashMagic(color, RPGSceneManager.Player);
             yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("FIELD_PARTY_ACTION12", Local.OTHER).Replace("{name}", charaName).Replace("{target}", targetName));
         }
-        else if (success && battlePlayer.BattleParameter.Condition == Condition.Null)
+        else if (success && battlePlayer.BattleParameter.Condition == Condition.ふつう)
         {
             //回復失敗だけど、一応成功
             yield return RPGSceneManager.MessageWindow.ShowMessage("", msgList, true);

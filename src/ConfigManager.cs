@@ -21,7 +21,7 @@ public class ConfigManager : MonoBehaviour
     [SerializeField] private AudioSource audioSourceSE = default;
     [SerializeField] private Menu mainMenu = default;
 
-    private const ControlDevice DEFAULT_CONTROL_DEVICE = ControlDevice.ゲームパッド;
+    private const ControlDevice DEFAULT_CONTROL_DEVICE = ControlDevice.GamePad;
     private const bool DEFAULT_RETRO_GRAPHIC = false;
     private const int DEFAULT_VOLUME_BGM = 3;
     private const int DEFAULT_VOLUME_SE = 3;
@@ -38,12 +38,12 @@ public class ConfigManager : MonoBehaviour
         {
             switch (ControlDevice)
             {
-                case ControlDevice.ゲームパッド:
-                    return Localization.Localize.Get("KEY_GAMEPAD", Localization.Local.OTHER);
+                case ControlDevice.GamePad:
+                    return Localize.Get("KEY_GAMEPAD", Local.OTHER);
                 case ControlDevice.キーボード:
-                    return Localization.Localize.Get("KEY_KEYBOARD", Localization.Local.OTHER);
+                    return Localize.Get("KEY_KEYBOARD", Local.OTHER);
                 case ControlDevice.ＷＡＳＤキー:
-                    return Localization.Localize.Get("KEY_WASD", Localization.Local.OTHER);
+                    return Localize.Get("KEY_WASD", Local.OTHER);
                 default:
                     return "";
             }

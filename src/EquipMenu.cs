@@ -407,7 +407,7 @@ public class EquipMenu : ItemInventoryMenuRoot
 
                 // A cursed item only takes effect on a player with no condition; it is then
                 // removed from the cursed list so it curses once.
-                if (RPGSceneManager.BattleManager.CursedItems.Contains(EquipItem) && equipSetting.BattlePlayerEquip.BattleParameter.Condition == Condition.なし)
+                if (RPGSceneManager.BattleManager.CursedItems.Contains(EquipItem) && equipSetting.BattlePlayerEquip.BattleParameter.Condition == Condition.ふつう)
                 {
                     //呪われたアイテムの場合
                     equipSetting.BattlePlayerEquip.BattleParameter.Condition = Condition.のろい;

@@ -11,7 +11,7 @@ public class GameManager : MonoBehaviour
     public static bool IsEarlyAccess = true;
     public static int FloorNumTrial = 3;    
     public static bool IsEasyMode = false;
-    public static ControlDevice ControlDevice = ControlDevice.ゲームパッド;    
+    public static ControlDevice ControlDevice = ControlDevice.GamePad;    
     public static bool RetroGraphic = false;
     public static int VolumeBGMint = 3;
     public static int VolumeSEint = 3;

@@ -253,9 +253,9 @@ public class ItemIndex : MonoBehaviour
                     }
 
                     bool isHit = false;
-                    // Classes from Monk onward stay hidden as ？？？ until someone in the party or
+                    // Classes from けんせい onward stay hidden as ？？？ until someone in the party or
                     // the playable list has that class; earlier classes always show.
-                    if (i >= (int)ClassJob.Monk)
+                    if (i >= (int)ClassJob.けんせい)
                     {
                         for (int j = 0; j < battleManager.Party.Length; j++)
                         {
@@ -361,9 +361,9 @@ public class ItemIndex : MonoBehaviour
             string colorstr = "";
             for (int i = 0; i < System.Enum.GetValues(typeof(Condition)).Length; i++)
             {
-                // Null and Abnormal are not real resistances and are skipped.
-                if (i == (int)Condition.Null
-                    || i == (int)Condition.Abnormal)
+                // ふつう and のろい are not real resistances and are skipped.
+                if (i == (int)Condition.ふつう
+                    || i == (int)Condition.のろい)
                 {
                     continue;
                 }

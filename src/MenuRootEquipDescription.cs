@@ -47,9 +47,9 @@ public class MenuRootEquipDescription : MenuRoot
 
             //ゲスト未加入で装備できるかのチェック
             bool isDisplay = false;
-            // Classes from ASTROLOGIAN on are named only if a party member or playable character
+            // Classes from けんせい on are named only if a party member or playable character
             // has that class. Otherwise the label shows "？？？".
-            if (i >= (int)ClassJob.ASTROLOGIAN)
+            if (i >= (int)ClassJob.けんせい)
             {
                 for (int j=0;j< battleManager.Party.Length;j++)
                 {

@@ -85,13 +85,13 @@ public class MonsterIndexPage : MonoBehaviour
                 weakPointText.text += ": ？" + "\r\n";
             }
 
-            // None and Tired rows are left out, the same as in the filled-in table.
+            // ふつう and のろい rows are left out, the same as in the filled-in table.
             for (int a = 0; a < System.Enum.GetValues(typeof(Condition)).Length; a++)
             {
                 switch (a) {
-                    case (int)Condition.None:
+                    case (int)Condition.ふつう:
                         continue;
-                    case (int)Condition.Tired:
+                    case (int)Condition.のろい:
                         continue;
                 }
                 
@@ -186,9 +186,9 @@ public class MonsterIndexPage : MonoBehaviour
         {
             switch (a)
             {
-                case (int)Condition.None:
+                case (int)Condition.ふつう:
                     continue;
-                case (int)Condition.Tired:
+                case (int)Condition.のろい:
                     continue;
             }
 

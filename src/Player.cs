@@ -237,7 +237,7 @@ public class Player : CharacterBase
             {
 
                 StopAnime(PlayerDirection);
-                yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE14", Local.OTHER), success: true, bgmStop: false);
+                yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE14", Local.OTHER), playSE: true);
             }
         }
 
@@ -315,7 +315,7 @@ public class Player : CharacterBase
                     messageList.Add(Localize.Get("ENENT_MESSAGE61", Local.OTHER).Replace("{name}", RPGSceneManager.BattleManager.MainCharacterName));
                 }
                 yield return new WaitForSeconds(0.5f);
-                yield return RPGSceneManager.MessageWindow.ShowMessage("", messageList, success: true, bgmStop: false);
+                yield return RPGSceneManager.MessageWindow.ShowMessage("", messageList, playSE: true);
                 if (RPGSceneManager.BattleManager.IsZenmetsu)
                 {
                     RPGSceneManager.InDungeon = false;

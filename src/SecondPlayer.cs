@@ -50,17 +50,17 @@ public class SecondPlayer : NPC
         if (RPGSceneManager.BattleManager.NumberPartyMember != 1)
         {
             //パーティーが複数いる場合に起こるイベント
-            yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE85", Local.OTHER), success: true, bgmStop: false);
+            yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE85", Local.OTHER), playSE: true);
             yield break;
         }
 
         //1番目の設問
-        yield return RPGSceneManager.MessageWindow.ShowMessageYesNo("", Messages, isDarken: true);
+        yield return RPGSceneManager.MessageWindow.ShowMessageYesNo("", Messages);
 
         if (RPGSceneManager.MessageWindow.IsYes)
         {
             //はいを選んだ場合
-            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesYes, true, bgmStop: false);
+            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesYes, true);
 
 
             //名前入力画面
@@ -77,7 +77,7 @@ public class SecondPlayer : NPC
 
             StartCoroutine(InputDisable());//一旦入力不可に
 
-            yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE73", Local.OTHER).Replace("{name}", charaName), success: false, bgmStop: false);
+            yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE73", Local.OTHER).Replace("{name}", charaName), playSE: false);
 
             // Passes through the player along the facing direction before disappearing.
             yield return MoveNpcSurinukeCo(PlayerDirection);//すり抜けて下に
@@ -87,7 +87,7 @@ public class SecondPlayer : NPC
             // coroutine runs on this object.
             gameObject.SetActive(false);
 
-            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesAddParty, true, bgmStop: false);
+            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesAddParty, true);
 
             //生成直後に削除するとエラーが出るのでここで削除
             RPGSceneManager.ActiveMap.DestroyNPC(this);
@@ -95,7 +95,7 @@ public class SecondPlayer : NPC
         else
         {
             //いいえを選んだ場合
-            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesNo, true, bgmStop: false);
+            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesNo, true);
         }
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// 半角<->全角を切り替える
 /// </summary>
 
-public class StringWidthConverter
+public static class StringWidthConverter
 {
     /// <summary>
     /// Offset from ASCII 0x21–0x7E to fullwidth U+FF01–U+FF5E. For example, 'A' 0x41 becomes
@@ -17,7 +17,7 @@ public class StringWidthConverter
     /// 半角文字列を全角文字列に変換します
     /// <param name="halfWidthStr">半角の文字列</param>
     /// </summary>
-    public static string ConvertToFullWidth(string halfWidthStr)
+    public static string ConvertToFullWidth(this string halfWidthStr)
     {
         // Starts as null, so an empty input returns null rather than an empty string.
         string fullWidthStr = null;

@@ -124,15 +124,15 @@ public class ThirdPlayer : NPC
             yield return new WaitForSeconds(0.5f);
 
             // Either answer leads on to naming and joining.
-            yield return RPGSceneManager.MessageWindow.ShowMessageYesNo("", MessagesYesNo, isDarken: true);
+            yield return RPGSceneManager.MessageWindow.ShowMessageYesNo("", MessagesYesNo);
 
             if (RPGSceneManager.MessageWindow.IsYes)
             {
-                yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesYes, true, bgmStop: false);
+                yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesYes, true);
             }
             else
             {
-                yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesNo, success: true, bgmStop: false);
+                yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesNo, playSE: true);
             }
 
             //名前入力画面
@@ -147,7 +147,7 @@ public class ThirdPlayer : NPC
 
             StartCoroutine(InputDisable());//一旦入力不可に
 
-            yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE73", Local.OTHER).Replace("{name}", charaName), success: false, bgmStop: false);
+            yield return RPGSceneManager.MessageWindow.ShowMessage(Localize.Get("ENENT_MESSAGE73", Local.OTHER).Replace("{name}", charaName), playSE: false);
 
             yield return npc.MoveNpcSurinukeCo(Vector3Int.down);
 
@@ -155,7 +155,7 @@ public class ThirdPlayer : NPC
             gameObject.SetActive(false);
             npc.gameObject.SetActive(false);
 
-            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesAddParty, true, bgmStop: false);
+            yield return RPGSceneManager.MessageWindow.ShowMessage("", MessagesAddParty, true);
 
             //生成直後に削除するとエラーが出るのでここで削除
             RPGSceneManager.ActiveMap.DestroyNPC(npc);

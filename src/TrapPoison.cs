@@ -9,7 +9,7 @@ using UnityEngine.Tilemaps;
 public class TrapPoison : Trap
 {
 	/// <summary>
-	/// Poisons at most one member, chosen at random among those in the 通常 condition, unless the
+	/// Poisons at most one member, chosen at random among those in the ふつう condition, unless the
 	/// active map has defence set.
 	/// </summary>
 	public override IEnumerator OnTile(RPGSceneManager manager)
@@ -29,7 +29,7 @@ public class TrapPoison : Trap
 		for (int i = 0; i < 5; i++)
 		{
 			party = UnityEngine.Random.Range(0, 5);
-			if (manager.BattleManager.Party[party] != null && manager.BattleManager.Party[party].BattleParameter.Condition == Condition.通常)
+			if (manager.BattleManager.Party[party] != null && manager.BattleManager.Party[party].BattleParameter.Condition == Condition.ふつう)
 			{
 				isTrigered = true;
 				break;

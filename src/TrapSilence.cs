@@ -9,7 +9,7 @@ using UnityEngine.Tilemaps;
 public class TrapSilence : Trap
 {
 	/// <summary>
-	/// Silences every member in the 通常 condition that does not guard against ちんもく. Each affected
+	/// Silences every member in the ふつう condition that does not guard against ちんもく. Each affected
 	/// member gets one message line.
 	/// </summary>
 	public override IEnumerator OnTile(RPGSceneManager manager)
@@ -26,7 +26,7 @@ public class TrapSilence : Trap
 			BattlePlayer battlePlayer = manager.BattleManager.Party[i];
 			if (battlePlayer != null)
 			{
-				if (battlePlayer.BattleParameter.Condition == Condition.通常 && !battlePlayer.BattleParameter.IsGuardCondition(Condition.ちんもく))
+				if (battlePlayer.BattleParameter.Condition == Condition.ふつう && !battlePlayer.BattleParameter.IsGuardCondition(Condition.ちんもく))
 				{
 					messageList.Add(Localize.Get("TRAP_MESSAGE16", Local.OTHER).Replace("{name}", battlePlayer.charaName));
 					battlePlayer.BattleParameter.Condition = Condition.ちんもく;

@@ -1,0 +1,4 @@
+// Only named in `using Localization;` lines; Localize and Local themselves are the global ones.
+namespace Localization
+{
+}

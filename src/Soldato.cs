@@ -1,0 +1,4 @@
+// Only named in `using Soldato;` lines; nothing in it is used.
+namespace Soldato
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Stat that a buff or debuff changes.
+/// </summary>
+public enum StatusType
+{
+    Attack,
+    Defense,
+    Agi,
+    Luc,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Kind of a weapon. Nothing depends on the order.
+/// </summary>
+public enum WeaponKind
+{
+    Sword,
+    Ax,
+    Katana,
+    Rod,
+    Bow,
+    Touteki,
+}
