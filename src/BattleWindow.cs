@@ -177,7 +177,7 @@ public class BattleWindow : Menu
                 battleSystem.TempInputCommand.CommandName = current.CurrentItem.Text;
                 break;
             case "ItemList":
-                battleSystem.TempInputCommand.CommandName = current.CurrentItem.Content;
+                battleSystem.TempInputCommand.CommandName = current.CurrentItem.content;
                 for (int i = 0; i < RPGSceneManager.BattleManager.Items.Count; i++)
                 {
                     // The item is found by its displayed name, so the first held item with that
