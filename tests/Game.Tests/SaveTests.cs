@@ -70,7 +70,7 @@ public class SaveTests : IDisposable
         shop.SellItem(Data.InochinoTama);               // + a third of 500; the shop stocks it
         int money = battle.Money;
         Assert.Equal(30 + 166, money);
-        battle.Party[0].BattleParameter.Exp = 150;      // level 2
+        battle.Party[0].BattleParameter.Exp = 20;       // level 2
         battle.Party[0].BattleParameter.HP = 7;
         battle.Party[2].BattleParameter.HP = 5;
         scene.MapManager.MapSaveData.IsMapped[0][3 + 4 * 20] = true;
@@ -82,7 +82,7 @@ public class SaveTests : IDisposable
 
         // Main menu -> Save -> the first slot (the cursor starts on it).
         runner.Line("menu");
-        for (int i = 0; i < 3; i++) runner.Line("down");
+        for (int i = 0; i < 4; i++) runner.Line("up");
         runner.Line("decide");
         runner.Line("decide");
         Assert.True(File.Exists(SaveFile(SaveManager.FILE_NAME_1)));
@@ -137,7 +137,7 @@ public class SaveTests : IDisposable
     {
         var runner = ToTown();
         runner.Line("menu");
-        for (int i = 0; i < 3; i++) runner.Line("down");
+        for (int i = 0; i < 4; i++) runner.Line("up");
         runner.Line("decide");
         runner.Line("decide");                          // slot 1: in town with 100 G
         runner.Line("cancel");
@@ -150,7 +150,7 @@ public class SaveTests : IDisposable
         Assert.True(Scene.InDungeon);
         Assert.NotEqual(Dungeon.StartPos.y, pos.y);
         runner.Line("menu");
-        for (int i = 0; i < 4; i++) runner.Line("down");
+        for (int i = 0; i < 3; i++) runner.Line("up");
         runner.Line("decide");
         runner.Line("decide");                          // Suspend: save and quit to the title
         Assert.True(File.Exists(SaveFile(SaveManager.FILE_NAME_TEMP)));

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's data in its plainest working form: the race and class tables, the spell slots, the
+/// skills, blank character images, a few items and one enemy group. Names are Localize keys; with
+/// the header-only CSV they show as themselves.
+/// </summary>
+public static class Data
+{
+    static bool made;
+    public static List<ClassParameter> Classes;
+    public static List<RaceParameter> Races;
+    public static Magic[] MageMagic, PriestMagic, HeroMagic;
+    public static NormalItem Herb, BraveItem, InochinoTama, Torch, MapScroll, Incense;
+    public static LightMagic LightSpell;
+    public static MapMagic MapSpell;
+    public static Weapon Sword, OldSword;
+    public static Enemy Slime;
+    public static EncounterEnemies SlimeEncounter;
+    public static PlayerImages Images;
+    public static List<Skill> Skills;
+    /// <summary>Every asset made here; Easy Save saves them by reference through its table.</summary>
+    public static readonly List<UnityEngine.Object> Assets = new List<UnityEngine.Object>();
+
+    public static void Make()
+    {
+        // Once per process, as asset files exist once; again only after the host reset destroyed them.
+        if (made && Classes[0] != null)
+        {
+            // Easy Save's reference table belongs to the scene: filled again on every build.
+            foreach (var asset in Assets) ES3Internal.ES3ReferenceMgr.Add(asset);
+            EnsureEffect();
+            return;
+        }
+        made = true;
+        Assets.Clear();
+        ES3Internal.ES3ReferenceMgr.Clear();
+
+        Races = new List<RaceParameter>();
+        var raceCommands = new[] { typeof(CommandHuman), typeof(CommandAnthro), typeof(CommandElf), typeof(CommandHeroRace) };
+        foreach (Race race in Enum.GetValues(typeof(Race)))
+        {
+            int i = (int)race;
+            if (i != Races.Count) continue; // aliases share a value: one entry per value
+            var command = Command(raceCommands[Math.Min(i, raceCommands.Length - 1)], "RACE_" + race);
+            var stats = new BattleParameterBase { Race = race, MaxHP = 10, HP = 10, str = 8, vit = 8, agi = 8, iq = 8, pie = 8, luc = 8 };
+            Races.Add(Ui.Asset<RaceParameter>(race.ToString(), "RaceCommand", command, "raceNameKey", race.ToString(), "descriptionKey", race + "_DESCRIPTION",
+                "InitialParameter", Ui.Asset<BattleParameter>(race + "_PARAMETER", "Data", stats)));
+        }
+
+        Classes = new List<ClassParameter>();
+        foreach (ClassJob job in Enum.GetValues(typeof(ClassJob)))
+        {
+            int i = (int)job;
+            if (i != Classes.Count) continue;
+            var command = Command(ClassCommandType(job.ToString()), "CLASS_" + job);
+            // The first classes take anyone; the later ones ask for some bonus points in every stat.
+            int need = i >= 5 ? 10 : 0;
+            Classes.Add(Ui.Asset<ClassParameter>(job.ToString(), "ClassJob", job, "classJobNameKey", job.ToString(), "descriptionKey", job + "_DESCRIPTION",
+                "defaultColor", new int[4], "LevelUpExpBase", 100, "ClassCommand", command, "atkHosei", 1,
+                "hpGrowthRate", ClassParameter.HpGrowthRate.普通, "enableEquipWepon", new List<Sprite>(),
+                "SkillList", new List<Skill>(new Skill[100]),
+                "StrInit", need, "VitInit", need, "AgiInit", need, "IqInit", need, "PieInit", need, "LucInit", need));
+        }
+
+        MageMagic = Spells(typeof(SingleAttackMagic), "MAGE_MAGIC", "minDamage", "maxDamage",
+            "MagicBattleTarget", BattleTarget.Enemy, "MagicFieldTarget", MagicFieldTarget.None, "field", false);
+        PriestMagic = Spells(typeof(SingleRecoveryMagic), "PRIEST_MAGIC", "minRecover", "maxRecover",
+            "MagicBattleTarget", BattleTarget.Party, "MagicFieldTarget", MagicFieldTarget.Party);
+        HeroMagic = Spells(typeof(SingleRecoveryMagic), "HERO_MAGIC", "minRecover", "maxRecover",
+            "MagicBattleTarget", BattleTarget.Party, "MagicFieldTarget", MagicFieldTarget.Party);
+
+        // Mage slots 1 and 2: the light and mapping spells the shortcut commands look for.
+        LightSpell = Ui.Asset<LightMagic>("LIGHT", "magicNameKey", "LIGHT", "descriptionKey", "LIGHT_DESCRIPTION", "lightSize", 3f, "battle", false);
+        MapSpell = Ui.Asset<MapMagic>("MAPPING", "magicNameKey", "MAPPING", "descriptionKey", "MAPPING_DESCRIPTION", "battle", false);
+        MageMagic[1] = LightSpell;
+        MageMagic[2] = MapSpell;
+
+        Skills = new List<Skill>();
+        for (int i = 0; i < 6; i++) Skills.Add(Ui.Asset<Skill>("SKILL_" + i, "skillNameKey", "SKILL_" + i));
+
+        Herb = Ui.Asset<NormalItem>("HERB", "nameItemKey", "HERB", "descriptionKey", "HERB_DESCRIPTION", "Money", 10, "Magic", PriestMagic[0]);
+        BraveItem = Ui.Asset<NormalItem>("BRAVE_ITEM", "nameItemKey", "BRAVE_ITEM", "descriptionKey", "BRAVE_ITEM_DESCRIPTION", "Money", 20);
+        InochinoTama = Ui.Asset<NormalItem>("INOCHINOTAMA", "nameItemKey", "INOCHINOTAMA", "descriptionKey", "INOCHINOTAMA_DESCRIPTION", "Money", 500);
+        Torch = Ui.Asset<NormalItem>("TORCH", "nameItemKey", "TORCH", "descriptionKey", "TORCH_DESCRIPTION", "Money", 15, "Magic", LightSpell);
+        MapScroll = Ui.Asset<NormalItem>("MAP_SCROLL", "nameItemKey", "MAP_SCROLL", "descriptionKey", "MAP_SCROLL_DESCRIPTION", "Money", 30, "Magic", MapSpell);
+        Incense = Ui.Asset<NormalItem>("INCENSE", "nameItemKey", "INCENSE", "descriptionKey", "INCENSE_DESCRIPTION", "Money", 40,
+            "Magic", Ui.Asset<MayokeMagic>("MAYOKE", "magicNameKey", "MAYOKE", "descriptionKey", "MAYOKE_DESCRIPTION", "countMayoke", 100, "battle", false));
+        Sword = Ui.Asset<Weapon>("SWORD", "nameItemKey", "SWORD", "descriptionKey", "SWORD_DESCRIPTION", "Money", 50, "Power", 3,
+            "EquipClass", new List<ClassJob>((ClassJob[])Enum.GetValues(typeof(ClassJob))));
+
+        OldSword = Ui.Asset<Weapon>("OLD_SWORD", "nameItemKey", "OLD_SWORD", "descriptionKey", "OLD_SWORD_DESCRIPTION", "Money", 0, "Power", 1);
+        Images = BlankImages();
+
+        var slimeData = new EnemyParameterBase { level = 1, MaxHP = 6, HP = 6, str = 5, vit = 3, agi = 3, iq = 3, pie = 3, luc = 3, Exp = 10, EnemyType = EnemyType.スライム };
+        var drops = new Item[8];
+        for (int i = 0; i < drops.Length; i++) drops[i] = Herb;
+        Slime = Ui.Asset<Enemy>("SLIME", "NameKey", "SLIME", "Sprite", Blank(), "Data", slimeData, "Money", 5, "DropItemList", drops,
+            "Action", new List<EnemyAction> { Ui.Asset<EnemyAttack>("SLIME_ATTACK") });
+        var group = Ui.Asset<EnemyGroup>("SLIME_GROUP", "Enemy", Slime, "EnemiesPosition", new List<Vector3> { new Vector3(-1, 0, 0), new Vector3(1, 0, 0) },
+            "minNum", 1, "maxNum", 2, "_row", 2);
+        SlimeEncounter = Ui.Asset<EncounterEnemies>("SLIME_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { group },
+            "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
+
+        foreach (var asset in Assets) ES3Internal.ES3ReferenceMgr.Add(asset);
+        EnsureEffect();
+    }
+
+    static Type ClassCommandType(string job)
+    {
+        switch (job)
+        {
+            case "ゆうしゃ": case "王": return typeof(CommandHero);
+            case "せんし": return typeof(CommandFighter);
+            case "まじゅつし": return typeof(CommandMage);
+            case "そうりょ": return typeof(CommandPriest);
+            case "とうぞく": return typeof(CommandThief);
+            case "たんけんか": return typeof(CommandExplorer);
+            case "にんじゃ": return typeof(CommandNinja);
+            case "さむらい": return typeof(CommandSamurai);
+            case "パラディン": return typeof(CommandPaladin);
+            case "けんじゃ": return typeof(CommandSage);
+            case "けんせい": return typeof(CommandSage2);
+            default: return typeof(CommandFighter);
+        }
+    }
+
+    static SpecialCommand Command(Type type, string key)
+    {
+        return (SpecialCommand)Ui.Asset(type, key, "commandNameKey", key, "descriptionBattleKey", key + "_BATTLE", "descriptionFieldKey", key + "_FIELD");
+    }
+
+    static Magic[] Spells(Type type, string key, string minField, string maxField, params object[] more)
+    {
+        var spells = new Magic[18];
+        for (int i = 0; i < spells.Length; i++)
+        {
+            spells[i] = (Magic)Ui.Asset(type, key + (i + 1), "magicNameKey", key + (i + 1), "descriptionKey", key + (i + 1) + "_DESCRIPTION",
+                minField, 2 + i, maxField, 6 + 2 * i);
+            Ui.Fields(spells[i], more);
+        }
+        return spells;
+    }
+
+    /// <summary>
+    /// The one battle effect prefab (spells, weapons, commands instantiate it): an object that
+    /// removes itself when its animation ends. Kept out of play under an inactive holder that
+    /// scene loads keep; made again after the host reset destroyed it.
+    /// </summary>
+    public static GameObject Effect;
+
+    static void EnsureEffect()
+    {
+        if (Effect != null) return;
+        var holder = new GameObject("DataPrefabs");
+        holder.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(holder);
+        Effect = Ui.Obj("BattleEffect", holder);
+        Effect.AddComponent<Animator>();
+        Effect.AddComponent<AnimationDestroy>();
+        foreach (var asset in Assets)
+        {
+            if (asset is Magic magic) magic.BattleEffect = Effect;
+            else if (asset is Weapon weapon) weapon.effectObj = Effect;
+            else if (asset is CommandAnthro anthro) Ui.Set(anthro, "BattleEffect", Effect);
+        }
+    }
+
+    /// <summary>A blank readable sprite, the placeholder for missing art.</summary>
+    public static Sprite Blank()
+    {
+        var texture = new Texture2D(2, 2);
+        return Sprite.Create(texture, new Rect(0f, 0f, 2, 2), new Vector2(0.5f, 0.5f), 16);
+    }
+
+    static PlayerImages BlankImages()
+    {
+        var images = ScriptableObject.CreateInstance<PlayerImages>();
+        images.name = "BlankImages";
+        Assets.Add(images);
+        foreach (var f in typeof(PlayerImages).GetFields())
+        {
+            if (f.FieldType == typeof(Sprite)) f.SetValue(images, Blank());
+        }
+        return images;
+    }
+
+    /// <summary>Six distinct palette colours per race.</summary>
+    public static Color[] Palette(float shift)
+    {
+        var colors = new Color[6];
+        for (int i = 0; i < colors.Length; i++) colors[i] = new Color(shift, (i + 1) / 8f, 0.5f, 1f);
+        return colors;
+    }
+
+    /// <summary>The engine's deserializer fills every nested table; the same blank set sits in every slot.</summary>
+    public static void FillImages(PlayerImageManager manager)
+    {
+        Make();
+        var raceImage = new PlayerImageManager.ClassImage[4];
+        for (int r = 0; r < raceImage.Length; r++)
+        {
+            raceImage[r] = new PlayerImageManager.ClassImage();
+            for (int c = 0; c < raceImage[r].classImage.Length; c++) raceImage[r].classImage[c] = Images;
+        }
+        var list = new PlayerImageManager.RaceImages[6];
+        for (int n = 0; n < list.Length; n++)
+        {
+            list[n] = new PlayerImageManager.RaceImages();
+            for (int r = 0; r < list[n].RaceImage.Length; r++) list[n].RaceImage[r] = new PlayerImageManager.ClassImage();
+        }
+        Ui.Fields(manager, "RaceImage", raceImage, "RaceImagesList", list,
+            "colorsHuman", Palette(0.1f), "colorsBeastman", Palette(0.2f), "colorsElf", Palette(0.3f));
+    }
+
+    public static void FillParameters(InitParameterManager manager)
+    {
+        Make();
+        manager.ClassParameters = new List<ClassParameter>(Classes);
+        manager.RaceParameters = new List<RaceParameter>(Races);
+    }
+}

@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Tilemaps;
+
+/// <summary>
+/// The dungeon: two small floors (walls around cells 1..5 x 1..5): 1F has the exit at (1,1) and an
+/// up stair at (5,5); 2F has a down stair at (5,5), a treasure chest at (1,5) and a hidden poison
+/// trap at (3,3). Layout as src/Map.cs and MapManager expect.
+/// </summary>
+public static class Dungeon
+{
+    public static readonly Vector3Int StartPos = new Vector3Int(1, 1, 0);
+
+    public static readonly Vector3Int ChestPos = new Vector3Int(1, 5, 0);
+    public static readonly Vector3Int TrapPos = new Vector3Int(3, 3, 0);
+
+    static Tile wallTile;
+
+    public static void Fill(MapManager manager, RPGSceneManager scene, GameObject prefabs)
+    {
+        if (wallTile == null) wallTile = Ui.Asset<Tile>("Wall");
+        var floor1 = Floor("Floor1", prefabs, scene, typeof(EventTileExit), typeof(EventTileUpStair));
+        var floor2 = Floor("Floor2", prefabs, scene, null, typeof(EventTileDownStair));
+        Chest(floor2, prefabs);
+        PoisonTrap(floor2);
+        var floors = new List<Map> { floor1, floor2 };
+        var light = Ui.Add<DungeonLight>("DungeonLight", manager.gameObject, false);
+        var scale = Ui.Obj("Scale", light.gameObject);
+        Ui.Fields(light, "lightObj", Ui.Add<RectTransform>("Light", light.gameObject), "tilemap", Ui.Add<Tilemap>("Darkness", light.gameObject),
+            "tileBaseBlack", Ui.Asset<Tile>("Black"), "transformScale", scale.transform);
+        Ui.Fields(manager, "rpgSceneManager", scene, "dungeonMaps", floors, "dungeonLight", light);
+    }
+
+    static Map Floor(string name, GameObject prefabs, RPGSceneManager scene, System.Type startEvent, System.Type farEvent)
+    {
+        var map = Ui.Add<Map>(name, prefabs);
+        var go = map.gameObject;
+        var grid = go.AddComponent<Grid>();
+        var wall = Ui.Add<Tilemap>("Wall", go);
+        for (int i = 0; i <= 6; i++)
+        {
+            wall.SetTile(new Vector3Int(i, 0, 0), wallTile);
+            wall.SetTile(new Vector3Int(i, 6, 0), wallTile);
+            wall.SetTile(new Vector3Int(0, i, 0), wallTile);
+            wall.SetTile(new Vector3Int(6, i, 0), wallTile);
+        }
+
+        var inRoom = Ui.Add<InRoomTile>("InRoom", go);
+        var flag = Ui.Add<Tilemap>("InRoomFlag", inRoom.gameObject);
+        flag.gameObject.AddComponent<TilemapRenderer>();
+        Ui.Fields(inRoom, "inRoomFlag", flag, "inRoomTile", Ui.Add<Tilemap>("InRoomTile", inRoom.gameObject),
+            "inRoomObjects", Ui.Add<Tilemap>("InRoomObjects", inRoom.gameObject), "Background", Ui.Add<Tilemap>("Background", inRoom.gameObject),
+            "NoneObjects", Ui.Add<Tilemap>("NoneObjects", inRoom.gameObject), "Objects", Ui.Add<Tilemap>("Objects", inRoom.gameObject),
+            "mask", Ui.Add<Tilemap>("Mask", inRoom.gameObject), "maskTileBase", Ui.Asset<Tile>("MaskTile"));
+
+        var traps = Ui.Add<TrapTile>("Traps", go);
+        traps.RPGSceneManager = scene;
+        traps.trapTile = Ui.Add<Tilemap>("TrapTile", traps.gameObject);
+        traps.trapFlagTile = Ui.Add<Tilemap>("TrapFlag", traps.gameObject);
+        traps.WarpPosFrom = new List<Vector2Int>();
+        Ui.Set(traps, "WarpPosTo", new List<Vector2Int>());
+
+        var events = Ui.Add<MapEventTileManager>("Events", go);
+        if (startEvent != null) EventTile(startEvent, "Exit", events.gameObject, StartPos);
+        EventTile(farEvent, "Stair", events.gameObject, new Vector3Int(5, 5, 0));
+
+        Ui.Fields(map, "mapName", "MAP_NAME_DUNGEON", "grid", grid, "wall", wall, "mapEventTileManager", events, "trapTile", traps,
+            "inRoomTile", inRoom, "isOnLight", true, "encounters", new List<EncounterEnemies> { Data.SlimeEncounter });
+        return map;
+    }
+
+    static MapEventTile EventTile(System.Type type, string name, GameObject parent, Vector3Int cell)
+    {
+        var go = Ui.Obj(name, parent);
+        go.transform.position = new Vector3(cell.x + 0.5f, cell.y + 0.5f, 0);
+        var tile = (MapEventTile)go.AddComponent(type);
+        Ui.Fields(tile, "isMovable", true, "description", name.ToUpperInvariant() + "_DESCRIPTION");
+        return tile;
+    }
+
+    /// <summary>A closed chest holding a torch (inspect it with decide while facing it).</summary>
+    static void Chest(Map floor, GameObject prefabs)
+    {
+        var events = ((MapEventTileManager)Ui.Get(floor, "mapEventTileManager")).gameObject;
+        var chest = EventTile(typeof(MapEventTreasure), "Chest", events, ChestPos);
+        chest.gameObject.AddComponent<SpriteRenderer>();
+        var popup = Ui.Obj("ChestPopup", prefabs);
+        Ui.Add<SpriteRenderer>("Icon", popup);
+        Ui.Fields(chest, "isMovable", false, "openSprite", Data.Blank(), "closeSprite", Data.Blank(), "item", Data.Torch,
+            "SE", new AudioClip("ChestSE", 0.5f), "spriteRenderers", new List<SpriteRenderer>(), "eventObj", popup,
+            "iconCoin", Data.Blank(), "openTileBase", Ui.Asset<Tile>("ChestOpen"));
+    }
+
+    static void PoisonTrap(Map floor)
+    {
+        var traps = (TrapTile)Ui.Get(floor, "trapTile");
+        var flag = Ui.Asset<Tile>("PoisonTrapFlag");
+        traps.trapFlagTile.SetTile(TrapPos, flag);
+        traps.traps.Add(Ui.Asset<TrapPoison>("POISON_TRAP", "trapName", "POISON_TRAP", "tileBase", flag, "description", "POISON_TRAP_DESCRIPTION"));
+    }
+}

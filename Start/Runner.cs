@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// The host's loop around the engine stand-in: one key line at a time, then frames until the
+/// game waits for a key. The screen is the active texts, in hierarchy order. Tests use the same
+/// path.
+/// </summary>
+public class Runner
+{
+    /// <summary>Frames with an unchanged screen and no timed wait that count as "waiting for a key".</summary>
+    public int StableFrames = 30;
+    /// <summary>Frames with an unchanged screen that count as waiting even while some coroutine waits on time (an idle animation).</summary>
+    public int IdleFrames = 600;
+    /// <summary>Upper bound of simulated time run after one line.</summary>
+    public float MaxSeconds = 30f;
+
+    string lastPrinted;
+
+    /// <summary>Starts the game as the engine does at launch: the builders are registered and "Title" loads.</summary>
+    public void Launch()
+    {
+        Scenes.Register();
+        EngineHost.LoadScene("Title");
+        Settle();
+    }
+
+    /// <summary>Runs one input line. Returns false on "quit".</summary>
+    public bool Line(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return true;
+        if (line == "quit") return false;
+        var parts = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        switch (parts[0])
+        {
+            case "wait":
+                float seconds = float.Parse(parts.Length > 1 ? parts[1] : "1", CultureInfo.InvariantCulture);
+                Frames((int)Math.Round(seconds * 60));
+                break;
+            case "hold":
+                foreach (var k in Split(parts)) Keys.Hold(k);
+                Settle();
+                break;
+            case "release":
+                foreach (var k in Split(parts)) Keys.Release(k);
+                Settle();
+                break;
+            default:
+                var keys = line.Split('+', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                foreach (var k in keys) Keys.Check(k);
+                Keys.Press(keys);
+                Settle();
+                break;
+        }
+        return true;
+    }
+
+    static IEnumerable<string> Split(string[] parts)
+    {
+        if (parts.Length < 2) throw new ArgumentException("hold/release need a key");
+        foreach (var k in parts[1].Split('+', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+        {
+            Keys.Check(k);
+            yield return k;
+        }
+    }
+
+    public void Frames(int n)
+    {
+        for (int i = 0; i < n; i++) EngineHost.Step();
+    }
+
+    /// <summary>Steps frames until the screen has stayed the same for a while with no timed wait pending.</summary>
+    public void Settle()
+    {
+        int max = (int)(MaxSeconds * 60);
+        string before = Screen();
+        int idle = 0, calm = 0;
+        for (int i = 0; i < max; i++)
+        {
+            EngineHost.Step();
+            string now = Screen();
+            idle = now == before ? idle + 1 : 0;
+            calm = now == before && !EngineHost.HasTimedWaits ? calm + 1 : 0;
+            before = now;
+            if (calm >= StableFrames || idle >= IdleFrames) break;
+        }
+    }
+
+    /// <summary>Returns the screen if it changed since the last call, else null.</summary>
+    public string Changed()
+    {
+        string now = Screen();
+        if (now == lastPrinted) return null;
+        lastPrinted = now;
+        return now;
+    }
+
+    static readonly Regex Tag = new Regex("<[^<>]*>");
+    static readonly Regex Indent = new Regex("<indent=[^<>]*>");
+
+    /// <summary>The texts of the active, enabled, visible TextMeshProUGUI objects, in hierarchy order.</summary>
+    public static string Screen()
+    {
+        var sb = new StringBuilder();
+        foreach (var root in EngineHost.Roots) Collect(root.transform, sb);
+        return sb.ToString();
+    }
+
+    static void Collect(Transform t, StringBuilder sb)
+    {
+        var go = t.gameObject;
+        if (!go.activeSelf) return;
+        string own = TextOf(go);
+        if (own != null) sb.Append(own).Append('\n');
+        // A menu laid out in columns shows its items as rows, as the screen draws them.
+        var root = go.GetComponent<MenuRoot>();
+        int column = root != null ? root.column : 1;
+        var row = new List<string>();
+        for (int i = 0; i < t.childCount; i++)
+        {
+            var child = t.GetChild(i);
+            if (column > 1 && child.gameObject.activeSelf && child.GetComponent<MenuItem>() != null)
+            {
+                row.Add(TextOf(child.gameObject) ?? "");
+                if (row.Count == column) Flush(row, sb);
+                continue;
+            }
+            Flush(row, sb);
+            Collect(child, sb);
+        }
+        Flush(row, sb);
+    }
+
+    static void Flush(List<string> row, StringBuilder sb)
+    {
+        if (row.Count == 0) return;
+        string line = string.Join(" ", row).TrimEnd();
+        if (line.Length > 0) sb.Append(line).Append('\n');
+        row.Clear();
+    }
+
+    static string TextOf(GameObject go)
+    {
+        var text = go.GetComponent<TextMeshProUGUI>();
+        if (text == null || !text.enabled || text.color.a <= 0 || string.IsNullOrEmpty(text.text)) return null;
+        string s = Render(text.text);
+        return s.Trim().Length > 0 ? s : null;
+    }
+
+    /// <summary>Rich-text tags are drawn, not shown: the select colour marks the cursor, the rest go.</summary>
+    public static string Render(string s)
+    {
+        bool selected = s.Contains("<color=#F3BF3F>");
+        s = s.Replace("\r\n", "\n").Replace("\r", "\n");
+        s = Indent.Replace(s, "  ");
+        s = Tag.Replace(s, "");
+        return (selected ? "> " : "") + s.TrimEnd('\n');
+    }
+}
