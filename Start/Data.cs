@@ -17,8 +17,8 @@ public static class Data
     public static LightMagic LightSpell;
     public static MapMagic MapSpell;
     public static Weapon Sword, OldSword;
-    public static Enemy Slime;
-    public static EncounterEnemies SlimeEncounter;
+    public static Enemy Slime, Ogre;
+    public static EncounterEnemies SlimeEncounter, OgreEncounter;
     public static PlayerImages Images;
     public static List<Skill> Skills;
     /// <summary>Every asset made here; Easy Save saves them by reference through its table.</summary>
@@ -73,7 +73,8 @@ public static class Data
             "MagicBattleTarget", BattleTarget.Party, "MagicFieldTarget", MagicFieldTarget.Party);
 
         // Mage slots 1 and 2: the light and mapping spells the shortcut commands look for.
-        LightSpell = Ui.Asset<LightMagic>("LIGHT", "magicNameKey", "LIGHT", "descriptionKey", "LIGHT_DESCRIPTION", "lightSize", 3f, "battle", false);
+        LightSpell = Ui.Asset<LightMagic>("LIGHT", "magicNameKey", "LIGHT", "descriptionKey", "LIGHT_DESCRIPTION", "lightSize", 3f, "battle", false,
+            "MagicFieldTarget", MagicFieldTarget.None);   // lights the floor: no member to pick
         MapSpell = Ui.Asset<MapMagic>("MAPPING", "magicNameKey", "MAPPING", "descriptionKey", "MAPPING_DESCRIPTION", "battle", false);
         MageMagic[1] = LightSpell;
         MageMagic[2] = MapSpell;
@@ -102,6 +103,14 @@ public static class Data
         var group = Ui.Asset<EnemyGroup>("SLIME_GROUP", "Enemy", Slime, "EnemiesPosition", new List<Vector3> { new Vector3(-1, 0, 0), new Vector3(1, 0, 0) },
             "minNum", 1, "maxNum", 2, "_row", 2);
         SlimeEncounter = Ui.Asset<EncounterEnemies>("SLIME_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { group },
+            "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
+
+        // The ogre that guards a corner of 2F: one, far stronger than a new party.
+        var ogreData = new EnemyParameterBase { level = 10, MaxHP = 500, HP = 500, str = 60, vit = 30, agi = 30, iq = 3, pie = 3, luc = 3, Exp = 500, EnemyType = EnemyType.ひとがた };
+        Ogre = Ui.Asset<Enemy>("OGRE", "NameKey", "OGRE", "Sprite", Blank(), "Data", ogreData, "Money", 50, "DropItemList", drops,
+            "Action", new List<EnemyAction> { Ui.Asset<EnemyAttack>("OGRE_ATTACK") });
+        var ogreGroup = Ui.Asset<EnemyGroup>("OGRE_GROUP", "Enemy", Ogre, "EnemiesPosition", new List<Vector3> { Vector3.zero }, "minNum", 1, "maxNum", 1, "_row", 1);
+        OgreEncounter = Ui.Asset<EncounterEnemies>("OGRE_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { ogreGroup },
             "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
 
         foreach (var asset in Assets) ES3Internal.ES3ReferenceMgr.Add(asset);

@@ -3,9 +3,10 @@ using UnityEngine;
 using UnityEngine.Tilemaps;
 
 /// <summary>
-/// The dungeon: two small floors (walls around cells 1..5 x 1..5): 1F has the exit at (1,1) and an
-/// up stair at (5,5); 2F has a down stair at (5,5), a treasure chest at (1,5) and a hidden poison
-/// trap at (3,3). Layout as src/Map.cs and MapManager expect.
+/// The dungeon: two small floors (walls around cells 1..5 x 1..5): 1F has the exit at (1,1), an
+/// up stair at (5,5) and a villager who stands at (2,4); 2F has a down stair at (5,5), a treasure
+/// chest at (1,5), a hidden poison trap at (3,3) and an ogre's battle tile at (5,1). Layout as
+/// src/Map.cs and MapManager expect.
 /// </summary>
 public static class Dungeon
 {
@@ -13,6 +14,8 @@ public static class Dungeon
 
     public static readonly Vector3Int ChestPos = new Vector3Int(1, 5, 0);
     public static readonly Vector3Int TrapPos = new Vector3Int(3, 3, 0);
+    public static readonly Vector3Int NpcPos = new Vector3Int(2, 4, 0);
+    public static readonly Vector3Int OgrePos = new Vector3Int(5, 1, 0);
 
     static Tile wallTile;
 
@@ -21,8 +24,10 @@ public static class Dungeon
         if (wallTile == null) wallTile = Ui.Asset<Tile>("Wall");
         var floor1 = Floor("Floor1", prefabs, scene, typeof(EventTileExit), typeof(EventTileUpStair));
         var floor2 = Floor("Floor2", prefabs, scene, null, typeof(EventTileDownStair));
+        Villager(floor1);
         Chest(floor2, prefabs);
         PoisonTrap(floor2);
+        OgreTile(floor2);
         var floors = new List<Map> { floor1, floor2 };
         var light = Ui.Add<DungeonLight>("DungeonLight", manager.gameObject, false);
         var scale = Ui.Obj("Scale", light.gameObject);
@@ -97,5 +102,28 @@ public static class Dungeon
         var flag = Ui.Asset<Tile>("PoisonTrapFlag");
         traps.trapFlagTile.SetTile(TrapPos, flag);
         traps.traps.Add(Ui.Asset<TrapPoison>("POISON_TRAP", "trapName", "POISON_TRAP", "tileBase", flag, "description", "POISON_TRAP_DESCRIPTION"));
+    }
+
+    /// <summary>A villager who stands still and says one line when spoken to (decide while facing him).</summary>
+    static void Villager(Map floor)
+    {
+        var npc = Ui.Add<NPC>("Villager", floor.gameObject);
+        npc.gameObject.AddComponent<Animator>();
+        foreach (var r in new[] { "FieldFrontA", "FieldFrontB", "FieldFrontC", "FieldLeftD", "FieldLeftE", "FieldBackF", "FieldBackG", "FieldBackH" })
+        {
+            Ui.Set(npc, r, Ui.Add<SpriteRenderer>(r, npc.gameObject));
+        }
+        Ui.Set(npc, "stop", true);
+        npc.Messages = new List<string> { "NPC_VILLAGER_MESSAGE1" };
+        npc.transform.position = new Vector3(NpcPos.x + 0.5f, NpcPos.y + 0.6875f, 0);
+    }
+
+    /// <summary>A battle tile: stepping on it always fights the ogre, far too strong for a new party.</summary>
+    static void OgreTile(Map floor)
+    {
+        var tile = Ui.Asset<Tile>("OgreBattle");
+        var battle = Ui.Add<Tilemap>("Battle", floor.gameObject);
+        battle.SetTile(OgrePos, tile);
+        Ui.Fields(floor, "battle", battle, "battleTiles", new List<TileBase> { tile }, "battleEncounters", new List<EncounterEnemies> { Data.OgreEncounter });
     }
 }

@@ -80,7 +80,9 @@ public static partial class Scenes
         var magicTarget = Ui.Root<PlayersMenuRoot>("MagicTarget", go, menu, scene);
         var magicError = Message("MagicError", go, menu, scene, "");
         var statusRoot = Ui.Root<StatusMenuRoot>("Status", go, menu, scene);
-        Ui.Set(statusRoot, "StatusMenu", StatusMenu("StatusMenu", statusRoot.gameObject));
+        var statusMenu = StatusMenu("StatusMenu", statusRoot.gameObject);
+        Ui.Set(statusRoot, "StatusMenu", statusMenu);
+        Ui.Item(statusRoot, "MAINMENU_STATUS_PAGE", K.Event, null, statusMenu.OnClickPageUp);   // stats -> spells -> skills
         Ui.Item(statusRoot, "MAINMENU_BACKMENU", K.BackMenu);
         for (int i = 0; i < 5; i++)
         {

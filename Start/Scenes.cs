@@ -181,6 +181,9 @@ public static partial class Scenes
         var hero = Character("MainCharacter", prefabs, skills, KingOrHero(), default(Race), 20, 10);
         hero.ImageNumber = 0;
         hero.isMainCharacter = true;
+        // The hero knows the first hero spell (a heal) with two casts of level-1 MP.
+        hero.BattleParameter.MP[0] = hero.BattleParameter.MaxMP[0] = 2;
+        hero.BattleParameter.HeroMagic[0] = true;
         var second = Character("SecondCharacter", prefabs, skills, (ClassJob)1, default(Race), 18, 9);
         var third = Character("ThirdCharacter", prefabs, skills, (ClassJob)2, default(Race), 14, 9);
         second.ImageNumber = third.ImageNumber = 0;
@@ -209,7 +212,7 @@ public static partial class Scenes
         var mapChange = MapChange(canvas, scene);
         var loadMenu = LoadMenu(canvas, scene, saveManager, battle, config, mapChange);
         var monsterIndex = Ui.Add<MonsterIndex>("MonsterIndex");
-        monsterIndex.EnemyList = new List<Enemy> { Data.Slime };
+        monsterIndex.EnemyList = new List<Enemy> { Data.Slime, Data.Ogre };
         var itemIndex = Ui.Add<ItemIndex>("ItemIndex", canvas, false);
         Ui.Fields(itemIndex, "RPGSceneManager", scene, "ItemListManager", itemList, "braveSword", Data.Sword, "oldSword", Data.OldSword);
         Ui.Fill(itemIndex);

@@ -1,0 +1,199 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The main menu's jobs and the title menu's last rows, through the start's builders and keys:
+/// an item and a spell used in the field, the bag sorted, the status and skill pages, a formation
+/// swap, giving up in the dungeon; credits, screen size and quit on the title menu.
+/// </summary>
+[Collection("Engine")]
+public class MainMenuJobsTests
+{
+    static RPGSceneManager Scene => GameObject.Find("RPGScene").GetComponent<RPGSceneManager>();
+
+    static void Lines(Runner runner, params string[] lines)
+    {
+        foreach (var line in lines) runner.Line(line);
+    }
+
+    static Runner ToTown()
+    {
+        var runner = StartPathTests.Launch();
+        Lines(runner, StartPathTests.TitleToTown);
+        Assert.Contains("> Guild", Runner.Screen());
+        return runner;
+    }
+
+    /// <summary>Buys one of the shop's normal items (row 0 HERB, 1 TORCH, 2 MAP_SCROLL) and returns to the town menu.</summary>
+    static void Buy(Runner runner, int row)
+    {
+        Lines(runner, "down", "decide", "down", "down", "decide");
+        for (int i = 0; i < row; i++) runner.Line("down");
+        Lines(runner, "decide", "decide", "cancel", "cancel");
+    }
+
+    static BattleParameterBase Hero => Scene.BattleManager.Party[0].BattleParameter;
+
+    [Fact]
+    public void AHerbHealsAHurtMemberFromTheMainMenu()
+    {
+        var runner = ToTown();
+        Buy(runner, 0);
+        Hero.HP = 5;
+        Lines(runner, "menu", "decide");                  // Items
+        Assert.Contains(">   HERB", Runner.Screen());
+        Lines(runner, "decide", "decide");                // HERB -> member 1
+        Assert.True(Hero.HP > 5);
+        Assert.DoesNotContain(Data.Herb, Scene.BattleManager.Items);
+        Assert.Contains(Hero.HP + " / 20", Runner.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ATorchUsedFromTheMainMenuActsOnceTheMenuCloses()
+    {
+        var runner = ToTown();
+        Buy(runner, 1);                                   // TORCH
+        Lines(runner, "up", "decide");                    // Dungeon
+        Ui.Set(Scene.Player, "isNotEncount", true);
+        Lines(runner, "menu", "decide");                  // Items
+        Assert.Contains(">   TORCH", Runner.Screen());
+        Lines(runner, "decide");                          // no member to pick: the torch is used at once
+        Assert.DoesNotContain(Data.Torch, Scene.BattleManager.Items);
+        Assert.DoesNotContain("MAGIC_FIELD_MESSAGE06", Runner.Screen());
+        Lines(runner, "cancel", "cancel");                // the menu closes, then the light's message (EndMenuCroutine)
+        Assert.Contains("MAGIC_FIELD_MESSAGE06", Runner.Screen());
+        Lines(runner, "decide");
+        Assert.False(Scene.MainMenu.gameObject.activeSelf);
+        Assert.True(Scene.InDungeon);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void SortBagOrdersTheItemsByNumber()
+    {
+        var runner = ToTown();
+        Buy(runner, 1);                                   // TORCH first,
+        Buy(runner, 0);                                   // then HERB
+        Assert.Equal(new[] { Data.Torch, Data.Herb }, Scene.BattleManager.Items.ToArray());
+        Lines(runner, "menu", "down", "down", "down", "down", "down", "down", "decide");   // Sort Bag
+        Assert.Equal(new Item[] { Data.Herb, Data.Torch }, Scene.BattleManager.Items.ToArray());
+        Lines(runner, "up", "up", "up", "up", "up", "up", "decide");                       // Items
+        string screen = Runner.Screen();
+        Assert.True(screen.IndexOf("HERB") < screen.IndexOf("TORCH"), screen);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheHeroCastsAHealSpellAndSpendsMp()
+    {
+        var runner = ToTown();
+        Hero.HP = 5;
+        Lines(runner, "menu", "down", "decide", "decide");   // Magic -> member 1 -> spell classes
+        Lines(runner, "down", "down", "decide");             // Hero
+        Assert.Contains("HERO_MAGIC1", Runner.Screen());
+        Lines(runner, "decide", "decide");                   // HERO_MAGIC1 -> member 1
+        Assert.True(Hero.HP > 5);
+        Assert.Equal(1, Hero.MP[0]);
+        Assert.Contains("LV_KEY1:1/2", Runner.Screen());
+        Assert.Contains(Hero.HP + " / 20", Runner.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheStatusAndSkillPagesShowTheMember()
+    {
+        var runner = ToTown();
+        Lines(runner, "menu", "down", "down", "down", "decide", "decide");   // Status -> member 1
+        string screen = Runner.Screen();
+        Assert.Contains("MAINMENU_STATUS_ATTRIBUTES", screen);
+        Assert.Contains(Hero.Attack + "\n" + Hero.Defense + "\n\n10\n10\n10\n10\n10\n10\n", screen);   // attack, defence, the six stats
+        Assert.DoesNotContain("HERO_MAGIC1", screen);
+        Lines(runner, "decide");                                             // next page: the spells learnt
+        Assert.Contains("MAINMENU_SPELL", Runner.Screen());
+        Assert.Contains("HERO_MAGIC1", Runner.Screen());
+        Assert.DoesNotContain("MAINMENU_STATUS_ATTRIBUTES", Runner.Screen());
+        Lines(runner, "down", "decide", "cancel");                           // back, back to the first menu
+        Lines(runner, "down", "decide", "decide");                           // Skills -> member 1
+        screen = Runner.Screen();
+        Assert.Contains("> RACE_" + Hero.Race, screen);                      // the race command, then the class command
+        Assert.Contains("CLASS_" + Hero.ClassJob, screen);
+        Assert.Contains("IN_FIELD  RACE_" + Hero.Race + "_FIELD", screen);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void FormationSwapsTwoSlotsAndTogglesTheRows()
+    {
+        var runner = ToTown();
+        var hero = Scene.BattleManager.Party[0];
+        Lines(runner, "menu", "down", "down", "down", "down", "down", "decide");   // Formation
+        Lines(runner, "decide", "down", "decide");                                // slot 1 <-> slot 2
+        Assert.Null(Scene.BattleManager.Party[0]);
+        Assert.Same(hero, Scene.BattleManager.Party[1]);
+        var panels = (CharacterMenu[])Ui.Get(Scene.MainMenu, "CharacterMenu");
+        Assert.False(panels[0].gameObject.activeSelf);                           // the hero's panel moved to the second slot
+        Assert.True(panels[1].gameObject.activeSelf);
+        Assert.True(Scene.BattleManager.FormationFrontThree);
+        Lines(runner, "right");                                                   // front three <-> back three
+        Assert.False(Scene.BattleManager.FormationFrontThree);
+        Assert.Equal(-1f, ((GameObject)Ui.Get(Scene.MainMenu, "FormationObj")).transform.localScale.x);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void GivingUpInTheDungeonReturnsToTown()
+    {
+        var runner = ToTown();
+        Lines(runner, "up", "decide");                    // Dungeon
+        Assert.True(Scene.InDungeon);
+        Ui.Set(Scene.Player, "isNotEncount", true);
+        Lines(runner, "menu", "up", "up", "decide");      // Give Up
+        Lines(runner, "decide");                          // give up and return to town
+        Assert.Contains("ENENT_MESSAGE61", Runner.Screen());
+        Assert.False(Scene.InDungeon);
+        Lines(runner, "decide");
+        Assert.Contains("TOWN_MESSAGE4", Runner.Screen());   // the wipe-out text on the way home
+        Lines(runner, "decide");
+        Assert.Contains("> Guild", Runner.Screen());
+        Assert.Equal(Hero.MaxHP, Hero.HP);
+        Assert.Equal(50, Scene.BattleManager.Money);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheCreditsPageTurns()
+    {
+        var runner = StartPathTests.Launch();
+        Lines(runner, "decide", "down", "down", "down", "down", "down", "decide");   // Credits
+        Assert.Contains("CREDIT1", Runner.Screen());
+        Assert.Contains("(1/2)", Runner.Screen());
+        Lines(runner, "r");
+        Assert.Contains("CREDIT2", Runner.Screen());
+        Lines(runner, "cancel");
+        Assert.Contains("> New Game", Runner.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ScreenSizeSetsTheResolutionAndReloadsTheTitle()
+    {
+        var runner = StartPathTests.Launch();
+        Lines(runner, "decide", "down", "down", "down", "down", "decide", "down", "decide");   // Screen Size -> 960x540
+        Assert.Equal(960, Screen.width);
+        Assert.Equal(540, Screen.height);
+        Assert.False(Screen.fullScreen);
+        Assert.Contains("PRESS ANY KEY", Runner.Screen());
+        Assert.Null(GameObject.Find("RPGScene"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void QuitAsksTheApplicationToQuit()
+    {
+        var runner = StartPathTests.Launch();
+        Lines(runner, "decide", "down", "down", "down", "down", "down", "down", "decide");   // Quit
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Empty(EngineHost.Errors);
+    }
+}
