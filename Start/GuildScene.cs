@@ -224,7 +224,7 @@ public static partial class Scenes
         return deleter;
     }
 
-    /// <summary>A name entry for the guild: page tabs, the "Hiragana" grid, then next.</summary>
+    /// <summary>A name entry (the guild's and the new game's): page tabs, the "Hiragana" grid and the direct input, then next.</summary>
     static NameInputUI NameEntry(GameObject parent, Menu menu, RPGSceneManager scene, MenuRoot next)
     {
         var ui = Ui.Add<NameInputUI>("NameInputUI", parent);

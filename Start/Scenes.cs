@@ -366,37 +366,12 @@ public static partial class Scenes
 
     static NameInputUI NameInput(GameObject parent, LoadMenu menu, RPGSceneManager scene)
     {
-        var ui = Ui.Add<NameInputUI>("NameInputUI", parent);
-        var tabs = Ui.Root<MenuRoot>("TextType", ui.gameObject, menu, scene);
-        var grid = Ui.Root<TextInputMenuRoot>("Hiragana", ui.gameObject, menu, scene);
-        var nameText = Ui.Text("NameText", grid.gameObject);
-        grid.gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
-        grid.column = 10;
-        var masks = new List<GameObject>();
-        for (int page = 0; page < 2; page++)
-        {
-            int p = page;
-            Ui.Item(tabs, "Page " + (page + 1), K.EventAndNext, grid, () => grid.TextListNum = p);
-            masks.Add(Ui.Obj("Mask" + (page + 1), tabs.gameObject, false));
-        }
-        for (int i = 0; i < PageJP1.Length; i++) Ui.Item(grid, "", K.Event);
-        Ui.Item(grid, "END", K.NextMenu);
-        var pagesJP = new List<string> { PageJP1, PageJP2 };
-        var pagesEN = new List<string> { PageEN1, PageEN2 };
-        Ui.Fields(grid, "inputTextJP", pagesJP, "inputTextEN", pagesEN, "inputTextFR", pagesEN, "inputTextDE", pagesEN,
-            "inputTextES", pagesEN, "inputTextKO", pagesJP, "nameText", nameText, "maskObjs", masks);
-
-        var direct = Ui.Root<MenuRootDirectInput>("DirectInput", ui.gameObject, menu, scene);
-        var field = Ui.Add<TMP_InputField>("InputField", direct.gameObject);
-        Ui.Fields(direct, "inputField", field, "directionText", Ui.Text("DirectionText", direct.gameObject));
-        Ui.Item(direct, "OK", K.Event, null, direct.InputDecideEvent);
-
+        var ui = NameEntry(parent, menu, scene, null);
         var confirm = Ui.Root<MenuRoot>("NameConfirm", ui.gameObject, menu, scene);
         Ui.Item(confirm, "OK", K.Event, null, menu.NewGame);
         Ui.Item(confirm, "Back", K.BackMenu);
-        Ui.Set(grid, "NextMenuRoot", confirm);
-        Ui.Set(direct, "nextMenuRoot", confirm);
-        Ui.Fields(ui, "menuRootDefault", tabs, "textInputMenuRoot", grid, "menuRootDirectInput", direct);
+        Ui.Set(Ui.Get(ui, "textInputMenuRoot"), "NextMenuRoot", confirm);
+        Ui.Set(Ui.Get(ui, "menuRootDirectInput"), "nextMenuRoot", confirm);
         return ui;
     }
 
