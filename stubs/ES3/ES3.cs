@@ -29,20 +29,23 @@ public static class ES3
         var entry = root[key] as JObject;
         if (entry == null)
             throw new KeyNotFoundException("Key \"" + key + "\" was not found in file \"" + filePath + "\".");
-        return ES3Reader.ReadValue<T>(entry["value"], ES3TypeMgr.GetOrCreateES3Type(typeof(T), true));
+        return ReadEntry<T>(entry);
     }
 
     public static T Load<T>(string key, string filePath, T defaultValue)
     {
-        if (!KeyExists(key, filePath))
-            return defaultValue;
-        return Load<T>(key, filePath);
+        var entry = ES3IO.ReadFile(filePath)?[key] as JObject;
+        return entry == null ? defaultValue : ReadEntry<T>(entry);
     }
 
     public static bool KeyExists(string key, string filePath)
     {
-        var root = ES3IO.ReadFile(filePath);
-        return root != null && root[key] is JObject;
+        return ES3IO.ReadFile(filePath)?[key] is JObject;
+    }
+
+    private static T ReadEntry<T>(JObject entry)
+    {
+        return ES3Reader.ReadValue<T>(entry["value"], ES3TypeMgr.GetOrCreateES3Type(typeof(T), true));
     }
 
     public static bool FileExists(string filePath)
@@ -67,8 +70,7 @@ namespace ES3Internal
         {
             if (Path.IsPathRooted(filePath))
                 return filePath;
-            var dataPath = UnityEngine.Application.persistentDataPath;
-            return string.IsNullOrEmpty(dataPath) ? Path.GetFullPath(filePath) : Path.Combine(dataPath, filePath);
+            return Path.Combine(UnityEngine.Application.persistentDataPath, filePath);
         }
 
         internal static string TypeName(Type type)

@@ -75,6 +75,13 @@ public class ES3Reader
         return value == null || value.Type == JTokenType.Null ? null : (string)value;
     }
 
+    /// <summary>The registered object of the given type that the value refers to by id, or null.</summary>
+    internal UnityEngine.Object ReadRef(System.Type type)
+    {
+        var obj = ES3ReferenceMgr.Get(ReadInternal(ES3Writer.RefKey));
+        return type.IsInstanceOfType(obj) ? obj : null;
+    }
+
     internal static T ReadValue<T>(JToken value, ES3Type type)
     {
         if (value == null || value.Type == JTokenType.Null)

@@ -1,5 +1,6 @@
 // Stand-in for Easy Save 3's ES3Writer (the real library is not available here): builds one saved
 // value as a JSON token, property by property, for the ES3Type classes that write into it.
+using System.Collections;
 using ES3Internal;
 using ES3Types;
 using Newtonsoft.Json.Linq;
@@ -71,12 +72,20 @@ public class ES3Writer
         return writer.Result;
     }
 
+    internal static JArray ToArrayToken(IEnumerable items, ES3Type elementType)
+    {
+        var array = new JArray();
+        foreach (var item in items)
+            array.Add(ToToken(item, elementType));
+        return array;
+    }
+
     internal static JToken RefToken(UnityEngine.Object value)
     {
         if (IsNull(value))
             return JValue.CreateNull();
         var obj = new JObject();
-        obj[RefKey] = ES3ReferenceMgr.GetId(value) ?? ES3ReferenceMgr.Add(value);
+        obj[RefKey] = ES3ReferenceMgr.Add(value);
         return obj;
     }
 }

@@ -25,7 +25,7 @@ namespace UnityEngine.InputSystem
         private readonly PlayerInput owner; // the PlayerInput whose map holds this action, or null
         private bool actionEnabled;
 
-        public InputAction(string name = null, InputActionType type = default, string binding = null, string interactions = null, string processors = null, string expectedControlType = null)
+        public InputAction(InputActionType type = default, string binding = null, string interactions = null)
         {
             this.binding = binding;
         }

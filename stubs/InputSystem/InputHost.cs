@@ -14,6 +14,7 @@ namespace UnityEngine.InputSystem
 
         private static readonly Dictionary<string, int> pressedFor = new Dictionary<string, int>();  // key -> the one frame it is pressed in
         private static readonly Dictionary<string, int> heldFrom = new Dictionary<string, int>();    // key -> first frame it is held in
+        private static int forgottenAt = -1;                                                         // the frame count Forget last ran at
 
         // The keys are pressed during the next frame only: `triggered` and `IsPressed()` are true for that frame.
         public static void Press(params string[] keys)
@@ -23,6 +24,7 @@ namespace UnityEngine.InputSystem
             {
                 pressedFor[Check(key)] = frame;
             }
+            forgottenAt = -1;
             InputSystem.NotifyAnyButtonPress();
         }
 
@@ -100,10 +102,13 @@ namespace UnityEngine.InputSystem
         }
 
         // Drops what was recorded for frames that cannot come any more (past presses) or that belong to a
-        // run before the clock was reset (a frame further ahead than the next one).
+        // run before the clock was reset (a frame further ahead than the next one). It runs once per frame count:
+        // what Hold records after it at the same count is not stale at that count, and Press makes it run again.
         private static void Forget()
         {
             int now = Time.frameCount;
+            if (now == forgottenAt) return;
+            forgottenAt = now;
             Drop(pressedFor, frame => frame < now || frame > now + 1);
             Drop(heldFrom, frame => frame > now + 1);
         }

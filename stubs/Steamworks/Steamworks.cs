@@ -39,17 +39,14 @@ namespace Steamworks
     {
         public delegate void DispatchDelegate(T param);
 
-        private readonly DispatchDelegate func;
-
-        private Callback(DispatchDelegate func)
+        private Callback()
         {
-            this.func = func;
         }
 
-        // Registers the handler; without Steam it is never called.
+        // Without Steam the handler is never called, so it is not kept.
         public static Callback<T> Create(DispatchDelegate func)
         {
-            return new Callback<T>(func);
+            return new Callback<T>();
         }
     }
 

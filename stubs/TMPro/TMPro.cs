@@ -12,7 +12,7 @@ namespace TMPro
 
     public abstract class TMP_Text : MaskableGraphic
     {
-        public virtual string text { get; set; } = "";
+        public string text { get; set; } = "";
 
         public TMP_FontAsset font { get; set; }
 

@@ -37,15 +37,8 @@ namespace ES3Internal
             byObject.Clear();
         }
 
-        /// <summary>The id of a registered object, or null.</summary>
-        public static string GetId(UnityEngine.Object obj)
-        {
-            string id;
-            return !ReferenceEquals(obj, null) && byObject.TryGetValue(obj, out id) ? id : null;
-        }
-
         /// <summary>The registered object with this id, or null (also when it has been destroyed).</summary>
-        public static UnityEngine.Object Get(string id)
+        internal static UnityEngine.Object Get(string id)
         {
             UnityEngine.Object obj;
             if (id == null || !byId.TryGetValue(id, out obj) || obj == null)
@@ -56,8 +49,8 @@ namespace ES3Internal
         /// <summary>Registers an object made at run time (a component saved by value) under a new unique id.</summary>
         internal static string AddRuntime(UnityEngine.Object obj)
         {
-            var id = GetId(obj);
-            if (id != null)
+            string id;
+            if (byObject.TryGetValue(obj, out id))
                 return id;
             id = "~" + Guid.NewGuid().ToString("N");
             Register(obj, id);

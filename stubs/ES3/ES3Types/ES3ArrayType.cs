@@ -22,10 +22,7 @@ namespace ES3Types
 
         public override void Write(object obj, ES3Writer writer)
         {
-            var array = new JArray();
-            foreach (var item in (Array)obj)
-                array.Add(ES3Writer.ToToken(item, ElementType));
-            writer.WriteToken(array);
+            writer.WriteToken(ES3Writer.ToArrayToken((Array)obj, ElementType));
         }
 
         public override object Read<T>(ES3Reader reader)

@@ -30,12 +30,12 @@ namespace ES3Types
 
         public override object Read<T>(ES3Reader reader)
         {
-            var id = reader.ReadInternal(ES3Writer.RefKey);
-            var component = ES3ReferenceMgr.Get(id) as Component;
-            if (component == null || !type.IsInstanceOfType(component))
+            var component = (Component)reader.ReadRef(type);
+            if (component == null)
             {
                 var gameObject = new GameObject(reader.ReadInternal(ES3Writer.NameKey) ?? type.Name);
                 component = gameObject.AddComponent(type);
+                var id = reader.ReadInternal(ES3Writer.RefKey);
                 if (id != null)
                     ES3ReferenceMgr.Register(component, id);
             }

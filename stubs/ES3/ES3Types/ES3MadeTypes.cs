@@ -36,21 +36,18 @@ namespace ES3Types
 
         public override void Write(object obj, ES3Writer writer)
         {
-            var array = new JArray();
-            foreach (var item in (IList)obj)
-                array.Add(ES3Writer.ToToken(item, elementType));
-            writer.WriteToken(array);
+            writer.WriteToken(ES3Writer.ToArrayToken((IList)obj, elementType));
         }
 
         public override object Read<T>(ES3Reader reader)
         {
             var list = (IList)Activator.CreateInstance(type);
             var items = reader.token as JArray ?? new JArray();
-            var elementIsValue = type.GetGenericArguments()[0].IsValueType;
+            var itemType = type.GetGenericArguments()[0];
             foreach (var item in items)
             {
                 var value = ES3Reader.ReadValue<object>(item, elementType);
-                list.Add(value == null && elementIsValue ? Activator.CreateInstance(type.GetGenericArguments()[0]) : value);
+                list.Add(value == null && itemType.IsValueType ? Activator.CreateInstance(itemType) : value);
             }
             return list;
         }
@@ -102,13 +99,12 @@ namespace ES3Types
         public override void Write(object obj, ES3Writer writer)
         {
             var asset = (UnityEngine.Object)obj;
-            writer.WriteRef(ES3ReferenceMgr.GetId(asset) ?? ES3ReferenceMgr.Add(asset));
+            writer.WriteRef(ES3ReferenceMgr.Add(asset));
         }
 
         public override object Read<T>(ES3Reader reader)
         {
-            var obj = ES3ReferenceMgr.Get(reader.ReadInternal(ES3Writer.RefKey));
-            return obj != null && type.IsInstanceOfType(obj) ? obj : null;
+            return reader.ReadRef(type);
         }
     }
 

@@ -20,14 +20,14 @@ namespace ES3Types
         public override void Write(object obj, ES3Writer writer)
         {
             var asset = (UnityEngine.Object)obj;
-            writer.WriteRef(ES3ReferenceMgr.GetId(asset) ?? ES3ReferenceMgr.Add(asset));
+            writer.WriteRef(ES3ReferenceMgr.Add(asset));
             WriteScriptableObject(obj, writer);
         }
 
         public override object Read<T>(ES3Reader reader)
         {
-            var obj = ES3ReferenceMgr.Get(reader.ReadInternal(ES3Writer.RefKey));
-            if (obj == null || !type.IsInstanceOfType(obj))
+            var obj = reader.ReadRef(type);
+            if (obj == null)
                 return null;
             ReadScriptableObject<T>(reader, obj);
             return obj;

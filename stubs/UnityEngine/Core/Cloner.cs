@@ -82,7 +82,6 @@ namespace UnityEngine
                 var dt = (Transform)dst;
                 dt.m_LocalPosition = st.m_LocalPosition;
                 dt.m_LocalScale = st.m_LocalScale;
-                dt.m_LocalRotation = st.m_LocalRotation;
                 if (st is RectTransform srt) ((RectTransform)dt).m_SizeDelta = srt.m_SizeDelta;
                 return;
             }
@@ -119,7 +118,7 @@ namespace UnityEngine
                 bool standIn = t.Assembly == StandInAssembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsLiteral) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsLiteral) continue;
                     if (!standIn && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))) continue;
                     list.Add(f);
                 }
@@ -155,21 +154,11 @@ namespace UnityEngine
         private static object NormalizeValue(object v, Type ft, int depth)
         {
             if (ft == typeof(string)) return v ?? "";
-            if (ft.IsArray && ft.GetArrayRank() == 1)
+            bool isArray = ft.IsArray && ft.GetArrayRank() == 1;
+            if (isArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
             {
-                Type et = ft.GetElementType();
-                if (v == null) return Array.CreateInstance(et, 0);
-                if (et == typeof(string) || IsSerializableClass(et))
-                {
-                    var a = (Array)v;
-                    for (int i = 0; i < a.Length; i++) a.SetValue(NormalizeValue(a.GetValue(i), et, depth + 1), i);
-                }
-                return v;
-            }
-            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                Type et = ft.GetGenericArguments()[0];
-                if (v == null) return Activator.CreateInstance(ft);
+                Type et = isArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                if (v == null) return isArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft);
                 if (et == typeof(string) || IsSerializableClass(et))
                 {
                     var l = (IList)v;

@@ -286,6 +286,6 @@ namespace UnityEngine
         // Both ends inclusive.
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
 
-        public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
+        internal static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
     }
 }

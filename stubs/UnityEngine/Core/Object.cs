@@ -32,15 +32,13 @@ namespace UnityEngine
             }
         }
 
-        internal bool IsAlive => !m_Destroyed;
-
         private static bool CompareBaseObjects(Object lhs, Object rhs)
         {
             bool lhsNull = (object)lhs == null;
             bool rhsNull = (object)rhs == null;
             if (lhsNull && rhsNull) return true;
-            if (rhsNull) return !lhs.IsAlive;
-            if (lhsNull) return !rhs.IsAlive;
+            if (rhsNull) return lhs.m_Destroyed;
+            if (lhsNull) return rhs.m_Destroyed;
             return ReferenceEquals(lhs, rhs);
         }
 
@@ -87,14 +85,7 @@ namespace UnityEngine
         internal bool m_DontDestroyOnLoad;
         private string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool rectTransform)
         {
@@ -143,14 +134,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in m_Components)
-                if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -165,7 +148,7 @@ namespace UnityEngine
             if (!includeInactive && !go.activeInHierarchy) return;
             foreach (Component c in go.m_Components)
                 if (c is T t) list.Add(t);
-            foreach (Transform child in go.transform.m_Children.ToArray())
+            foreach (Transform child in go.transform.m_Children)
                 Collect(child.m_GameObject, includeInactive, list);
         }
 
@@ -193,7 +176,7 @@ namespace UnityEngine
         // Active objects only, searched by name through every root in hierarchy order.
         public static GameObject Find(string name)
         {
-            foreach (GameObject root in Runtime.s_Roots.ToArray())
+            foreach (GameObject root in Runtime.s_Roots)
             {
                 GameObject found = FindIn(root, name);
                 if ((object)found != null) return found;
@@ -222,7 +205,6 @@ namespace UnityEngine
         public Transform transform => (object)m_GameObject == null ? null : m_GameObject.transform;
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
@@ -234,19 +216,13 @@ namespace UnityEngine
         internal List<Transform> m_Children = new List<Transform>();
         internal Vector3 m_LocalPosition;
         internal Vector3 m_LocalScale = Vector3.one;
-        internal Quaternion m_LocalRotation = Quaternion.identity;
 
         protected internal Transform() { }
 
-        public Transform parent
-        {
-            get => m_Parent;
-            set => SetParent(value, true);
-        }
+        public Transform parent => m_Parent;
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
-
-        public void SetParent(Transform parent, bool worldPositionStays)
+        // The world position and scale stay, as with the engine's default.
+        public void SetParent(Transform parent)
         {
             if (ReferenceEquals(parent, m_Parent)) return;
             for (Transform t = parent; (object)t != null; t = t.m_Parent)
@@ -254,12 +230,9 @@ namespace UnityEngine
             Vector3 wpos = position;
             Vector3 wscale = lossyScale;
             Runtime.Reparent(this, parent);
-            if (worldPositionStays)
-            {
-                position = wpos;
-                Vector3 ps = (object)m_Parent == null ? Vector3.one : m_Parent.lossyScale;
-                m_LocalScale = new Vector3(Div(wscale.x, ps.x), Div(wscale.y, ps.y), Div(wscale.z, ps.z));
-            }
+            position = wpos;
+            Vector3 ps = (object)m_Parent == null ? Vector3.one : m_Parent.lossyScale;
+            m_LocalScale = new Vector3(Div(wscale.x, ps.x), Div(wscale.y, ps.y), Div(wscale.z, ps.z));
             Runtime.SyncTree(m_GameObject);
         }
 
@@ -338,7 +311,6 @@ namespace UnityEngine
         internal bool m_EnabledState;
         internal bool m_Started;
         internal bool m_Pending;
-        internal long m_Order;
 
         public bool enabled
         {

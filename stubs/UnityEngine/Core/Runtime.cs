@@ -36,20 +36,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitUntil : YieldInstruction
-    {
-        internal readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-    }
-
-    public sealed class WaitWhile : YieldInstruction
-    {
-        internal readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-    }
-
     // What the host (console start or tests) uses to drive the engine stand-in.
     public static class EngineHost
     {
@@ -88,14 +74,6 @@ namespace UnityEngine
         }
 
         public static void Seed(int seed) => Random.Seed(seed);
-
-        // Hooks for other stand-ins (input, video...): at the start of each frame after time advances, and after
-        // Update and coroutines, before deferred destroys and scene loads.
-        internal static event Action FrameBegin;
-        internal static event Action FrameEnd;
-
-        internal static void RaiseFrameBegin() => FrameBegin?.Invoke();
-        internal static void RaiseFrameEnd() => FrameEnd?.Invoke();
     }
 
     internal static class Runtime
@@ -112,10 +90,8 @@ namespace UnityEngine
         internal static List<Object> s_Built = new List<Object>();
         internal static readonly List<AsyncOperation> s_PendingOps = new List<AsyncOperation>();
         internal static string s_PendingLoad;
-        internal static string s_ActiveScene = "";
         internal static int s_BuildDepth;
         internal static bool s_InFrame;
-        internal static long s_NextOrder;
 
         internal static double s_Time;
         internal static double s_UnscaledTime;
@@ -163,7 +139,6 @@ namespace UnityEngine
             go.m_Components.Add(c);
             if (c is Behaviour b)
             {
-                b.m_Order = s_NextOrder++;
                 s_Behaviours.Add(b);
                 if (s_BuildDepth > 0)
                 {
@@ -180,7 +155,6 @@ namespace UnityEngine
             nt.m_GameObject = go;
             nt.m_LocalPosition = old.m_LocalPosition;
             nt.m_LocalScale = old.m_LocalScale;
-            nt.m_LocalRotation = old.m_LocalRotation;
             nt.m_Parent = old.m_Parent;
             nt.m_Children = old.m_Children;
             foreach (Transform child in nt.m_Children) child.m_Parent = nt;
@@ -367,15 +341,12 @@ namespace UnityEngine
             var all = new List<GameObject>();
             CollectTree(root, all);
             foreach (GameObject go in all)
-            {
-                StopCoroutinesOf(go);
                 foreach (Component c in go.m_Components.ToArray())
                     if (c is Behaviour b && b.m_EnabledState && !b.m_Destroyed)
                     {
                         b.m_EnabledState = false;
                         SendMessage(b, "OnDisable");
                     }
-            }
             foreach (GameObject go in all)
                 foreach (Component c in go.m_Components.ToArray())
                     if (c is Behaviour b && b.m_Awoken && !b.m_Destroyed) SendMessage(b, "OnDestroy");
@@ -421,20 +392,17 @@ namespace UnityEngine
         internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return;
-            foreach (Coroutine co in s_Coroutines.ToArray())
-                if (!co.Finished && ReferenceEquals(co.m_Owner, owner) && ReferenceEquals(co.m_Root, routine)) co.m_Stopped = true;
+            StopCoroutines(co => ReferenceEquals(co.m_Owner, owner) && ReferenceEquals(co.m_Root, routine));
         }
 
-        private static void StopCoroutinesOf(GameObject go)
-        {
-            foreach (Coroutine co in s_Coroutines)
-                if (!co.Finished && ReferenceEquals(co.m_Owner.m_GameObject, go)) co.m_Stopped = true;
-        }
+        private static void StopCoroutinesOf(GameObject go) => StopCoroutines(co => ReferenceEquals(co.m_Owner.m_GameObject, go));
 
-        private static void StopCoroutinesOf(MonoBehaviour mb)
+        private static void StopCoroutinesOf(MonoBehaviour mb) => StopCoroutines(co => ReferenceEquals(co.m_Owner, mb));
+
+        private static void StopCoroutines(Predicate<Coroutine> which)
         {
             foreach (Coroutine co in s_Coroutines)
-                if (!co.Finished && ReferenceEquals(co.m_Owner, mb)) co.m_Stopped = true;
+                if (!co.Finished && which(co)) co.m_Stopped = true;
         }
 
         // Runs the coroutine until it waits for something that is not yet the case.
@@ -483,14 +451,6 @@ namespace UnityEngine
                         co.m_Wait = w;
                         co.m_WaitUntilTime = s_Time + w.m_Seconds;
                         return;
-                    case WaitUntil wu:
-                        if (Check(co, wu.m_Predicate, true)) continue;
-                        co.m_Wait = wu;
-                        return;
-                    case WaitWhile ww:
-                        if (Check(co, ww.m_Predicate, false)) continue;
-                        co.m_Wait = ww;
-                        return;
                     case AsyncOperation op:
                         if (op.isDone) continue;
                         co.m_Wait = op;
@@ -499,20 +459,6 @@ namespace UnityEngine
                         co.m_Wait = null;
                         return;
                 }
-            }
-        }
-
-        private static bool Check(Coroutine co, Func<bool> predicate, bool until)
-        {
-            try
-            {
-                return predicate() == until;
-            }
-            catch (Exception e)
-            {
-                Report(e);
-                co.m_Stopped = true;
-                return false;
             }
         }
 
@@ -539,14 +485,11 @@ namespace UnityEngine
                 {
                     case null: ready = true; break;
                     case WaitForSeconds _: ready = s_Time >= co.m_WaitUntilTime - 1e-7; break;
-                    case WaitUntil wu: ready = Check(co, wu.m_Predicate, true); break;
-                    case WaitWhile ww: ready = Check(co, ww.m_Predicate, false); break;
                     case AsyncOperation op: ready = op.isDone; break;
                     default: ready = false; break;
                 }
-                if (ready && !co.Finished) Advance(co);
+                if (ready) Advance(co);
             }
-            s_Coroutines.RemoveAll(c => c.Finished);
         }
 
         // ---- frame ----
@@ -559,7 +502,6 @@ namespace UnityEngine
                 s_FrameCount++;
                 s_Time += FrameTime * s_TimeScale;
                 s_UnscaledTime += FrameTime;
-                EngineHost.RaiseFrameBegin();
 
                 Behaviour[] snapshot = s_Behaviours.ToArray();
                 foreach (Behaviour b in snapshot)
@@ -574,7 +516,6 @@ namespace UnityEngine
                     SendMessage(b, "Update");
                 }
                 ResumeCoroutines();
-                EngineHost.RaiseFrameEnd();
             }
             finally
             {
@@ -619,7 +560,6 @@ namespace UnityEngine
             foreach (GameObject root in s_Roots.ToArray())
                 if (!root.m_DontDestroyOnLoad) DestroyNow(root);
             FlushDestroys();
-            s_ActiveScene = name;
             try
             {
                 Build(build);
@@ -654,7 +594,6 @@ namespace UnityEngine
             s_PendingOps.Clear();
             s_PendingLoad = null;
             s_Scenes.Clear();
-            s_ActiveScene = "";
             s_BuildDepth = 0;
             s_InFrame = false;
             s_Time = 0;

@@ -12,8 +12,8 @@ namespace UnityEngine
         public static float deltaTime => Runtime.FrameTime * Runtime.s_TimeScale;
         public static float unscaledDeltaTime => Runtime.FrameTime;
         public static float time => (float)Runtime.s_Time;
-        public static float unscaledTime => (float)Runtime.s_UnscaledTime;
-        public static int frameCount => Runtime.s_FrameCount;
+        internal static float unscaledTime => (float)Runtime.s_UnscaledTime;
+        internal static int frameCount => Runtime.s_FrameCount;
 
         public static float timeScale
         {
@@ -78,9 +78,7 @@ namespace UnityEngine
     {
         private readonly string m_Text;
 
-        public TextAsset() : this("") { }
-
-        public TextAsset(string text) { m_Text = text ?? ""; }
+        internal TextAsset(string text) { m_Text = text; }
 
         public string text => m_Text;
 
@@ -148,18 +146,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class TextAreaAttribute : Attribute
     {
-        public readonly int minLines;
-        public readonly int maxLines;
-
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class MinAttribute : Attribute
     {
-        public readonly float min;
-
-        public MinAttribute(float min) { this.min = min; }
+        public MinAttribute(float min) { }
     }
 }
 

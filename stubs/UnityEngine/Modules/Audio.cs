@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's audio classes (AudioSource, AudioClip, AudioSettings, AudioReverbFilter) and the
-// UnityEngine.Audio namespace (engine not available here). No sound is made: a source counts as playing from
+// Stand-in for UnityEngine's audio classes (AudioSource, AudioClip, AudioSettings, AudioReverbFilter; engine not
+// available here). No sound is made: a source counts as playing from
 // Play until its clip's length has passed in simulated time, or until Stop.
 namespace UnityEngine
 {
@@ -68,14 +68,6 @@ namespace UnityEngine
     }
 
     public class AudioReverbFilter : Behaviour
-    {
-    }
-}
-
-namespace UnityEngine.Audio
-{
-    // Only named in a using directive; this keeps the namespace declared.
-    internal static class AudioNamespace
     {
     }
 }

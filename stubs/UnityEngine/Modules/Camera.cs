@@ -10,9 +10,9 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Object found in Resources.FindObjectsOfTypeAll(typeof(Camera)))
+                foreach (Behaviour behaviour in Runtime.s_Behaviours)
                 {
-                    Camera camera = found as Camera;
+                    Camera camera = behaviour as Camera;
                     if (camera != null && camera.enabled && camera.gameObject.activeInHierarchy && camera.gameObject.CompareTag("MainCamera"))
                     {
                         return camera;

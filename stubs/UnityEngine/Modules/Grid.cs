@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine's GridLayout and Grid (engine not available here): a rectangular grid whose
-// cell positions follow cellSize, cellGap and the object's position (rotation and scale are not applied).
+// Stand-in for UnityEngine's GridLayout and Grid (engine not available here): a rectangular grid of cells of
+// size 1 whose cell positions follow cellGap and the object's position (rotation and scale are not applied).
 namespace UnityEngine
 {
     public class GridLayout : Behaviour
     {
-        protected virtual Vector3 CellStep => new Vector3(1, 1, 0);
+        internal virtual Vector3 CellStep => new Vector3(1, 1, 0);
 
         public Vector3 CellToWorld(Vector3Int cellPosition)
         {
@@ -16,10 +16,8 @@ namespace UnityEngine
 
     public class Grid : GridLayout
     {
-        public Vector3 cellSize { get; set; } = new Vector3(1, 1, 0);
-
         public Vector3 cellGap { get; set; }
 
-        protected override Vector3 CellStep => new Vector3(cellSize.x + cellGap.x, cellSize.y + cellGap.y, cellSize.z + cellGap.z);
+        internal override Vector3 CellStep => base.CellStep + cellGap;
     }
 }

@@ -10,9 +10,9 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; protected set; }
+        public int width { get; protected set; }
 
-        public virtual int height { get; protected set; }
+        public int height { get; protected set; }
 
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }

@@ -17,12 +17,12 @@ namespace UnityEngine.Tilemaps
         private readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
 
         // Cell positions follow the parent Grid, as in the engine.
-        protected override Vector3 CellStep
+        internal override Vector3 CellStep
         {
             get
             {
                 Grid grid = GetComponentInParent<Grid>();
-                return grid != null ? new Vector3(grid.cellSize.x + grid.cellGap.x, grid.cellSize.y + grid.cellGap.y, grid.cellSize.z + grid.cellGap.z) : base.CellStep;
+                return grid != null ? grid.CellStep : base.CellStep;
             }
         }
 

@@ -9,13 +9,11 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         // As in the engine: the last EventSystem enabled.
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; private set; }
 
-        private GameObject selected;
-
+        // Nothing is selectable here, so the selection is not kept.
         public void SetSelectedGameObject(GameObject selected)
         {
-            this.selected = selected;
         }
 
         private void OnEnable()
@@ -37,7 +35,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : EventSystems.UIBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
+        public Color color { get; set; } = Color.white;
 
         // A graphic's object has a RectTransform, as the engine's RequireComponent gives it.
         public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animations, UnityEngine.Assertions and UnityEngine.Windows (engine not available here):
+// Stand-in for UnityEngine.Animations, UnityEngine.Assertions, UnityEngine.Audio and UnityEngine.Windows (engine not available here):
 // the code only names them in using directives, so each namespace is declared with an internal placeholder.
 namespace UnityEngine.Animations
 {
@@ -10,6 +10,13 @@ namespace UnityEngine.Animations
 namespace UnityEngine.Assertions
 {
     internal static class AssertionsNamespace
+    {
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    internal static class AudioNamespace
     {
     }
 }
