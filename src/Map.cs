@@ -99,65 +99,17 @@ public class Map : MonoBehaviour
 
     public string MapName => Localize.Get(mapName, Local.OTHER);
 
-    public Grid Grid
-    {
-        get
-        {
-            if (grid == null)
-            {
-                grid = GetComponent<Grid>();
-            }
-            return grid;
-        }
-    }
+    public Grid Grid => grid;
 
-    public TrapTile TrapTile
-    {
-        get
-        {
-            if (trapTile == null)
-            {
-                trapTile = FindChild<TrapTile>();
-            }
-            return trapTile;
-        }
-    }
+    public TrapTile TrapTile => trapTile;
 
-    public InRoomTile InRoomTile
-    {
-        get
-        {
-            if (inRoomTile == null)
-            {
-                inRoomTile = FindChild<InRoomTile>();
-            }
-            return inRoomTile;
-        }
-    }
-
-    private MapEventTileManager MapEventTileManager
-    {
-        get
-        {
-            if (mapEventTileManager == null)
-            {
-                mapEventTileManager = FindChild<MapEventTileManager>();
-            }
-            return mapEventTileManager;
-        }
-    }
+    public InRoomTile InRoomTile => inRoomTile;
 
     private RPGSceneManager RPGSceneManager => manager == null ? null : manager.RPGSceneManager;
 
     public bool IsOnLight => lightTrigger != null ? lightTrigger.IsOnLight(RPGSceneManager) : isOnLight;
 
     public bool IsEnableExit => mapEnableExit != null ? mapEnableExit.IsEnableExit(RPGSceneManager) : isEnableExit;
-
-    private T FindChild<T>()
-    {
-        T[] components = GetComponentsInChildren<T>(true);
-        return components.Length > 0 ? components[0] : default(T);
-    }
 
     /// <summary>
     /// Sets the floor up: NPCs (moved to posNPC, then initialised when this is the active map),
@@ -180,12 +132,12 @@ public class Map : MonoBehaviour
             }
         }
 
-        if (MapEventTileManager != null)
+        if (mapEventTileManager != null)
         {
-            MapEventTileManager.InitTile(RPGSceneManager, this, isBrokenEventMass);
+            mapEventTileManager.InitTile(RPGSceneManager, this, isBrokenEventMass);
         }
-        TrapTile.InitTile(isOpenTrap, IsLoop, RPGSceneManager);
-        InRoomTile.InitTile(pos);
+        trapTile.InitTile(isOpenTrap, IsLoop, RPGSceneManager);
+        inRoomTile.InitTile(pos);
 
         // InitNPC may remove an NPC through ActiveMap.DestroyNPC, so only the active map runs it.
         if (manager.ActiveMap == this)
@@ -205,19 +157,19 @@ public class Map : MonoBehaviour
         pos = LoopPos(pos);
 
         Mass mass = new Mass();
-        MapEventTile eventTile = MapEventTileManager != null ? MapEventTileManager.GetEventTile(pos) : null;
+        MapEventTile eventTile = mapEventTileManager != null ? mapEventTileManager.GetEventTile(pos) : null;
         // A broken (destroyed) event tile counts as none.
         mass.mapEventTile = eventTile != null ? eventTile : null;
         mass.character = GetCharacter(pos);
-        mass.isDoor = HasTile(door, pos);
-        mass.trapFlagTile = TrapTile.trapFlagTile.GetTile(pos);
-        mass.trapTile = TrapTile.trapTile.GetTile(pos);
-        mass.trap = TrapTile.GetTrap(mass.trapFlagTile);
-        mass.noneObjTile = noneObjects != null ? noneObjects.GetTile(pos) : null;
-        mass.battleTile = battle != null ? battle.GetTile(pos) : null;
-        mass.isNotEncount = HasTile(notEncount, pos);
+        mass.isDoor = TileAt(door, pos) != null;
+        mass.trapFlagTile = trapTile.trapFlagTile.GetTile(pos);
+        mass.trapTile = trapTile.trapTile.GetTile(pos);
+        mass.trap = trapTile.GetTrap(mass.trapFlagTile);
+        mass.noneObjTile = TileAt(noneObjects, pos);
+        mass.battleTile = TileAt(battle, pos);
+        mass.isNotEncount = TileAt(notEncount, pos) != null;
 
-        bool isFloor = !HasTile(wall, pos) && !mass.isDoor;
+        bool isFloor = TileAt(wall, pos) == null && !mass.isDoor;
         mass.isMovable = isFloor
             && (mass.mapEventTile == null || mass.mapEventTile.IsMovable)
             && mass.character == null;
@@ -233,7 +185,7 @@ public class Map : MonoBehaviour
     /// <summary>
     /// On a looping map every position is taken back into the 20 x 20 grid.
     /// </summary>
-    private Vector3Int LoopPos(Vector3Int pos)
+    internal Vector3Int LoopPos(Vector3Int pos)
     {
         if (IsLoop)
         {
@@ -242,13 +194,13 @@ public class Map : MonoBehaviour
         return new Vector3Int(pos.x, pos.y, 0);
     }
 
-    private static bool HasTile(Tilemap tilemap, Vector3Int pos)
+    private static TileBase TileAt(Tilemap tilemap, Vector3Int pos)
     {
-        return tilemap != null && tilemap.GetTile(pos) != null;
+        return tilemap != null ? tilemap.GetTile(pos) : null;
     }
 
     /// <summary>
-    /// A visible NPC stands on its cell and, while walking, on the cell it walks to.
+    /// The visible NPC on the cell.
     /// </summary>
     private NPC GetCharacter(Vector3Int pos)
     {
@@ -259,7 +211,7 @@ public class Map : MonoBehaviour
             {
                 continue;
             }
-            if (LoopPos(npc.Pos) == pos || (npc.IsMoving && LoopPos(npc.TargetPosInt) == pos))
+            if (IsOn(npc, pos))
             {
                 return npc;
             }
@@ -273,8 +225,15 @@ public class Map : MonoBehaviour
         {
             return false;
         }
-        Player player = RPGSceneManager.Player;
-        return LoopPos(player.Pos) == pos || (player.IsMoving && LoopPos(player.TargetPosInt) == pos);
+        return IsOn(RPGSceneManager.Player, pos);
+    }
+
+    /// <summary>
+    /// A character stands on its cell and, while walking, on the cell it walks to.
+    /// </summary>
+    private bool IsOn(CharacterBase character, Vector3Int pos)
+    {
+        return LoopPos(character.Pos) == pos || (character.IsMoving && LoopPos(character.TargetPosInt) == pos);
     }
 
     public void MoveNPC()
@@ -334,7 +293,7 @@ public class Map : MonoBehaviour
     public void OnBattleTile(Vector3Int pos)
     {
         battleEncounter = null;
-        TileBase tile = battle != null ? battle.GetTile(pos) : null;
+        TileBase tile = TileAt(battle, pos);
         for (int i = 0; i < battleTiles.Count && i < battleEncounters.Count; i++)
         {
             if (tile != null && battleTiles[i] == tile)

@@ -282,10 +282,7 @@ public class MapManager : MonoBehaviour
 
     private void SetMapped(Vector3Int pos)
     {
-        if (activeMap.IsLoop)
-        {
-            pos = new Vector3Int((pos.x % 20 + 20) % 20, (pos.y % 20 + 20) % 20, 0);
-        }
+        pos = activeMap.LoopPos(pos);
         if (pos.x < 0 || pos.x >= 20 || pos.y < 0 || pos.y >= 20)
         {
             return;

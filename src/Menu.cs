@@ -87,7 +87,6 @@ public class Menu : MonoBehaviour
     /// </summary>
     protected virtual void Awake()
     {
-        SetParameter();
         foreach (MenuRoot menuRoot in GetComponentsInChildren<MenuRoot>(true))
         {
             SetupMenuRoot(menuRoot);
@@ -118,23 +117,10 @@ public class Menu : MonoBehaviour
     {
         gameObject.SetActive(true);
         SetParameter();
-        while (_menuRootStack.Count > 0)
-        {
-            _menuRootStack.Pop().Close();
-        }
-        countH = 0;
-        countV = 0;
-        countS = 0;
-        IsLongTap = false;
+        CloseRoots();
+        ResetKeys();
         IsOpen = true;
-
-        if (FirstMenuRoot != null)
-        {
-            SetupMenuRoot(FirstMenuRoot);
-            FirstMenuRoot.IsActive = true;
-            _menuRootStack.Push(FirstMenuRoot);
-            ChangeMenuItem(FirstMenuRoot);
-        }
+        NextMenuRoot(null, FirstMenuRoot);
 
         openCount++;
         StartCoroutine(InputLoopCo(openCount));
@@ -158,21 +144,31 @@ public class Menu : MonoBehaviour
     /// </summary>
     public void Close()
     {
+        CloseRoots();
+        IsOpen = false;
+        ResetKeys();
+        gameObject.SetActive(false);
+    }
+
+    private void CloseRoots()
+    {
         while (_menuRootStack.Count > 0)
         {
             _menuRootStack.Pop().Close();
         }
-        IsOpen = false;
-        IsLongTap = false;
+    }
+
+    private void ResetKeys()
+    {
         countH = 0;
         countV = 0;
         countS = 0;
-        gameObject.SetActive(false);
+        IsLongTap = false;
     }
 
     private IEnumerator InputLoopCo(int open)
     {
-        while (IsOpen && open == openCount)
+        while (true)
         {
             // The wait comes first, so the press that opened the menu is not read again.
             yield return null;
@@ -182,10 +178,7 @@ public class Menu : MonoBehaviour
             }
             if (!IsEnableInput || !PlayerInputManager.IsInputEnable || _menuRootStack.Count == 0)
             {
-                countH = 0;
-                countV = 0;
-                countS = 0;
-                IsLongTap = false;
+                ResetKeys();
                 continue;
             }
             yield return InputCo(_menuRootStack.Peek());
@@ -446,10 +439,10 @@ public class Menu : MonoBehaviour
                 Cancel(current);
                 yield break;
             case MenuItem.Kind.Event:
-                InvokeCallbacks(item);
+                item.Callbacks?.Invoke();
                 break;
             case MenuItem.Kind.EventAndNext:
-                InvokeCallbacks(item);
+                item.Callbacks?.Invoke();
                 // Steps on only if the event left this root current and the menu open.
                 if (IsOpen && CurrentMenuObj == current)
                 {
@@ -458,14 +451,6 @@ public class Menu : MonoBehaviour
                 break;
         }
         yield return current.InputDecideCo();
-    }
-
-    private void InvokeCallbacks(MenuItem item)
-    {
-        if (item.Callbacks != null)
-        {
-            item.Callbacks.Invoke();
-        }
     }
 
     /// <summary>

@@ -111,13 +111,14 @@ public class MenuItem : MonoBehaviour
 
     /// <summary>
     /// Plays the animator state of that name ("Active", "InActive", "Hidden"); items without an
-    /// Animator only remember it.
+    /// Animator only remember it. MenuRoot calls this and ResetAnime only on items active in the
+    /// hierarchy.
     /// </summary>
     public void Anime(string anime)
     {
         currentAnime = anime;
         Animator animator = GetComponent<Animator>();
-        if (animator != null && gameObject.activeInHierarchy)
+        if (animator != null)
         {
             animator.Play(anime);
         }
@@ -129,7 +130,7 @@ public class MenuItem : MonoBehaviour
     public void ResetAnime()
     {
         Animator animator = GetComponent<Animator>();
-        if (animator != null && currentAnime != null && gameObject.activeInHierarchy)
+        if (animator != null && currentAnime != null)
         {
             animator.Play(currentAnime, 0, 0f);
         }
