@@ -72,31 +72,15 @@ public static partial class Scenes
         var command = Ui.Root<BattleMenuRoot>("SelectedCommand", w, window, scene);
         var targetPlayer = Ui.Root<BattlePartyTargetMenuRoot>("TargetPlayer", w, window, scene);
         for (int i = 0; i < 5; i++) Ui.Item(targetPlayer, "Member" + (i + 1), K.NextMenu);
-        var error = Ui.Root<MenuRoot>("BattleError", w, window, scene);
-        Ui.Item(error, "", K.BackMenu);
-        var silence = Ui.Root<MenuRoot>("Silence", w, window, scene);
-        Ui.Item(silence, "MAINMENU_MAGIC_SILENCE", K.BackMenu);
+        var error = Message("BattleError", w, window, scene, "");
+        var silence = Message("Silence", w, window, scene, "MAINMENU_MAGIC_SILENCE");
         var magicClass = Ui.Root<MagicClassMenuRoot>("MagicClass", w, window, scene);
         Ui.Set(magicClass, "isInBattle", true);
         var description = Ui.Text("Description", w);
-        foreach (var cls in new[] { MagicClass.Mage, MagicClass.Priest, MagicClass.Hero })
-        {
-            var number = Ui.Root<BattleMagicMenuRoot>("Number", w, window, scene);
-            number.MagicClass = cls;
-            number.column = 3;
-            for (int i = 0; i < 18; i++) Ui.Item(number, "", K.NextMenu);
-            var mp = new TextMeshProUGUI[6];
-            for (int i = 0; i < 6; i++) mp[i] = Ui.Text("MP" + (i + 1), number.gameObject);
-            Ui.Fields(number, "MenuEnemy", target, "MenuParty", targetPlayer, "ErrorMessage", error, "Description", description,
-                "isInBattle", true, "mpText", mp);
-            Ui.Item(magicClass, cls.ToString(), K.NextMenu, number);
-        }
+        MagicNumbers("Number", w, window, scene, magicClass, "MenuEnemy", target, "MenuParty", targetPlayer, "ErrorMessage", error,
+            "Description", description, "isInBattle", true);
         var itemList = Ui.Root<BattleItemMenu>("ItemList", w, window, scene);
-        for (int i = 0; i < 6; i++)
-        {
-            var row = Ui.Item(itemList, "", K.NextMenu);
-            row.Icon = Ui.Add<SpriteRenderer>("Icon", row.gameObject).gameObject;
-        }
+        for (int i = 0; i < 6; i++) IconRow<MenuItem>(itemList);
         Ui.Fields(itemList, "ItemKindList", new List<ItemKind> { ItemKind.Item }, "MenuEnemy", target, "MenuParty", targetPlayer,
             "Description", description, "scrollBar", ScrollBar(itemList.gameObject));
 

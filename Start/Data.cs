@@ -9,7 +9,6 @@ using UnityEngine;
 /// </summary>
 public static class Data
 {
-    static bool made;
     public static List<ClassParameter> Classes;
     public static List<RaceParameter> Races;
     public static Magic[] MageMagic, PriestMagic, HeroMagic;
@@ -19,7 +18,7 @@ public static class Data
     public static Weapon Sword, OldSword;
     public static Enemy Slime, Ogre;
     public static EncounterEnemies SlimeEncounter, OgreEncounter;
-    public static PlayerImages Images;
+    static PlayerImages Images;
     public static List<Skill> Skills;
     /// <summary>Every asset made here; Easy Save saves them by reference through its table.</summary>
     public static readonly List<UnityEngine.Object> Assets = new List<UnityEngine.Object>();
@@ -27,14 +26,13 @@ public static class Data
     public static void Make()
     {
         // Once per process, as asset files exist once; again only after the host reset destroyed them.
-        if (made && Classes[0] != null)
+        if (Classes != null && Classes[0] != null)
         {
             // Easy Save's reference table belongs to the scene: filled again on every build.
             foreach (var asset in Assets) ES3Internal.ES3ReferenceMgr.Add(asset);
             EnsureEffect();
             return;
         }
-        made = true;
         Assets.Clear();
         ES3Internal.ES3ReferenceMgr.Clear();
 
@@ -55,7 +53,7 @@ public static class Data
         {
             int i = (int)job;
             if (i != Classes.Count) continue;
-            var command = Command(ClassCommandType(job.ToString()), "CLASS_" + job);
+            var command = Command(ClassCommandType(job), "CLASS_" + job);
             // The first classes take anyone; the later ones ask for some bonus points in every stat.
             int need = i >= 5 ? 10 : 0;
             Classes.Add(Ui.Asset<ClassParameter>(job.ToString(), "ClassJob", job, "classJobNameKey", job.ToString(), "descriptionKey", job + "_DESCRIPTION",
@@ -117,22 +115,20 @@ public static class Data
         EnsureEffect();
     }
 
-    static Type ClassCommandType(string job)
+    static Type ClassCommandType(ClassJob job)
     {
         switch (job)
         {
-            case "ゆうしゃ": case "王": return typeof(CommandHero);
-            case "せんし": return typeof(CommandFighter);
-            case "まじゅつし": return typeof(CommandMage);
-            case "そうりょ": return typeof(CommandPriest);
-            case "とうぞく": return typeof(CommandThief);
-            case "たんけんか": return typeof(CommandExplorer);
-            case "にんじゃ": return typeof(CommandNinja);
-            case "さむらい": return typeof(CommandSamurai);
-            case "パラディン": return typeof(CommandPaladin);
-            case "けんじゃ": return typeof(CommandSage);
-            case "けんせい": return typeof(CommandSage2);
-            default: return typeof(CommandFighter);
+            case ClassJob.ゆうしゃ: case ClassJob.王: return typeof(CommandHero);
+            case ClassJob.まじゅつし: return typeof(CommandMage);
+            case ClassJob.そうりょ: return typeof(CommandPriest);
+            case ClassJob.たんけんか: return typeof(CommandExplorer);
+            case ClassJob.にんじゃ: return typeof(CommandNinja);
+            case ClassJob.さむらい: return typeof(CommandSamurai);
+            case ClassJob.パラディン: return typeof(CommandPaladin);
+            case ClassJob.けんじゃ: return typeof(CommandSage);
+            case ClassJob.けんせい: return typeof(CommandSage2);
+            default: return typeof(CommandFighter);   // せんし, and the monsters' row
         }
     }
 
@@ -158,7 +154,7 @@ public static class Data
     /// removes itself when its animation ends. Kept out of play under an inactive holder that
     /// scene loads keep; made again after the host reset destroyed it.
     /// </summary>
-    public static GameObject Effect;
+    static GameObject Effect;
 
     static void EnsureEffect()
     {
@@ -186,9 +182,7 @@ public static class Data
 
     static PlayerImages BlankImages()
     {
-        var images = ScriptableObject.CreateInstance<PlayerImages>();
-        images.name = "BlankImages";
-        Assets.Add(images);
+        var images = Ui.Asset<PlayerImages>("BlankImages");
         foreach (var f in typeof(PlayerImages).GetFields())
         {
             if (f.FieldType == typeof(Sprite)) f.SetValue(images, Blank());
@@ -197,7 +191,7 @@ public static class Data
     }
 
     /// <summary>Six distinct palette colours per race.</summary>
-    public static Color[] Palette(float shift)
+    static Color[] Palette(float shift)
     {
         var colors = new Color[6];
         for (int i = 0; i < colors.Length; i++) colors[i] = new Color(shift, (i + 1) / 8f, 0.5f, 1f);

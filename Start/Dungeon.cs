@@ -107,12 +107,7 @@ public static class Dungeon
     /// <summary>A villager who stands still and says one line when spoken to (decide while facing him).</summary>
     static void Villager(Map floor)
     {
-        var npc = Ui.Add<NPC>("Villager", floor.gameObject);
-        npc.gameObject.AddComponent<Animator>();
-        foreach (var r in new[] { "FieldFrontA", "FieldFrontB", "FieldFrontC", "FieldLeftD", "FieldLeftE", "FieldBackF", "FieldBackG", "FieldBackH" })
-        {
-            Ui.Set(npc, r, Ui.Add<SpriteRenderer>(r, npc.gameObject));
-        }
+        var npc = Scenes.Walker<NPC>("Villager", floor.gameObject);
         Ui.Set(npc, "stop", true);
         npc.Messages = new List<string> { "NPC_VILLAGER_MESSAGE1" };
         npc.transform.position = new Vector3(NpcPos.x + 0.5f, NpcPos.y + 0.6875f, 0);

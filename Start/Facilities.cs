@@ -34,9 +34,8 @@ public static partial class Scenes
             "scrollBar", ScrollBar(go));
         for (int i = 0; i < 6; i++)
         {
-            var item = Ui.Item<BuyMenuItem>(go, "", K.NextMenu);
-            Ui.Fields(item, "Icon", Ui.Add<SpriteRenderer>("Icon", item.gameObject).gameObject,
-                "textMoney", Ui.Text("Money", item.gameObject), "textStock", Ui.Text("Stock", item.gameObject));
+            var item = IconRow<BuyMenuItem>(root);
+            Ui.Fields(item, "textMoney", Ui.Text("Money", item.gameObject), "textStock", Ui.Text("Stock", item.gameObject));
         }
     }
 
@@ -50,8 +49,7 @@ public static partial class Scenes
         var buy = Ui.Root<BuyMenuRoot>("Buy", go, shop, scene);
         var sell = Ui.Root<SellMenuRoot>("Sell", go, shop, scene);
         var number = Ui.Root<ShopItemNumberMenuRoot>("Number", go, shop, scene);
-        var error = Ui.Root<MenuRoot>("ShopError", go, shop, scene);
-        Ui.Item(error, "", K.BackMenu);
+        var error = Message("ShopError", go, shop, scene, "");
 
         Ui.Item(first, "Weapons", K.EventAndNext, buy, buy.SetWeapon);
         Ui.Item(first, "Armour", K.EventAndNext, buy, buy.SetProtection);
@@ -92,9 +90,8 @@ public static partial class Scenes
         Ui.Item(first, "TEMPLE_MENU_CURSE", K.EventAndNext, list, temple.SetTempleTypeCursed);
         Ui.Item(first, "Leave", K.BackMenu);
 
-        for (int i = 0; i < 6; i++) PlayerRow<MenuItemPlayer>(list, "");
-        Ui.Fields(list, "Temple", temple, "statusMenu", StatusMenu("StatusMenu", list.gameObject), "NextMenu", confirm, "ErrorMenu", error,
-            "errorItem", error.MenuItems[0], "menuItemKindDefault", K.NextMenu, "scrollBar", ScrollBar(list.gameObject));
+        Roster(list, error, K.NextMenu);
+        Ui.Fields(list, "Temple", temple, "NextMenu", confirm);
         confirm.Temple = temple;
         Ui.Item(confirm, "TEMPLE_MENU_YES", K.EventAndNext, cured, temple.Cure);
         Ui.Item(confirm, "TEMPLE_MENU_NO", K.BackMenu);

@@ -10,7 +10,7 @@ public static partial class Scenes
     static readonly string[] FieldSprites = { "FieldFrontA", "FieldFrontB", "FieldFrontC", "FieldLeftD", "FieldLeftE", "FieldBackF", "FieldBackG", "FieldBackH" };
 
     /// <summary>A walking character: an Animator and the eight field sprites.</summary>
-    static T Walker<T>(string name, GameObject parent) where T : CharacterBase
+    public static T Walker<T>(string name, GameObject parent) where T : CharacterBase
     {
         var c = Ui.Add<T>(name, parent);
         c.gameObject.AddComponent<Animator>();
@@ -18,6 +18,7 @@ public static partial class Scenes
         return c;
     }
 
+    /// <summary>A blank icon for each condition.</summary>
     static List<Sprite> ConditionSprites()
     {
         var list = new List<Sprite>();

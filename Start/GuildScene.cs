@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using K = MenuItem.Kind;
 
 /// <summary>The guild: the brave item's message, character making (race, name, points, class, colour) and party forming.</summary>
@@ -15,23 +16,61 @@ public static partial class Scenes
         var statusObj = Ui.Obj("statusObj", go);
         var magicObj = Ui.Obj("magicObj", go, false);
         var skillObj = Ui.Obj("skillObj", go, false);
-        Ui.Fields(status, "statusObj", statusObj, "expObj", Ui.Obj("expObj", go), "equipObj", Ui.Obj("equipObj", go), "magicObj", magicObj, "skillObj", skillObj);
+        var expObj = Ui.Obj("expObj", go);
+        var equipObj = Ui.Obj("equipObj", go);
+        Ui.Fields(status, "statusObj", statusObj, "expObj", expObj, "equipObj", equipObj, "magicObj", magicObj, "skillObj", skillObj);
         foreach (var f in new[] { "textStatus", "caption1", "status1", "status2", "status3", "status4", "status5", "status6", "status7", "status8" })
             Ui.Set(status, f, Ui.Text(f, statusObj));
-        Ui.Fields(status, "textExp", Ui.Text("textExp", (GameObject)Ui.Get(status, "expObj")), "caption2", Ui.Text("caption2", (GameObject)Ui.Get(status, "expObj")),
-            "textSoubi", Ui.Text("textSoubi", (GameObject)Ui.Get(status, "equipObj")), "caption3", Ui.Text("caption3", (GameObject)Ui.Get(status, "equipObj")),
+        Ui.Fields(status, "textExp", Ui.Text("textExp", expObj), "caption2", Ui.Text("caption2", expObj),
+            "textSoubi", Ui.Text("textSoubi", equipObj), "caption3", Ui.Text("caption3", equipObj),
             "captionMagic", Ui.Text("captionMagic", magicObj), "statusMagic", Ui.Text("statusMagic", magicObj),
             "captionSkill", Ui.Text("captionSkill", skillObj), "statusSkill1", Ui.Text("statusSkill1", skillObj),
             "statusSkill2", Ui.Text("statusSkill2", skillObj), "statusSkill3", Ui.Text("statusSkill3", skillObj));
         return Ui.Fill(status);
     }
 
-    static T PlayerRow<T>(MenuRoot root, string text) where T : MenuItemPlayer
+    /// <summary>A list row with an icon beside its text.</summary>
+    static T IconRow<T>(MenuRoot root, MenuRoot target = null) where T : MenuItem
     {
-        var row = Ui.Item<T>(root.gameObject, text, K.NextMenu);
+        var row = Ui.Item<T>(root.gameObject, "", K.NextMenu, target);
         row.Icon = Ui.Add<SpriteRenderer>("Icon", row.gameObject).gameObject;
-        Ui.Set(row, "levelTextGUI", Ui.Text("Level", row.gameObject));
         return row;
+    }
+
+    /// <summary>Rows of members: icon, name and level.</summary>
+    static void PlayerRows(MenuRoot root, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            var row = IconRow<MenuItemPlayer>(root);
+            Ui.Set(row, "levelTextGUI", Ui.Text("Level", row.gameObject));
+        }
+    }
+
+    /// <summary>The roster of a member's action: six rows, the member's status beside them, a message for one refused.</summary>
+    static void Roster(MenuRoot root, MenuRoot error, K kind)
+    {
+        PlayerRows(root, 6);
+        Ui.Fields(root, "statusMenu", StatusMenu("StatusMenu", root.gameObject), "ErrorMenu", error, "errorItem", error.MenuItems[0],
+            "menuItemKindDefault", kind, "scrollBar", ScrollBar(root.gameObject));
+    }
+
+    /// <summary>The classes a character may take (up to eight after the first), one row each.</summary>
+    static void ClassRows(MenuRoot root)
+    {
+        for (int i = 1; i < Data.Classes.Count && i <= 8; i++) Ui.Item(root, "", K.NextMenu);
+    }
+
+    /// <summary>The six colours, each row with its image.</summary>
+    static void Colors(CharaColorMenuRoot root, K kind, MenuRoot target, params UnityAction[] callbacks)
+    {
+        var images = new BattlePlayerImage[6];
+        for (int i = 0; i < 6; i++)
+        {
+            Ui.Item(root, "COLOR" + (i + 1), kind, target, callbacks);
+            images[i] = PlayerImage("Image" + (i + 1), root.gameObject);
+        }
+        Ui.Set(root, "battlePlayerImages", images);
     }
 
     static MenuRoot Message(string name, GameObject parent, Menu menu, RPGSceneManager scene, string text)
@@ -74,19 +113,19 @@ public static partial class Scenes
 
         // Race, then the name entry (page tabs and grid), then the bonus points.
         var param = Ui.Add<CharaMakeParam>("CharaMakeParam", go);
-        foreach (var stat in new[] { "STR", "VIT", "AGI", "IQ", "PIE", "LUC" }) Ui.Item<MenuItem>(param.gameObject, "", K.Event);
+        var stats = new List<string> { "STR", "VIT", "AGI", "IQ", "PIE", "LUC" };
+        foreach (var _ in stats) Ui.Item<MenuItem>(param.gameObject, "", K.Event);
         for (int i = 0; i < 3; i++) Ui.Item(race, Data.Races[i].name, K.NextMenu);   // the three playable races
         Ui.Fields(race, "CharaMake", make, "CharaMakeParam", param, "description", Ui.Text("Description", race.gameObject), "skill", Ui.Text("Skill", race.gameObject));
         var nameInput = NameEntry(go, make, scene, point);
 
-        foreach (var stat in new[] { "STR", "VIT", "AGI", "IQ", "PIE", "LUC" }) Ui.Item(point, stat, K.NextMenu);
+        foreach (var stat in stats) Ui.Item(point, stat, K.NextMenu);
         Ui.Fields(point, "CharaClassMenuRoot", cls, "charaName", Ui.Text("CharaName", point.gameObject),
-            "paramNameKey", new List<string> { "STR", "VIT", "AGI", "IQ", "PIE", "LUC" },
-            "paramDescriptionKey", new List<string> { "STR_DESCRIPTION", "VIT_DESCRIPTION", "AGI_DESCRIPTION", "IQ_DESCRIPTION", "PIE_DESCRIPTION", "LUC_DESCRIPTION" },
+            "paramNameKey", stats, "paramDescriptionKey", stats.ConvertAll(s => s + "_DESCRIPTION"),
             "race", Ui.Text("Race", point.gameObject), "CharaMakeParam", param, "description", Ui.Text("Description", point.gameObject),
             "MoveTarget", cls, "MoveTargetError", pointError);
 
-        for (int i = 1; i < Data.Classes.Count && i <= 8; i++) Ui.Item(cls, "", K.NextMenu);
+        ClassRows(cls);
         Ui.Fields(cls, "InitParameterManager", parameters, "ClassStatusMenuRoot", classStatus, "BonusPointMenuRoot", point,
             "charaColorMenuRoot", color, "description", Ui.Text("Description", cls.gameObject), "skill", Ui.Text("Skill", cls.gameObject),
             "MoveTarget", color, "MoveTargetError", classError);
@@ -95,13 +134,7 @@ public static partial class Scenes
         Ui.Set(classStatus, "icons", new List<SpriteRenderer> { Ui.Add<SpriteRenderer>("Icon", classStatus.gameObject) });
         Ui.Fill(classStatus);
 
-        var colorImages = new BattlePlayerImage[6];
-        for (int i = 0; i < 6; i++)
-        {
-            Ui.Item(color, "COLOR" + (i + 1), K.NextMenu, confirm);
-            colorImages[i] = PlayerImage("Image" + (i + 1), color.gameObject);
-        }
-        Ui.Set(color, "battlePlayerImages", colorImages);
+        Colors(color, K.NextMenu, confirm);
 
         Ui.Item(confirm, "GUILD_MENU_YES", K.EventAndNext, statusRoot, make.GenerateCharacter, make.CharaMakeSE);
         Ui.Item(confirm, "GUILD_MENU_NO", K.Event, null, make.CancelCharaMake);
@@ -110,8 +143,8 @@ public static partial class Scenes
 
         // Party forming: the roster (left) and the party (right); a member's actions.
         var partyMake = Ui.Add<PartyMake>("PartyMakeControl", go);
-        for (int i = 0; i < 6; i++) PlayerRow<MenuItemPlayer>(partyRoot, "");
-        for (int i = 0; i < 5; i++) PlayerRow<MenuItemPlayer>(nowParty, "");
+        PlayerRows(partyRoot, 6);
+        PlayerRows(nowParty, 5);
         Ui.Fields(partyRoot, "partyMake", partyMake, "NextMenu", forming, "PartyMenu", nowParty, "errorItem", partyError.MenuItems[0],
             "scrollBar", ScrollBar(partyRoot.gameObject));
         Ui.Fields(nowParty, "partyMake", partyMake, "NextMenu", nowForming, "errorItem", nowPartyError.MenuItems[0]);
@@ -147,11 +180,10 @@ public static partial class Scenes
         var changeError = Message("ClassChangeError", go, make, scene, "");
         var selectError = Message("SelectClassChangeError", go, make, scene, "");
         var classChange = Ui.Add<ClassChange>("ClassChangeControl", go);
-        for (int i = 0; i < 6; i++) PlayerRow<MenuItemPlayer>(change, "");
-        Ui.Fields(change, "classChange", classChange, "statusMenu", StatusMenu("StatusMenu", change.gameObject), "classJobMenuRoot", select,
-            "newClassParamText", Ui.Text("NewClassParam", change.gameObject), "NextMenu", select, "ErrorMenu", changeError,
-            "errorItem", changeError.MenuItems[0], "menuItemKindDefault", K.NextMenu, "scrollBar", ScrollBar(change.gameObject));
-        for (int i = 1; i < Data.Classes.Count && i <= 8; i++) Ui.Item(select, "", K.NextMenu);
+        Roster(change, changeError, K.NextMenu);
+        Ui.Fields(change, "classChange", classChange, "classJobMenuRoot", select, "newClassParamText", Ui.Text("NewClassParam", change.gameObject),
+            "NextMenu", select);
+        ClassRows(select);
         Ui.Fields(select, "classChange", classChange, "ClassStatusMenuRoot", classStatus, "ClassChangeMenuRoot", change,
             "MoveTarget", confirm, "MoveTargetError", selectError);
         var yes = Ui.Item(confirm, "GUILD_MENU_YES", K.EventAndNext, statusRoot, classChange.ChangeClass);
@@ -178,9 +210,8 @@ public static partial class Scenes
         var deleteError = Message("DeleteError", go, make, scene, "");
         var deleter = Ui.Add<DeleteCharacter>("DeleteControl", go);
         deleter.RPGSceneManager = scene;
-        for (int i = 0; i < 6; i++) PlayerRow<MenuItemPlayer>(delete, "");
-        Ui.Fields(delete, "statusMenu", StatusMenu("StatusMenu", delete.gameObject), "DeleteCharacter", deleter, "NextMenu", confirm1,
-            "ErrorMenu", deleteError, "errorItem", deleteError.MenuItems[0], "menuItemKindDefault", K.NextMenu, "scrollBar", ScrollBar(delete.gameObject));
+        Roster(delete, deleteError, K.NextMenu);
+        Ui.Fields(delete, "DeleteCharacter", deleter, "NextMenu", confirm1);
         Ui.Item(confirm1, "GUILD_MENU_YES", K.NextMenu, confirm2);
         Ui.Item(confirm1, "GUILD_MENU_NO", K.BackMenu);
         Ui.Item(confirm2, "GUILD_MENU_YES", K.EventAndNext, confirm3, deleter.Delete);
@@ -197,25 +228,17 @@ public static partial class Scenes
         var nameUi = NameEntry(nameMenu.gameObject, nameMenu, scene, null);
         Ui.Fields(nameSetting, "Menu", nameMenu, "spriteRenderer", Ui.Add<SpriteRenderer>("Face", nameSetting.gameObject),
             "textInputMenuRoot", Ui.Get(nameUi, "textInputMenuRoot"), "nameInputUI", nameUi, "TextMeshKeyIcon", KeyGuide("Message", nameSetting.gameObject));
-        for (int i = 0; i < 6; i++) PlayerRow<MenuItemPlayer>(rename, "");
-        Ui.Fields(rename, "NameChange", nameChange, "statusMenu", StatusMenu("StatusMenu", rename.gameObject), "NameSetting", nameSetting,
-            "ErrorMenu", renameError, "errorItem", renameError.MenuItems[0], "menuItemKindDefault", K.Event, "scrollBar", ScrollBar(rename.gameObject));
+        Roster(rename, renameError, K.Event);
+        Ui.Fields(rename, "NameChange", nameChange, "NameSetting", nameSetting);
         scene.NameSetting = nameSetting;
 
         // Recolour: member -> one of six palettes (not the main character).
         var recolor = Ui.Root<ColorChangeMenuRoot>("ChangeColor", go, make, scene);
         var palette = Ui.Root<CharaColorMenuRoot>("ChangeColorPalette", go, make, scene);
         var recolorError = Message("ChangeColorError", go, make, scene, "");
-        var images = new BattlePlayerImage[6];
-        for (int i = 0; i < 6; i++)
-        {
-            Ui.Item(palette, "COLOR" + (i + 1), K.Event, null, recolor.OnClickColor);
-            images[i] = PlayerImage("Image" + (i + 1), palette.gameObject);
-        }
-        Ui.Set(palette, "battlePlayerImages", images);
-        for (int i = 0; i < 6; i++) PlayerRow<MenuItemPlayer>(recolor, "");
-        Ui.Fields(recolor, "statusMenu", StatusMenu("StatusMenu", recolor.gameObject), "charaColorMenuRoot", palette, "NextMenu", palette,
-            "ErrorMenu", recolorError, "errorItem", recolorError.MenuItems[0], "menuItemKindDefault", K.NextMenu, "scrollBar", ScrollBar(recolor.gameObject));
+        Colors(palette, K.Event, null, recolor.OnClickColor);
+        Roster(recolor, recolorError, K.NextMenu);
+        Ui.Fields(recolor, "charaColorMenuRoot", palette, "NextMenu", palette);
 
         Ui.Item(first, "GUILD_MENU_CLASS_CHANGE", K.NextMenu, change);
         Ui.Item(first, "GUILD_MENU_DELETE", K.NextMenu, delete);

@@ -57,6 +57,14 @@ public static partial class Scenes
         return slot;
     }
 
+    /// <summary>The party's five members, each opening next; a member list of the main menu shows the member's image.</summary>
+    static void Members(MenuRoot root, MenuRoot next, BattleImageController images = null)
+    {
+        for (int i = 0; i < 5; i++) Ui.Item(root, "Member" + (i + 1), K.NextMenu, next);
+        Ui.Set(root, "nullPlayerIndex", false);
+        if (images != null) Ui.Set(root, "BattleImageController", images);
+    }
+
     static MainMenu MainMenu(GameObject parent, RPGSceneManager scene, SaveManager saveManager, BattleManager battle, ConfigManager config)
     {
         var menu = Ui.Add<MainMenu>("MainMenu", parent, false);
@@ -84,50 +92,26 @@ public static partial class Scenes
         Ui.Set(statusRoot, "StatusMenu", statusMenu);
         Ui.Item(statusRoot, "MAINMENU_STATUS_PAGE", K.Event, null, statusMenu.OnClickPageUp);   // stats -> spells -> skills
         Ui.Item(statusRoot, "MAINMENU_BACKMENU", K.BackMenu);
-        for (int i = 0; i < 5; i++)
-        {
-            Ui.Item(magicMember, "Member" + (i + 1), K.NextMenu, magicClass);
-            Ui.Item(statusMember, "Member" + (i + 1), K.NextMenu, statusRoot);
-            Ui.Item(magicTarget, "Member" + (i + 1), K.NextMenu);
-        }
-        foreach (var member in new[] { magicMember, statusMember })
-        {
-            Ui.Fields(member, "BattleImageController", characterImage, "nullPlayerIndex", false);
-        }
-        Ui.Set(magicTarget, "nullPlayerIndex", false);
+        Members(magicMember, magicClass, characterImage);
+        Members(statusMember, statusRoot, characterImage);
+        Members(magicTarget, null);
         var magicDescription = Ui.Text("MagicDescription", magicClass.gameObject);
-        foreach (var cls in new[] { MagicClass.Mage, MagicClass.Priest, MagicClass.Hero })
-        {
-            var number = Ui.Root<BattleMagicMenuRoot>("MagicNumber", go, menu, scene);
-            number.MagicClass = cls;
-            number.column = 3;
-            for (int i = 0; i < 18; i++) Ui.Item(number, "", K.NextMenu);
-            var mp = new TextMeshProUGUI[6];
-            for (int i = 0; i < 6; i++) mp[i] = Ui.Text("MP" + (i + 1), number.gameObject);
-            Ui.Fields(number, "MenuParty", magicTarget, "ErrorMessage", magicError, "Description", magicDescription, "mpText", mp);
-            Ui.Item(magicClass, cls.ToString(), K.NextMenu, number);
-        }
+        MagicNumbers("MagicNumber", go, menu, scene, magicClass, "MenuParty", magicTarget, "ErrorMessage", magicError, "Description", magicDescription);
 
         // Equip: member -> the four slots -> the bag's items of that kind the member can wear.
         var equipMember = Ui.Root<MainMenuPlayer>("MainMenuPlayer", go, menu, scene);
         var equipment = Ui.Root<EquipSetting>("Equipment", go, menu, scene);
         var equipError = Message("EquipError", go, menu, scene, "");
-        for (int i = 0; i < 5; i++) Ui.Item(equipMember, "Member" + (i + 1), K.NextMenu, equipment);
-        Ui.Fields(equipMember, "BattleImageController", characterImage, "nullPlayerIndex", false);
+        Members(equipMember, equipment, characterImage);
         var statusChange = Ui.Text("StatusChange", equipment.gameObject);
         foreach (var kind in new[] { ItemKind.Weapon, ItemKind.Shield, ItemKind.Armor, ItemKind.Helmet })
         {
             var list = Ui.Root<EquipMenu>("EquipMenu", go, menu, scene);
-            for (int i = 0; i < 6; i++)
-            {
-                var row = Ui.Item(list, "", K.NextMenu);
-                row.Icon = Ui.Add<SpriteRenderer>("Icon", row.gameObject).gameObject;
-            }
+            for (int i = 0; i < 6; i++) IconRow<MenuItem>(list);
             var temp = Ui.Asset<BattleParameter>("TempBattleParameter", "Data", new BattleParameterBase { SkillManager = scene.SkillManager });
             Ui.Fields(list, "EquipKind", kind, "ItemKindList", new List<ItemKind> { kind }, "StatusChange", statusChange, "equipSetting", equipment,
                 "TempBattleBattleParameter", temp, "scrollBar", ScrollBar(list.gameObject));
-            var slot = Ui.Item(equipment, "", K.NextMenu, list);
-            slot.Icon = Ui.Add<SpriteRenderer>("Icon", slot.gameObject).gameObject;
+            IconRow<MenuItem>(equipment, list);
         }
         Ui.Fields(equipment, "battlePlayerImage", PlayerImage("Image", equipment.gameObject), "characterMenu", CharacterMenu("CharacterMenu", equipment.gameObject),
             "Status", Ui.Text("Status", equipment.gameObject), "StatusChange", statusChange, "description1", Ui.Text("Description1", equipment.gameObject),
@@ -137,8 +121,7 @@ public static partial class Scenes
         var skillMember = Ui.Root<MainMenuPlayer>("MainMenuPlayer", go, menu, scene);
         var skill = Ui.Root<MenuRootSkill>("Skill", go, menu, scene);
         var keisho = Ui.Root<MenuRootSkillKeisho>("SkillKeisho", go, menu, scene);
-        for (int i = 0; i < 5; i++) Ui.Item(skillMember, "Member" + (i + 1), K.NextMenu, skill);
-        Ui.Fields(skillMember, "BattleImageController", characterImage, "nullPlayerIndex", false);
+        Members(skillMember, skill, characterImage);
         for (int i = 0; i < 6; i++)
         {
             Ui.Item(skill, "", K.Event);
@@ -163,22 +146,17 @@ public static partial class Scenes
         Ui.Item(first, "Give Up", K.NextMenu, zenmetsu);
         Ui.Item(first, "Close", K.BackMenu);
 
-        for (int i = 0; i < 8; i++)
-        {
-            var row = Ui.Item(inventory, "", K.NextMenu);
-            row.Icon = Ui.Add<SpriteRenderer>("Icon", row.gameObject).gameObject;
-        }
+        for (int i = 0; i < 8; i++) IconRow<MenuItem>(inventory);
         Ui.Fields(inventory, "ItemKindList", new List<ItemKind> { ItemKind.Item }, "MenuParty", target,
             "Description", Ui.Text("Description", go), "iconCutBreath", Ui.Obj("IconCutBreath", go, false), "iconCutMagic", Ui.Obj("IconCutMagic", go, false),
             "bookDescriptionObj", Ui.Obj("BookDescription", go, false), "scrollBar", ScrollBar(inventory.gameObject));
         Ui.Set(inventory, "bookDescriptionText", Ui.Text("Text", (GameObject)Ui.Get(inventory, "bookDescriptionObj")));
+        Members(target, null);
         for (int i = 0; i < 5; i++)
         {
-            Ui.Item(target, "Member" + (i + 1), K.NextMenu);
             Ui.Item(formation1, "Slot" + (i + 1), K.NextMenu, formation2);
             Ui.Item(formation2, "Slot" + (i + 1), K.NextMenu);
         }
-        Ui.Set(target, "nullPlayerIndex", false);
 
         Ui.Item(save, "Back", K.BackMenu);
         foreach (var file in new[] { SaveManager.FILE_NAME_1, SaveManager.FILE_NAME_2, SaveManager.FILE_NAME_3 })
@@ -213,6 +191,23 @@ public static partial class Scenes
 
 public static partial class Scenes
 {
+    /// <summary>The spell grids of the three magic classes (six levels of three spells), each a row of the class menu.</summary>
+    static void MagicNumbers(string name, GameObject parent, Menu menu, RPGSceneManager scene, MagicClassMenuRoot classes, params object[] fields)
+    {
+        foreach (var cls in new[] { MagicClass.Mage, MagicClass.Priest, MagicClass.Hero })
+        {
+            var number = Ui.Root<BattleMagicMenuRoot>(name, parent, menu, scene);
+            number.MagicClass = cls;
+            number.column = 3;
+            for (int i = 0; i < 18; i++) Ui.Item(number, "", K.NextMenu);
+            var mp = new TextMeshProUGUI[6];
+            for (int i = 0; i < 6; i++) mp[i] = Ui.Text("MP" + (i + 1), number.gameObject);
+            Ui.Fields(number, fields);
+            Ui.Set(number, "mpText", mp);
+            Ui.Item(classes, cls.ToString(), K.NextMenu, number);
+        }
+    }
+
     /// <summary>The settings page: one row per setting (its key in content), its value beside it; left/right change it.</summary>
     static MenuRootConfig ConfigRoot(string name, GameObject parent, Menu menu, RPGSceneManager scene, ConfigManager config)
     {

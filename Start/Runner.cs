@@ -14,11 +14,11 @@ using UnityEngine;
 public class Runner
 {
     /// <summary>Frames with an unchanged screen and no timed wait that count as "waiting for a key".</summary>
-    public int StableFrames = 30;
+    const int StableFrames = 30;
     /// <summary>Frames with an unchanged screen that count as waiting even while some coroutine waits on time (an idle animation).</summary>
-    public int IdleFrames = 600;
+    const int IdleFrames = 600;
     /// <summary>Upper bound of simulated time run after one line.</summary>
-    public float MaxSeconds = 30f;
+    const float MaxSeconds = 30f;
 
     string lastPrinted;
 
@@ -155,7 +155,7 @@ public class Runner
     }
 
     /// <summary>Rich-text tags are drawn, not shown: the select colour marks the cursor, the rest go.</summary>
-    public static string Render(string s)
+    static string Render(string s)
     {
         bool selected = s.Contains("<color=#F3BF3F>");
         s = s.Replace("\r\n", "\n").Replace("\r", "\n");

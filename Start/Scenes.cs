@@ -78,18 +78,17 @@ public static partial class Scenes
         var damage = Ui.Text("Damage", go);
         damage.gameObject.AddComponent<Canvas>();
         var condition = Ui.Add<SpriteRenderer>("Condition", go).gameObject;
-        var sprites = new Sprite[Enum.GetValues(typeof(Condition)).Length];
-        for (int i = 0; i < sprites.Length; i++) sprites[i] = Data.Blank();
         Ui.Fields(image, "hit", hit, "damage", damage, "hitShadows", new List<TextMeshProUGUI>(), "damageShadows", new List<TextMeshProUGUI>(),
-            "condition", condition, "ConditionAnimator", condition.AddComponent<Animator>(), "ConditionSprite", sprites);
+            "condition", condition, "ConditionAnimator", condition.AddComponent<Animator>(), "ConditionSprite", ConditionSprites().ToArray());
     }
 
-    static BattlePlayer Character(string name, GameObject parent, SkillManager skills, ClassJob job, Race race, int hp, int stat)
+    /// <summary>A character of the first race.</summary>
+    static BattlePlayer Character(string name, GameObject parent, SkillManager skills, ClassJob job, int hp, int stat)
     {
         var player = Ui.Add<BattlePlayer>(name, parent);
         player.BattleParameter = new BattleParameterBase
         {
-            SkillManager = skills, ClassJob = job, Race = race, MaxHP = hp, HP = hp,
+            SkillManager = skills, ClassJob = job, MaxHP = hp, HP = hp,
             str = stat, vit = stat, agi = stat, iq = stat, pie = stat, luc = stat,
         };
         return player;
@@ -114,7 +113,7 @@ public static partial class Scenes
         var description = Ui.Text("ClassDescription", canvas);
 
         var dummies = Ui.Obj("Dummy");
-        var dummy = Character("BattlePlayerDummy", dummies, skills, default(ClassJob), default(Race), 10, 10);
+        var dummy = Character("BattlePlayerDummy", dummies, skills, default(ClassJob), 10, 10);
         var image = PlayerImage("PlayerImage", dummies);
 
         var video = Ui.Add<VideoPlayer>("VideoPlayer");
@@ -177,15 +176,15 @@ public static partial class Scenes
 
         // Prefabs and preset characters: kept under an inactive holder, outside the running scene.
         var prefabs = Ui.Obj("Prefabs", null, false);
-        var defaultPlayer = Character("DefaultBattlePlayer", prefabs, skills, default(ClassJob), default(Race), 1, 1);
-        var hero = Character("MainCharacter", prefabs, skills, KingOrHero(), default(Race), 20, 10);
+        var defaultPlayer = Character("DefaultBattlePlayer", prefabs, skills, default(ClassJob), 1, 1);
+        var hero = Character("MainCharacter", prefabs, skills, ClassJob.王, 20, 10);
         hero.ImageNumber = 0;
         hero.isMainCharacter = true;
         // The hero knows the first hero spell (a heal) with two casts of level-1 MP.
         hero.BattleParameter.MP[0] = hero.BattleParameter.MaxMP[0] = 2;
         hero.BattleParameter.HeroMagic[0] = true;
-        var second = Character("SecondCharacter", prefabs, skills, (ClassJob)1, default(Race), 18, 9);
-        var third = Character("ThirdCharacter", prefabs, skills, (ClassJob)2, default(Race), 14, 9);
+        var second = Character("SecondCharacter", prefabs, skills, (ClassJob)1, 18, 9);
+        var third = Character("ThirdCharacter", prefabs, skills, (ClassJob)2, 14, 9);
         second.ImageNumber = third.ImageNumber = 0;
 
         var presets = Ui.Add<PresetCharacters>("PresetCharacters");
@@ -195,12 +194,7 @@ public static partial class Scenes
         var mapManager = Ui.Add<MapManager>("MapManager");
         Dungeon.Fill(mapManager, scene, prefabs);
 
-        var player = Ui.Add<Player>("Player");
-        player.gameObject.AddComponent<Animator>();
-        foreach (var r in new[] { "FieldFrontA", "FieldFrontB", "FieldFrontC", "FieldLeftD", "FieldLeftE", "FieldBackF", "FieldBackG", "FieldBackH" })
-        {
-            Ui.Set(player, r, Ui.Add<SpriteRenderer>(r, player.gameObject));
-        }
+        var player = Walker<Player>("Player", null);
         Ui.Fields(player, "startPos", Dungeon.StartPos, "speed", 7f, "speedCamera", 10f);
 
         var canvas = Ui.Obj("Canvas");
@@ -253,7 +247,6 @@ public static partial class Scenes
         scene.MagicManager = magic;
         scene.PlayerImageManager = playerImages;
         scene.ItemIndex = itemIndex;
-        scene.SkillManager = skills;
         scene.InitParameterManager = initParameters;
         scene.PopupEffectManager = popups;
         scene.BattleSystem = battleSystem;
@@ -267,12 +260,6 @@ public static partial class Scenes
         scene.InsertMovie = insertMovie;
         scene.DungeonMap = dungeonMap;
         scene.Ending = ending;
-    }
-
-    /// <summary>The main character's class: the king class when the enum has one, else the hero (0).</summary>
-    static ClassJob KingOrHero()
-    {
-        return Enum.IsDefined(typeof(ClassJob), "王") ? (ClassJob)Enum.Parse(typeof(ClassJob), "王") : default(ClassJob);
     }
 
     static MapChange MapChange(GameObject canvas, RPGSceneManager scene)
@@ -388,19 +375,16 @@ public static partial class Scenes
         Ui.Item(first, "Temple", K.Event, null, town.EnterTemple);
         Ui.Item(first, "Library", K.Event, null, town.EnterLibrary);
         Ui.Item(first, "Dungeon", K.Event, null, town.ExitTown);
-        var error = Ui.Root<MenuRoot>("ErrorMessage", townMenu.gameObject, townMenu, scene);
-        Ui.Item(error, "", K.BackMenu);
+        var error = Message("ErrorMessage", townMenu.gameObject, townMenu, scene, "");
         Ui.Fields(townMenu, "rpgSceneManager", scene, "FirstMenuRoot", first);
         townMenu.ErrorMessage = error;
 
         var guild = Ui.Add<Guild>("Guild", go);
         var notOpen = Ui.Add<Menu>("MenuIsNotOpen", guild.gameObject, false);
-        var notOpenRoot = Ui.Root<MenuRoot>("NotOpenMessage", notOpen.gameObject, notOpen, scene);
-        Ui.Item(notOpenRoot, "GUILD_MESSAGE_NOT_OPEN", K.BackMenu);
+        var notOpenRoot = Message("NotOpenMessage", notOpen.gameObject, notOpen, scene, "GUILD_MESSAGE_NOT_OPEN");
         Ui.Fields(notOpen, "rpgSceneManager", scene, "FirstMenuRoot", notOpenRoot);
         var brave = Ui.Add<MenuBrave>("MenuBrave", guild.gameObject, false);
-        var braveRoot = Ui.Root<MenuRoot>("BraveMessage", brave.gameObject, brave, scene);
-        Ui.Item(braveRoot, "GUILD_MESSAGE_BRAVE", K.BackMenu);
+        var braveRoot = Message("BraveMessage", brave.gameObject, brave, scene, "GUILD_MESSAGE_BRAVE");
         Ui.Fields(brave, "rpgSceneManager", scene, "FirstMenuRoot", braveRoot);
         Ui.Fields(guild, "RPGSceneManager", scene, "CharaMakeDummy", Ui.Obj("CharaMakeDummy", guild.gameObject),
             "MenuIsNotOpen", notOpen, "MenuBrave", brave, "braveItem", Data.BraveItem,

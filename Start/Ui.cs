@@ -59,9 +59,9 @@ public static class Ui
     }
 
     /// <summary>
-    /// Fills the component's empty fields of plain UI kinds (texts, images, sprite renderers, rect
-    /// transforms, child objects, sprites, and arrays of texts) with children named after the
-    /// field, as a scene wires each label to its own object. Fields set before are kept.
+    /// Fills the component's empty fields of plain UI kinds (texts, images, sprite renderers, child
+    /// objects, sprites) with children named after the field, as a scene wires each label to its own
+    /// object. Fields set before are kept.
     /// </summary>
     public static T Fill<T>(T component) where T : Component
     {
@@ -71,20 +71,13 @@ public static class Ui
             foreach (var f in t.GetFields(All))
             {
                 if (f.IsStatic || !(f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)) continue;
-                object value = f.GetValue(component);
+                if (f.GetValue(component) as UnityEngine.Object != null) continue;
                 var type = f.FieldType;
-                if (type == typeof(TextMeshProUGUI) && value as UnityEngine.Object == null) f.SetValue(component, Text(f.Name, go));
-                else if (type == typeof(UnityEngine.UI.Image) && value as UnityEngine.Object == null) f.SetValue(component, Add<UnityEngine.UI.Image>(f.Name, go));
-                else if (type == typeof(SpriteRenderer) && value as UnityEngine.Object == null) f.SetValue(component, Add<SpriteRenderer>(f.Name, go));
-                else if (type == typeof(RectTransform) && value as UnityEngine.Object == null) f.SetValue(component, Add<RectTransform>(f.Name, go));
-                else if (type == typeof(GameObject) && value as UnityEngine.Object == null) f.SetValue(component, Obj(f.Name, go));
-                else if (type == typeof(Sprite) && value as UnityEngine.Object == null) f.SetValue(component, Data.Blank());
-                else if (type == typeof(TextMeshProUGUI[]))
-                {
-                    var array = (TextMeshProUGUI[])value ?? new TextMeshProUGUI[0];
-                    for (int i = 0; i < array.Length; i++) if (array[i] == null) array[i] = Text(f.Name + i, go);
-                    f.SetValue(component, array);
-                }
+                if (type == typeof(TextMeshProUGUI)) f.SetValue(component, Text(f.Name, go));
+                else if (type == typeof(UnityEngine.UI.Image)) f.SetValue(component, Add<UnityEngine.UI.Image>(f.Name, go));
+                else if (type == typeof(SpriteRenderer)) f.SetValue(component, Add<SpriteRenderer>(f.Name, go));
+                else if (type == typeof(GameObject)) f.SetValue(component, Obj(f.Name, go));
+                else if (type == typeof(Sprite)) f.SetValue(component, Data.Blank());
             }
         }
         return component;
@@ -99,10 +92,7 @@ public static class Ui
 
     public static T Asset<T>(string name, params object[] pairs) where T : ScriptableObject
     {
-        var a = ScriptableObject.CreateInstance<T>();
-        a.name = name;
-        Data.Assets.Add(a);
-        return Fields(a, pairs);
+        return (T)Asset(typeof(T), name, pairs);
     }
 
     public static ScriptableObject Asset(Type type, string name, params object[] pairs)

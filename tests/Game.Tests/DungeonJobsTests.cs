@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// Dungeon and battle jobs through the start as the program joins it, one key at a time: talking
@@ -11,27 +12,7 @@ using Xunit;
 [Collection("Engine")]
 public class DungeonJobsTests
 {
-    static RPGSceneManager Scene => GameObject.Find("RPGScene").GetComponent<RPGSceneManager>();
-
-    /// <summary>From the title into the dungeon (1F, the exit cell (1,1), facing up), with no random battles.</summary>
-    static Runner ToDungeon()
-    {
-        var runner = StartPathTests.Launch();
-        foreach (var line in StartPathTests.TitleToTown) runner.Line(line);
-        Lines(runner, "up", "decide");                // the town menu wraps to Dungeon
-        Assert.True(Scene.InDungeon);
-        Ui.Set(Scene.Player, "isNotEncount", true);   // the Player's own debug switch
-        return runner;
-    }
-
-    static void Lines(Runner runner, params string[] lines)
-    {
-        foreach (var line in lines) runner.Line(line);
-    }
-
     static string[] Rows(string screen) => screen.Split('\n');
-
-    static BattleParameterBase Hero => Scene.BattleManager.Party[0].BattleParameter;
 
     [Fact]
     public void DecideInFrontOfTheVillagerShowsHisLine()
@@ -173,8 +154,9 @@ public class DungeonJobsTests
         int maxHp = Hero.MaxHP;
         int[] stats = Hero.ParameterListHosei;
         EngineHost.Seed(2);                            // a battle whose slime drops its herb
-        scene.Player.StartCoroutine(scene.Player.EncountForce());
-        runner.Settle();
+        Encounter(runner);
+        Assert.Contains("BATTLE_COMMAND1", Runner.Screen());
+        Assert.Contains("SLIME", Runner.Screen());
         for (int i = 0; i < 20 && !Runner.Screen().Contains("Lv1　→　Lv2"); i++) runner.Line("decide");
 
         string screen = Runner.Screen();
@@ -198,6 +180,7 @@ public class DungeonJobsTests
         runner.Line("decide");
         Assert.False(scene.BattleSystem.gameObject.activeSelf);
         Assert.True(scene.InDungeon);
+        Assert.Contains(Data.Slime, scene.MonsterIndex.EnemyIndexLookList);
         Assert.Empty(EngineHost.Errors);
     }
 

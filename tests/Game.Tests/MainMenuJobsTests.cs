@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The main menu's jobs and the title menu's last rows, through the start's builders and keys:
@@ -9,31 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class MainMenuJobsTests
 {
-    static RPGSceneManager Scene => GameObject.Find("RPGScene").GetComponent<RPGSceneManager>();
-
-    static void Lines(Runner runner, params string[] lines)
-    {
-        foreach (var line in lines) runner.Line(line);
-    }
-
-    static Runner ToTown()
-    {
-        var runner = StartPathTests.Launch();
-        Lines(runner, StartPathTests.TitleToTown);
-        Assert.Contains("> Guild", Runner.Screen());
-        return runner;
-    }
-
-    /// <summary>Buys one of the shop's normal items (row 0 HERB, 1 TORCH, 2 MAP_SCROLL) and returns to the town menu.</summary>
-    static void Buy(Runner runner, int row)
-    {
-        Lines(runner, "down", "decide", "down", "down", "decide");
-        for (int i = 0; i < row; i++) runner.Line("down");
-        Lines(runner, "decide", "decide", "cancel", "cancel");
-    }
-
-    static BattleParameterBase Hero => Scene.BattleManager.Party[0].BattleParameter;
-
     [Fact]
     public void AHerbHealsAHurtMemberFromTheMainMenu()
     {
@@ -54,8 +30,7 @@ public class MainMenuJobsTests
     {
         var runner = ToTown();
         Buy(runner, 1);                                   // TORCH
-        Lines(runner, "up", "decide");                    // Dungeon
-        Ui.Set(Scene.Player, "isNotEncount", true);
+        ToDungeon(runner);
         Lines(runner, "menu", "decide");                  // Items
         Assert.Contains(">   TORCH", Runner.Screen());
         Lines(runner, "decide");                          // no member to pick: the torch is used at once
@@ -144,10 +119,7 @@ public class MainMenuJobsTests
     [Fact]
     public void GivingUpInTheDungeonReturnsToTown()
     {
-        var runner = ToTown();
-        Lines(runner, "up", "decide");                    // Dungeon
-        Assert.True(Scene.InDungeon);
-        Ui.Set(Scene.Player, "isNotEncount", true);
+        var runner = ToDungeon();
         Lines(runner, "menu", "up", "up", "decide");      // Give Up
         Lines(runner, "decide");                          // give up and return to town
         Assert.Contains("ENENT_MESSAGE61", Runner.Screen());
@@ -164,7 +136,7 @@ public class MainMenuJobsTests
     [Fact]
     public void TheCreditsPageTurns()
     {
-        var runner = StartPathTests.Launch();
+        var runner = Launch();
         Lines(runner, "decide", "down", "down", "down", "down", "down", "decide");   // Credits
         Assert.Contains("CREDIT1", Runner.Screen());
         Assert.Contains("(1/2)", Runner.Screen());
@@ -178,7 +150,7 @@ public class MainMenuJobsTests
     [Fact]
     public void ScreenSizeSetsTheResolutionAndReloadsTheTitle()
     {
-        var runner = StartPathTests.Launch();
+        var runner = Launch();
         Lines(runner, "decide", "down", "down", "down", "down", "decide", "down", "decide");   // Screen Size -> 960x540
         Assert.Equal(960, Screen.width);
         Assert.Equal(540, Screen.height);
@@ -191,7 +163,7 @@ public class MainMenuJobsTests
     [Fact]
     public void QuitAsksTheApplicationToQuit()
     {
-        var runner = StartPathTests.Launch();
+        var runner = Launch();
         Lines(runner, "decide", "down", "down", "down", "down", "down", "down", "decide");   // Quit
         Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Errors);

@@ -32,18 +32,12 @@ public class MapTests
 
     void Enter()
     {
-        runner = Fresh.Engine();
-        runner.Launch();
-        foreach (var line in StartPathTests.TitleToTown) runner.Line(line);
-        scene = GameObject.Find("RPGScene").GetComponent<RPGSceneManager>();
+        runner = Play.ToTown();
+        scene = Play.Scene;
         maps = scene.MapManager;
         player = scene.Player;
-        Ui.Set(player, "isNotEncount", true);   // no random battles while walking
         Furnish(maps.DungeonMaps[0]);
-
-        runner.Line("up");                      // the town menu wraps to Dungeon
-        runner.Line("decide");
-        Assert.True(scene.InDungeon);
+        Play.ToDungeon(runner);                 // no random battles while walking
         Assert.Equal(new Vector3Int(1, 1, 0), player.Pos);
         Assert.Empty(EngineHost.Errors);
     }
@@ -63,12 +57,7 @@ public class MapTests
         floor.TrapTile.traps.Add(trap);
         floor.TrapTile.trapFlagTile.SetTile(TrapCell, trapFlag);
 
-        var npc = Ui.Add<NPC>("NPC", floor.gameObject);
-        npc.gameObject.AddComponent<Animator>();
-        foreach (var r in new[] { "FieldFrontA", "FieldFrontB", "FieldFrontC", "FieldLeftD", "FieldLeftE", "FieldBackF", "FieldBackG", "FieldBackH" })
-        {
-            Ui.Set(npc, r, Ui.Add<SpriteRenderer>(r, npc.gameObject));
-        }
+        var npc = Scenes.Walker<NPC>("NPC", floor.gameObject);
         Ui.Set(npc, "stop", true);
         npc.Messages = new List<string> { "" };
         npc.transform.position = new Vector3(NpcCell.x + 0.5f, NpcCell.y + 0.6875f, 0);

@@ -1,10 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
-using ES3Internal;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// Saving and loading through the game's own SaveManager and ConfigManager, on the start's path
@@ -20,13 +19,8 @@ public class SaveTests : IDisposable
     /// <summary>A new run of the program: nothing of the last run is left but the files in the data folder.</summary>
     Runner NewRun()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
-        EngineHost.Reset();
-        InputHost.Clear();
-        ES3ReferenceMgr.Clear();
+        var runner = Fresh.Engine(dataPath);
         Dispose();
-        EngineHost.Seed(1);
-        var runner = new Runner();
         runner.Launch();
         return runner;
     }
@@ -41,14 +35,13 @@ public class SaveTests : IDisposable
         GameManager.LoadDataNum = 0;
     }
 
-    static RPGSceneManager Scene => GameObject.Find("RPGScene").GetComponent<RPGSceneManager>();
     static ConfigManager Config => GameObject.Find("ConfigManager").GetComponent<ConfigManager>();
     static string SaveFile(string name) => Path.Combine(Application.persistentDataPath, "SaveData", name);
 
     Runner ToTown()
     {
         var runner = NewRun();
-        foreach (var key in StartPathTests.TitleToTown) runner.Line(key);
+        Lines(runner, StartPathTests.TitleToTown);
         Assert.True(Scene.Town.InTown);
         return runner;
     }

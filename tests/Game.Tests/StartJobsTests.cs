@@ -1,29 +1,16 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
-/// Jobs reached from the town through the start's builders and keys: the shop, the main menu and
-/// a save/load round trip, the dungeon floors and stairs, a battle.
+/// Jobs reached from the title and the town through the start's builders and keys: the shop, the
+/// guild, equipping, the library's logbook, the title's settings, the floor map, 2F's chest and trap,
+/// an item used in battle.
 /// </summary>
 [Collection("Engine")]
 public class StartJobsTests
 {
-    static Runner ToTown()
-    {
-        var runner = StartPathTests.Launch();
-        foreach (var line in StartPathTests.TitleToTown) runner.Line(line);
-        Assert.Contains("> Guild", Runner.Screen());
-        return runner;
-    }
-
-    static RPGSceneManager Scene => GameObject.Find("RPGScene").GetComponent<RPGSceneManager>();
-
-    static void Lines(Runner runner, params string[] lines)
-    {
-        foreach (var line in lines) runner.Line(line);
-    }
-
     [Fact]
     public void ShopSellsAHerb()
     {
@@ -41,81 +28,10 @@ public class StartJobsTests
     }
 
     [Fact]
-    public void SaveThenLoadFromTheTitle()
-    {
-        var runner = ToTown();
-        Lines(runner, "down", "decide", "down", "down", "decide", "decide", "decide", "cancel", "cancel");
-        Assert.Equal(90, Scene.BattleManager.Money);
-        Lines(runner, "menu", "up", "up", "up", "up", "decide"); // Save (the fourth row from the end)
-        Lines(runner, "decide");                                  // slot 1
-        Assert.True(ES3.FileExists("SaveData/" + SaveManager.FILE_NAME_1));
-        Lines(runner, "cancel", "cancel");
-
-        // A new start: the title, then Load -> slot 1 (the cursor starts on the first slot with data).
-        EngineHost.Reset();
-        var again = new Runner();
-        again.Launch();
-        Lines(again, "decide", "down", "decide");
-        Assert.Contains("> ", Runner.Screen());
-        Lines(again, "decide");
-        Assert.Contains("> Guild", Runner.Screen());
-        Assert.Equal(90, Scene.BattleManager.Money);
-        Assert.Contains(Data.Herb, Scene.BattleManager.Items);
-        Assert.Equal("CHARA_NAME1", Scene.BattleManager.Party[0].CharaName);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void StairsUpAndDownThenTheExit()
-    {
-        var runner = ToTown();
-        Lines(runner, "up", "decide");                // Dungeon
-        var scene = Scene;
-        Assert.True(scene.InDungeon);
-        Ui.Set(scene.Player, "isNotEncount", true);   // the Player's own debug switch: no random battles here
-        Assert.Equal(new Vector3Int(1, 1, 0), scene.Player.Pos);
-
-        Lines(runner, "up", "up", "up", "up", "right", "right", "right", "right", "right");
-        Assert.Equal(2, scene.MapManager.Floor);
-        Assert.Contains("MAP_NAME_DUNGEON　２Ｆ", Runner.Screen());
-
-        Lines(runner, "left", "left", "right", "right");   // off the down stair and back on it
-        Assert.Equal(1, scene.MapManager.Floor);
-        Lines(runner, "left", "left", "left", "left", "left", "down", "down", "down", "down", "down");
-        Assert.False(scene.InDungeon);
-        Assert.Contains("TOWN_MESSAGE6", Runner.Screen());   // back in town: shown 4 s or until a key
-        Lines(runner, "decide");
-        Assert.Contains("> Guild", Runner.Screen());
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void ABattleIsWon()
-    {
-        var runner = ToTown();
-        Lines(runner, "up", "decide");
-        var scene = Scene;
-        Ui.Set(scene.Player, "isNotEncount", true);
-        scene.Player.StartCoroutine(scene.Player.EncountForce());
-        runner.Settle();
-        Assert.Contains("BATTLE_COMMAND1", Runner.Screen());
-        Assert.Contains("SLIME", Runner.Screen());
-
-        for (int i = 0; i < 40 && scene.BattleSystem.gameObject.activeSelf; i++) runner.Line("decide");
-        Assert.False(scene.BattleSystem.gameObject.activeSelf);
-        Assert.True(scene.InDungeon);
-        Assert.True(scene.BattleManager.Party[0].BattleParameter.Exp > 0);
-        Assert.True(scene.BattleManager.Party[0].BattleParameter.Level >= 2);   // 10 EXP a slime; level 2 at a tenth of 100
-        Assert.Contains(Data.Slime, scene.MonsterIndex.EnemyIndexLookList);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
     public void TheGuildMakesACharacterWhoJoinsTheParty()
     {
         var runner = ToTown();
-        Lines(runner, "down", "decide", "down", "down", "decide");              // Shop -> Items
-        Lines(runner, "down", "down", "down", "decide", "decide", "cancel", "cancel"); // the fourth row: BRAVE_ITEM x1
+        Buy(runner, 3);                                                    // BRAVE_ITEM x1
         Assert.Contains(Data.BraveItem, Scene.BattleManager.Items);       // bought: it opens the guild
         Lines(runner, "decide");                                           // Guild
         Assert.Contains("> GUILD_MESSAGE_BRAVE", Runner.Screen());
@@ -152,7 +68,7 @@ public class StartJobsTests
     }
 
     [Fact]
-    public void TheLibraryAndTheTempleOpenAndClose()
+    public void TheLibraryLogbookOpensAndCloses()
     {
         var runner = ToTown();
         Lines(runner, "up", "up", "decide");                   // Library
@@ -161,19 +77,13 @@ public class StartJobsTests
         Assert.Contains("LOGBOOK1_1", Runner.Screen());
         Lines(runner, "decide", "decide", "cancel");
         Assert.Contains("> Guild", Runner.Screen());
-        Lines(runner, "down", "down", "decide");               // Temple
-        Assert.Contains("> TEMPLE_MENU_REVIVE", Runner.Screen());
-        Lines(runner, "decide");                               // nobody to revive: only the way back
-        Assert.Contains("MAINMENU_BACKMENU", Runner.Screen());
-        Lines(runner, "decide", "cancel");
-        Assert.Contains("> Guild", Runner.Screen());
         Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
     public void TheTitleConfigChangesTheBgmVolume()
     {
-        var runner = StartPathTests.Launch();
+        var runner = Launch();
         Lines(runner, "decide", "down", "down", "down", "decide");   // Config
         Assert.Contains("> MAINMENU_CONFIG7", Runner.Screen());
         int before = GameManager.VolumeBGMint;
@@ -187,8 +97,8 @@ public class StartJobsTests
     [Fact]
     public void TheLookKeyShowsTheFloorMap()
     {
-        var runner = ToTown();
-        Lines(runner, "up", "decide", "look");
+        var runner = ToDungeon();
+        Lines(runner, "look");
         Assert.Contains("MAP_SYSTEM_MESSAGE5: 0", Runner.Screen());
         Assert.True(Scene.DungeonMap.gameObject.activeSelf);
         Lines(runner, "cancel");
@@ -200,12 +110,11 @@ public class StartJobsTests
     [Fact]
     public void On2FAChestGivesATorchAndATrapPoisons()
     {
-        var runner = ToTown();
-        Lines(runner, "up", "decide");
+        var runner = ToDungeon();
         var scene = Scene;
-        Ui.Set(scene.Player, "isNotEncount", true);
-        Lines(runner, "up", "up", "up", "up", "right", "right", "right", "right", "right");
+        Lines(runner, "up", "up", "up", "up", "right", "right", "right", "right", "right");   // the up stair
         Assert.Equal(2, scene.MapManager.Floor);
+        Assert.Contains("MAP_NAME_DUNGEON　２Ｆ", Runner.Screen());
 
         Lines(runner, "left", "left", "left", "left", "left");   // to (2,5), facing the chest at (1,5)
         Assert.Equal(new Vector3Int(2, 5, 0), scene.Player.Pos);
@@ -223,18 +132,6 @@ public class StartJobsTests
         bool poisoned = scene.BattleManager.Party[0].BattleParameter.Condition == Condition.どく;
         Assert.Equal(poisoned, Runner.Screen().Contains("TRAP_MESSAGE13"));
         Assert.Empty(EngineHost.Errors);
-    }
-
-    /// <summary>From the town: buys the brave item, opens the guild and makes "あ", a せんし; ends on the guild's top menu.</summary>
-    static BattlePlayer MakeCharacter(Runner runner)
-    {
-        Lines(runner, "down", "decide", "down", "down", "decide");
-        Lines(runner, "down", "down", "down", "decide", "decide", "cancel", "cancel");
-        Lines(runner, "decide", "decide", "decide", "decide");
-        Lines(runner, "decide", "up", "left", "decide");
-        for (int i = 0; i < 10; i++) runner.Line("right");
-        Lines(runner, "decide", "decide", "decide", "decide", "decide");
-        return Scene.BattleManager.PlayableChara.Single();
     }
 
     [Fact]
@@ -274,12 +171,11 @@ public class StartJobsTests
     public void AHerbIsUsedInBattle()
     {
         var runner = ToTown();
-        Lines(runner, "down", "decide", "down", "down", "decide", "decide", "decide", "cancel", "cancel", "up", "decide");
+        Buy(runner, 0);
+        ToDungeon(runner);
         var scene = Scene;
         Assert.Contains(Data.Herb, scene.BattleManager.Items);
-        Ui.Set(scene.Player, "isNotEncount", true);
-        scene.Player.StartCoroutine(scene.Player.EncountForce());
-        runner.Settle();
+        Encounter(runner);
         Lines(runner, "down", "down", "down", "down", "decide");  // the fifth command: items
         Assert.Contains(">   HERB", Runner.Screen());
         Lines(runner, "decide", "decide");                        // HERB -> the first member; the turn runs

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 /// <summary>
@@ -24,21 +21,10 @@ public class StartPathTests
         "decide",   // OK: the new game starts
     };
 
-    internal static Runner Launch()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-        EngineHost.Reset();
-        InputHost.Clear();
-        EngineHost.Seed(1);
-        var runner = new Runner();
-        runner.Launch();
-        return runner;
-    }
-
     [Fact]
     public void TitleToTownMenu()
     {
-        var runner = Launch();
+        var runner = Play.Launch();
         Assert.Contains("PRESS ANY KEY", Runner.Screen());
 
         runner.Line(TitleToTown[0]);

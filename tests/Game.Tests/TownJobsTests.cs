@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The town's jobs that the start-path tests only open: the temple's cures, the guild while it is
@@ -10,23 +11,6 @@ using Xunit;
 [Collection("Engine")]
 public class TownJobsTests
 {
-    static RPGSceneManager Scene => GameObject.Find("RPGScene").GetComponent<RPGSceneManager>();
-
-    static void Lines(Runner runner, params string[] lines)
-    {
-        foreach (var line in lines) runner.Line(line);
-    }
-
-    static Runner ToTown()
-    {
-        var runner = StartPathTests.Launch();
-        Lines(runner, StartPathTests.TitleToTown);
-        Assert.Contains("> Guild", Runner.Screen());
-        return runner;
-    }
-
-    static BattleParameterBase Hero => Scene.BattleManager.Party[0].BattleParameter;
-
     [Fact]
     public void TheTempleRevivesForGoldAndATamaThenCuresPoison()
     {
@@ -78,8 +62,7 @@ public class TownJobsTests
         Assert.Contains("> Guild", Runner.Screen());
         Assert.False(Scene.EventFlag.IsOpenGuild);
 
-        Lines(runner, "down", "decide", "down", "down", "decide");
-        Lines(runner, "down", "down", "down", "decide", "decide", "cancel", "cancel");   // BRAVE_ITEM x1
+        Buy(runner, 3);                                     // BRAVE_ITEM x1
         Lines(runner, "decide", "decide");                  // the brave message, then the guild
         Assert.False(Scene.EventFlag.IsOpenGuild);          // set only once the guild closes
         Lines(runner, "up", "decide");                      // GUILD_MENU_LEAVE (the last row)
@@ -88,18 +71,6 @@ public class TownJobsTests
         Assert.Contains("> GUILD_MENU_MAKE", Runner.Screen());
         Assert.DoesNotContain("GUILD_MESSAGE_BRAVE", Runner.Screen());
         Assert.Empty(EngineHost.Errors);
-    }
-
-    /// <summary>From the town: buys the brave item, opens the guild and makes "あ", a せんし; ends on the guild's top menu.</summary>
-    static BattlePlayer MakeCharacter(Runner runner)
-    {
-        Lines(runner, "down", "decide", "down", "down", "decide");
-        Lines(runner, "down", "down", "down", "decide", "decide", "cancel", "cancel");
-        Lines(runner, "decide", "decide", "decide", "decide");
-        Lines(runner, "decide", "up", "left", "decide");
-        for (int i = 0; i < 10; i++) runner.Line("right");
-        Lines(runner, "decide", "decide", "decide", "decide", "decide");
-        return Scene.BattleManager.PlayableChara.Single();
     }
 
     [Fact]
@@ -132,7 +103,7 @@ public class TownJobsTests
     public void TheLibraryShowsASeenSlimeAndABoughtHerb()
     {
         var runner = ToTown();
-        Lines(runner, "down", "decide", "down", "down", "decide", "decide", "decide", "cancel", "cancel");   // HERB x1
+        Buy(runner, 0);                                         // HERB x1
         Lines(runner, "up", "up", "decide", "decide");          // Library -> monsters, none seen
         Assert.Contains("> 1:  ？？？", Runner.Screen());
         Assert.DoesNotContain("SLIME", Runner.Screen());
