@@ -7,7 +7,7 @@ using UnityEngine;
 /// skills, blank character images, a few items and one enemy group. Names are Localize keys; with
 /// the header-only CSV they show as themselves.
 /// </summary>
-public static class Data
+public static partial class Data
 {
     public static List<ClassParameter> Classes;
     public static List<RaceParameter> Races;
