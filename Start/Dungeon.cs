@@ -8,7 +8,7 @@ using UnityEngine.Tilemaps;
 /// chest at (1,5), a hidden poison trap at (3,3) and an ogre's battle tile at (5,1). Layout as
 /// src/Map.cs and MapManager expect.
 /// </summary>
-public static class Dungeon
+public static partial class Dungeon
 {
     public static readonly Vector3Int StartPos = new Vector3Int(1, 1, 0);
 
