@@ -67,7 +67,8 @@ public static partial class Scenes
         Ui.Item(index, "", K.BackMenu);
         var keyGuideIndex = Ui.Obj("KeyGuideIndex", main);
         Ui.Fields(target, "keyGuideIndex", keyGuideIndex, "monsterIndexPage", page, "menuRootDummy", index, "Menu", window);
-        Ui.Fields(index, "battleTargetMenuRoot", target, "monsterIndexPage", page, "keyGuide", Ui.Obj("KeyGuide", index.gameObject));
+        Ui.Fields(index, "battleTargetMenuRoot", target, "monsterIndexPage", page, "keyGuide", Ui.Obj("KeyGuide", index.gameObject),
+            "activeTogather", new List<GameObject> { page.gameObject });
 
         var command = Ui.Root<BattleMenuRoot>("SelectedCommand", w, window, scene);
         var targetPlayer = Ui.Root<BattlePartyTargetMenuRoot>("TargetPlayer", w, window, scene);

@@ -73,7 +73,8 @@ public static partial class Data
         // Mage slots 1 and 2: the light and mapping spells the shortcut commands look for.
         LightSpell = Ui.Asset<LightMagic>("LIGHT", "magicNameKey", "LIGHT", "descriptionKey", "LIGHT_DESCRIPTION", "lightSize", 3f, "battle", false,
             "MagicFieldTarget", MagicFieldTarget.None);   // lights the floor: no member to pick
-        MapSpell = Ui.Asset<MapMagic>("MAPPING", "magicNameKey", "MAPPING", "descriptionKey", "MAPPING_DESCRIPTION", "battle", false);
+        MapSpell = Ui.Asset<MapMagic>("MAPPING", "magicNameKey", "MAPPING", "descriptionKey", "MAPPING_DESCRIPTION", "battle", false,
+            "MagicFieldTarget", MagicFieldTarget.None);
         MageMagic[1] = LightSpell;
         MageMagic[2] = MapSpell;
 
@@ -86,7 +87,8 @@ public static partial class Data
         Torch = Ui.Asset<NormalItem>("TORCH", "nameItemKey", "TORCH", "descriptionKey", "TORCH_DESCRIPTION", "Money", 15, "Magic", LightSpell);
         MapScroll = Ui.Asset<NormalItem>("MAP_SCROLL", "nameItemKey", "MAP_SCROLL", "descriptionKey", "MAP_SCROLL_DESCRIPTION", "Money", 30, "Magic", MapSpell);
         Incense = Ui.Asset<NormalItem>("INCENSE", "nameItemKey", "INCENSE", "descriptionKey", "INCENSE_DESCRIPTION", "Money", 40,
-            "Magic", Ui.Asset<MayokeMagic>("MAYOKE", "magicNameKey", "MAYOKE", "descriptionKey", "MAYOKE_DESCRIPTION", "countMayoke", 100, "battle", false));
+            "Magic", Ui.Asset<MayokeMagic>("MAYOKE", "magicNameKey", "MAYOKE", "descriptionKey", "MAYOKE_DESCRIPTION", "countMayoke", 100, "battle", false,
+                "MagicFieldTarget", MagicFieldTarget.None));
         Sword = Ui.Asset<Weapon>("SWORD", "nameItemKey", "SWORD", "descriptionKey", "SWORD_DESCRIPTION", "Money", 50, "Power", 3,
             "EquipClass", new List<ClassJob>((ClassJob[])Enum.GetValues(typeof(ClassJob))));
 

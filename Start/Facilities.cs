@@ -117,7 +117,8 @@ public static partial class Scenes
         Ui.Item(first, "LIBRARY_MENU_LOGBOOK", K.NextMenu, logbook);
         Ui.Item(first, "Leave", K.BackMenu);
 
-        var page = MonsterPage("MonsterIndexPage", monsterRoot.gameObject);
+        // Built under the active town, so that its Start, which hides it, runs at the scene's start.
+        var page = MonsterPage("MonsterIndexPage", parent);
         // The lists scroll over their catalogue, which must hold at least as many entries as rows.
         for (int i = 0; i < System.Math.Min(5, monsters.EnemyList.Count); i++) Ui.Item(monsterRoot, "", K.NextMenu);
         Ui.Fields(monsterRoot, "Library", library, "MonsterIndex", monsters, "MonsterIndexPage", page,

@@ -102,6 +102,7 @@ public static partial class Scenes
         InitParameters();
         PlayerImages();
         Ui.Add<Localize>("Localize");
+        Ui.Add<GameManager>("GameManager");
         var skills = Skills();
 
         var canvas = Ui.Obj("Canvas");
@@ -148,6 +149,7 @@ public static partial class Scenes
         var scene = sceneObj.AddComponent<RPGSceneManager>();
 
         Ui.Add<Localize>("Localize");
+        Ui.Add<GameManager>("GameManager");
         var input = Ui.Add<PlayerInputManager>("PlayerInputManager");
         Ui.Set(input, "playerInput", Keys.MakePlayerInput(input.gameObject));
         Ui.Add<AudioManager>("AudioManager");

@@ -234,6 +234,7 @@ public class MapManager : MonoBehaviour
         Floor = floor;
         MapSaveData.IsVisibleTrap = false;
         ChangeMap(RPGSceneManager.Player.Pos, new List<Vector3Int>());
+        MoveEvent(RPGSceneManager.Player.Pos);
         RPGSceneManager.SubMenu.ResetSubMenu();
     }
 

@@ -284,6 +284,7 @@ public class RPGSceneManager : MonoBehaviour
                     BattleManager.MainCharacter.BattleParameter.HP = BattleManager.MainCharacter.BattleParameter.MaxHP;
                 }
             }
+            SaveManager.AutoSave();
         }
 
     }
@@ -475,7 +476,6 @@ public class RPGSceneManager : MonoBehaviour
 
 
 
-        SaveManager.AutoSave();
     }
 
     /// <summary>

@@ -120,7 +120,7 @@ public class SaveTests : IDisposable
         Assert.Equal(2, scene.MapManager.FloorMax);
         Assert.True(scene.EventFlag.IsAddedSecondPlayer);
         Assert.False(scene.EventFlag.IsAddedThirdPlayer);
-        Assert.Equal(1234.5, GameManager.TimeCounter);
+        Assert.InRange(GameManager.TimeCounter, 1234.5, 1234.5 + 60);  // the saved play time, run on since
         Assert.Equal(6, GameManager.VolumeBGMint);
         Assert.Empty(EngineHost.Errors);
     }
