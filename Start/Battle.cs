@@ -49,7 +49,7 @@ public static partial class Scenes
         var messageWindow = Ui.Obj("MessageWindow", go);
         var charaName = Ui.Text("CharaName", messageWindow);
         var systemMessage = Ui.Text("SystemMessage", messageWindow);
-        var status = StatusWindow("BattleStatusWindow", go, scene);
+        var status = StatusWindow("TargetPlayer", go, scene);
 
         var main = Ui.Obj("MainWindow", go);
         var window = Ui.Add<BattleWindow>("BattleWindow", main, false);
@@ -71,19 +71,20 @@ public static partial class Scenes
             "activeTogather", new List<GameObject> { page.gameObject });
 
         var command = Ui.Root<BattleMenuRoot>("SelectedCommand", w, window, scene);
-        var targetPlayer = Ui.Root<BattlePartyTargetMenuRoot>("TargetPlayer", w, window, scene);
-        for (int i = 0; i < 5; i++) Ui.Item(targetPlayer, "Member" + (i + 1), K.NextMenu);
+        // The party target is the status window, stays shown: a row for each member it shows.
+        var targetPlayer = status.gameObject.AddComponent<BattlePartyTargetMenuRoot>();
+        Ui.Fields(targetPlayer, "MenuParent", window, "RPGSceneManager", scene, "setInactive", false);
+        foreach (var item in (BattleStatusItem[])Ui.Get(status, "statusItem")) item.gameObject.AddComponent<MenuItem>();
         var error = Message("BattleError", w, window, scene, "");
         var silence = Message("Silence", w, window, scene, "MAINMENU_MAGIC_SILENCE");
         var magicClass = Ui.Root<MagicClassMenuRoot>("MagicClass", w, window, scene);
         Ui.Set(magicClass, "isInBattle", true);
-        var description = Ui.Text("Description", w);
         MagicNumbers("Number", w, window, scene, magicClass, "MenuEnemy", target, "MenuParty", targetPlayer, "ErrorMessage", error,
-            "Description", description, "isInBattle", true);
+            "Description", Ui.Text("Description", magicClass.gameObject), "isInBattle", true);
         var itemList = Ui.Root<BattleItemMenu>("ItemList", w, window, scene);
         for (int i = 0; i < 6; i++) IconRow<MenuItem>(itemList);
         Ui.Fields(itemList, "ItemKindList", new List<ItemKind> { ItemKind.Item }, "MenuEnemy", target, "MenuParty", targetPlayer,
-            "Description", description, "scrollBar", ScrollBar(itemList.gameObject));
+            "Description", Ui.Text("Description", itemList.gameObject), "scrollBar", ScrollBar(itemList.gameObject));
 
         Ui.Item(command, "BATTLE_COMMAND1", K.NextMenu, target);
         Ui.Item(command, "BATTLE_COMMAND2", K.NextMenu, magicClass);

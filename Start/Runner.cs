@@ -19,6 +19,8 @@ public class Runner
     const int IdleFrames = 600;
     /// <summary>Upper bound of simulated time run after one line.</summary>
     const float MaxSeconds = 30f;
+    /// <summary>A bar or window shrunk below a line's height is closed: what it holds is not drawn.</summary>
+    const float ClosedHeight = 10f;
 
     string lastPrinted;
 
@@ -109,18 +111,29 @@ public class Runner
     public static string Screen()
     {
         var sb = new StringBuilder();
-        foreach (var root in EngineHost.Roots) Collect(root.transform, sb);
+        bool mark = false;
+        foreach (var root in EngineHost.Roots) Collect(root.transform, sb, false, ref mark);
         return sb.ToString();
     }
 
-    static void Collect(Transform t, StringBuilder sb)
+    /// <summary>current: under the menu root in use; mark: the row in use is selected and its first text not yet marked.</summary>
+    static void Collect(Transform t, StringBuilder sb, bool current, ref bool mark)
     {
         var go = t.gameObject;
-        if (!go.activeSelf) return;
-        string own = TextOf(go);
-        if (own != null) sb.Append(own).Append('\n');
-        // A menu laid out in columns shows its items as rows, as the screen draws them.
+        if (!go.activeSelf || (t is RectTransform rect && rect.sizeDelta.y < ClosedHeight)) return;
         var root = go.GetComponent<MenuRoot>();
+        if (root != null) current = root.MenuParent != null && root.MenuParent.CurrentMenuObj == root;
+        // A row the menu in use selects without its colour (IsSelecting) is marked as the coloured one is.
+        var item = go.GetComponent<MenuItem>();
+        bool marking = current && item != null && item.IsSelecting && !mark;
+        if (marking) mark = true;
+        string own = TextOf(go);
+        if (own != null)
+        {
+            sb.Append(mark && !own.StartsWith("> ") ? "> " + own : own).Append('\n');
+            mark = false;
+        }
+        // A menu laid out in columns shows its items as rows, as the screen draws them.
         int column = root != null ? root.column : 1;
         var row = new List<string>();
         for (int i = 0; i < t.childCount; i++)
@@ -133,9 +146,10 @@ public class Runner
                 continue;
             }
             Flush(row, sb);
-            Collect(child, sb);
+            Collect(child, sb, current, ref mark);
         }
         Flush(row, sb);
+        if (marking) mark = false;
     }
 
     static void Flush(List<string> row, StringBuilder sb)

@@ -270,7 +270,7 @@ public static partial class Scenes
         var top = Ui.Add<RectTransform>("Top", change.gameObject);
         var bottom = Ui.Add<RectTransform>("Bottom", change.gameObject);
         Ui.Fields(change, "RPGSceneManager", scene, "top", top, "bottom", bottom,
-            "mainText", Ui.Text("MainText", change.gameObject), "subText", Ui.Text("SubText", change.gameObject),
+            "mainText", Ui.Text("MainText", top.gameObject), "subText", Ui.Text("SubText", bottom.gameObject),
             "saveText", Ui.Text("SaveText", change.gameObject));
         return change;
     }
