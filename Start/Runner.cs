@@ -121,6 +121,9 @@ public class Runner
     {
         var go = t.gameObject;
         if (!go.activeSelf || (t is RectTransform rect && rect.sizeDelta.y < ClosedHeight)) return;
+        // An opaque picture as large as the screen covers what was drawn before it.
+        var picture = go.GetComponent<UnityEngine.UI.Image>();
+        if (picture != null && picture.color.a >= 1 && picture.rectTransform.sizeDelta == Scenes.ScreenSize) sb.Clear();
         var root = go.GetComponent<MenuRoot>();
         if (root != null) current = root.MenuParent != null && root.MenuParent.CurrentMenuObj == root;
         // A row the menu in use selects without its colour (IsSelecting) is marked as the coloured one is.

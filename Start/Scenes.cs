@@ -200,8 +200,8 @@ public static partial class Scenes
         Ui.Fields(player, "startPos", Dungeon.StartPos, "speed", 7f, "speedCamera", 10f);
 
         var canvas = Ui.Obj("Canvas");
-        var easy = Ui.Obj("EasyMode", canvas, false);
-        Ui.Text("EasyModeText", easy, "EASY");
+        // The dungeon's side panel is drawn first: the town's picture covers it.
+        var subMenu = SubMenu(canvas, scene);
 
         var saveManager = Ui.Add<SaveManager>("SaveManager");
         var town = Ui.Add<Town>("Town", canvas);
@@ -225,7 +225,6 @@ public static partial class Scenes
         var popups = Ui.Add<PopupEffectManager>("PopupEffectManager");
         Ui.Fields(popups, "RPGSceneManager", scene, "newItemPrefab", popupPrefab);
 
-        var subMenu = SubMenu(canvas, scene);
         var messageWindow = MessageWindow(canvas, scene);
         var messageBox = MessageBox(canvas, scene);
         var flash = Flash(canvas);
@@ -237,6 +236,8 @@ public static partial class Scenes
         var battleSystem = BattleSystem(canvas, scene, prefabs);
         var mainMenu = MainMenu(canvas, scene, saveManager, battle, config);
         Ui.Set(config, "mainMenu", mainMenu);
+        var easy = Ui.Obj("EasyMode", canvas, false);
+        Ui.Text("EasyModeText", easy, "EASY");
 
         Ui.Fields(scene, "LoadMenu", loadMenu, "easyModeObj", easy, "CanvasObj", canvas, "CanvasScreenObj", canvas);
         scene.Player = player;
@@ -371,6 +372,7 @@ public static partial class Scenes
     {
         var go = town.gameObject;
         var townMenu = Ui.Add<TownMenu>("TownMenu", go);
+        Picture(townMenu.gameObject);
         var first = Ui.Root<MenuRoot>("TownMenuGroup", townMenu.gameObject, townMenu, scene);
         Ui.Item(first, "Guild", K.Event, null, town.EnterCharaMake);
         Ui.Item(first, "Shop", K.Event, null, town.EnterShop);
@@ -382,18 +384,19 @@ public static partial class Scenes
         townMenu.ErrorMessage = error;
 
         var guild = Ui.Add<Guild>("Guild", go);
+        var guildPicture = Picture(Ui.Obj("CharaMakeDummy", guild.gameObject));   // each picture before the menus it shows under
         var notOpen = Ui.Add<Menu>("MenuIsNotOpen", guild.gameObject, false);
         var notOpenRoot = Message("NotOpenMessage", notOpen.gameObject, notOpen, scene, "GUILD_MESSAGE_NOT_OPEN");
         Ui.Fields(notOpen, "rpgSceneManager", scene, "FirstMenuRoot", notOpenRoot);
         var brave = Ui.Add<MenuBrave>("MenuBrave", guild.gameObject, false);
         var braveRoot = Message("BraveMessage", brave.gameObject, brave, scene, "GUILD_MESSAGE_BRAVE");
         Ui.Fields(brave, "rpgSceneManager", scene, "FirstMenuRoot", braveRoot);
-        Ui.Fields(guild, "RPGSceneManager", scene, "CharaMakeDummy", Ui.Obj("CharaMakeDummy", guild.gameObject),
+        Ui.Fields(guild, "RPGSceneManager", scene, "CharaMakeDummy", guildPicture,
             "MenuIsNotOpen", notOpen, "MenuBrave", brave, "braveItem", Data.BraveItem,
             "CharaMake", CharaMake(guild.gameObject, scene, prefabs, parameters, defaultPlayer));
 
-        Ui.Fields(town, "RPGSceneManager", scene, "TownMenu", townMenu, "Guild", guild, "Shop", Shop(go, scene, itemList),
-            "Temple", Temple(go, scene), "Library", Library(go, scene, monsters, items),
-            "ShopDummy", Ui.Obj("ShopDummy", go), "TempleDummy", Ui.Obj("TempleDummy", go), "LibraryDummy", Ui.Obj("LibraryDummy", go));
+        Ui.Fields(town, "RPGSceneManager", scene, "ShopDummy", Picture(Ui.Obj("ShopDummy", go)), "TempleDummy", Picture(Ui.Obj("TempleDummy", go)),
+            "LibraryDummy", Picture(Ui.Obj("LibraryDummy", go)), "TownMenu", townMenu, "Guild", guild, "Shop", Shop(go, scene, itemList),
+            "Temple", Temple(go, scene), "Library", Library(go, scene, monsters, items));
     }
 }
