@@ -68,6 +68,7 @@ public static partial class Scenes
     static MainMenu MainMenu(GameObject parent, RPGSceneManager scene, SaveManager saveManager, BattleManager battle, ConfigManager config)
     {
         var menu = Ui.Add<MainMenu>("MainMenu", parent, false);
+        Picture(menu.gameObject);
         var go = menu.gameObject;
         var first = Ui.Root<MenuRoot>("FirstMenuGroup", go, menu, scene);
         var inventory = Ui.Root<ItemMainMenu>("ItemInventory", go, menu, scene);

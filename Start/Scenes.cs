@@ -225,6 +225,8 @@ public static partial class Scenes
         var popups = Ui.Add<PopupEffectManager>("PopupEffectManager");
         Ui.Fields(popups, "RPGSceneManager", scene, "newItemPrefab", popupPrefab);
 
+        var mainMenu = MainMenu(canvas, scene, saveManager, battle, config);   // a picture under the messages
+        Ui.Set(config, "mainMenu", mainMenu);
         var messageWindow = MessageWindow(canvas, scene);
         var messageBox = MessageBox(canvas, scene);
         var flash = Flash(canvas);
@@ -234,8 +236,6 @@ public static partial class Scenes
         var ending = Ending(canvas, prefabs);
 
         var battleSystem = BattleSystem(canvas, scene, prefabs);
-        var mainMenu = MainMenu(canvas, scene, saveManager, battle, config);
-        Ui.Set(config, "mainMenu", mainMenu);
         var easy = Ui.Obj("EasyMode", canvas, false);
         Ui.Text("EasyModeText", easy, "EASY");
 
