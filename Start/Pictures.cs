@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>The town's and the facilities' pictures (missing art): opaque, as large as the screen, over the dungeon's view.</summary>
+/// <summary>The pictures (missing art) of the town, its facilities and the main menu: opaque, as large as the screen, over the dungeon's view.</summary>
 public static partial class Scenes
 {
     /// <summary>The game's screen, its smallest window.</summary>
