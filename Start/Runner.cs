@@ -178,6 +178,6 @@ public class Runner
         s = s.Replace("\r\n", "\n").Replace("\r", "\n");
         s = Indent.Replace(s, "  ");
         s = Tag.Replace(s, "");
-        return (selected ? "> " : "") + s.TrimEnd('\n');
+        return (selected && s.Trim().Length > 0 ? "> " : "") + s.TrimEnd('\n');   // an empty row shows nothing, selected or not
     }
 }
