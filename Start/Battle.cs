@@ -56,6 +56,7 @@ public static partial class Scenes
         window.SpriteRenderer = Ui.Add<SpriteRenderer>("Face", window.gameObject);
         var w = window.gameObject;
         var page = MonsterPage("MonsterIndexPage", go);
+        scene.MonsterIndexPage = page;   // the explorer's look at an enemy
 
         // The enemy list stays shown through the battle; it is also the "Target" root.
         var target = Ui.Root<BattleTargetMenuRoot>("Target", main, window, scene);

@@ -54,8 +54,8 @@ public static partial class Data
             int i = (int)job;
             if (i != Classes.Count) continue;
             var command = Command(ClassCommandType(job), "CLASS_" + job);
-            // The first classes take anyone; the later ones ask for some bonus points in every stat.
-            int need = i >= 5 ? 10 : 0;
+            // The first classes take anyone, the hidden ones (けんせい on) 10 in every stat; MakeCommands sets the rest.
+            int need = i >= (int)ClassJob.けんせい ? 10 : 0;
             Classes.Add(Ui.Asset<ClassParameter>(job.ToString(), "ClassJob", job, "classJobNameKey", job.ToString(), "descriptionKey", job + "_DESCRIPTION",
                 "defaultColor", new int[4], "LevelUpExpBase", 100, "ClassCommand", command, "atkHosei", 1,
                 "hpGrowthRate", ClassParameter.HpGrowthRate.普通, "enableEquipWepon", new List<Sprite>(),
@@ -77,8 +77,7 @@ public static partial class Data
         MageMagic[1] = LightSpell;
         MageMagic[2] = MapSpell;
 
-        Skills = new List<Skill>();
-        for (int i = 0; i < 6; i++) Skills.Add(Ui.Asset<Skill>("SKILL_" + i, "skillNameKey", "SKILL_" + i));
+        MakeCommands();
 
         Herb = Ui.Asset<NormalItem>("HERB", "nameItemKey", "HERB", "descriptionKey", "HERB_DESCRIPTION", "Money", 10, "Magic", PriestMagic[0]);
         BraveItem = Ui.Asset<NormalItem>("BRAVE_ITEM", "nameItemKey", "BRAVE_ITEM", "descriptionKey", "BRAVE_ITEM_DESCRIPTION", "Money", 20);
@@ -169,7 +168,7 @@ public static partial class Data
         {
             if (asset is Magic magic) magic.BattleEffect = Effect;
             else if (asset is Weapon weapon) weapon.effectObj = Effect;
-            else if (asset is CommandAnthro anthro) Ui.Set(anthro, "BattleEffect", Effect);
+            else if (asset is SpecialCommand command) CommandEffects(command);
         }
     }
 

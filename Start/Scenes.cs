@@ -49,6 +49,7 @@ public static partial class Scenes
         var none = new List<Skill> { null, null, null, null, null, null };
         Ui.Fields(m, "SkillNumberList", new List<Skill>(Data.Skills),
             "MageMagicSkillList", new List<Skill>(none), "PriestMagicSkillList", new List<Skill>(none), "HeroMagicSkillList", new List<Skill>(none));
+        Data.SkillFields(m);
         return m;
     }
 
@@ -167,7 +168,7 @@ public static partial class Scenes
         itemList.NormalItems = new List<NormalItem> { Data.Herb, Data.Torch, Data.MapScroll, Data.Incense, Data.BraveItem, Data.InochinoTama };
         itemList.BookItems = new List<BookItem>();
         itemList.BookMagics = new List<BookMagic>();
-        itemList.Weapons = new List<Weapon> { Data.Sword };
+        itemList.Weapons = new List<Weapon> { Data.Sword, Data.Rod, Data.Katana };
 
         var battle = Ui.Add<BattleManager>("BattleManager");
         Ui.Fields(battle, "RPGSceneManager", scene, "SkillManager", skills,
