@@ -148,16 +148,19 @@ public static partial class Scenes
         Ui.Fields(partyRoot, "partyMake", partyMake, "NextMenu", forming, "PartyMenu", nowParty, "errorItem", partyError.MenuItems[0],
             "scrollBar", ScrollBar(partyRoot.gameObject));
         Ui.Fields(nowParty, "partyMake", partyMake, "NextMenu", nowForming, "errorItem", nowPartyError.MenuItems[0]);
+        var equipment = Equipment(go, make, scene);   // a member's equip row: PartyMake.ChangeEquip, then the equipment screen
         Ui.Item(forming, "GUILD_MESSAGE42", K.Event, partyError, partyMake.ChangeParty);
+        Ui.Item(forming, "GUILD_MENU_EQUIP", K.EventAndNext, equipment, partyMake.ChangeEquip);
         Ui.Item(forming, "GUILD_MENU_REMOVE_EQUIP", K.Event, null, partyMake.RemoveEquip);
         Ui.Item(forming, "Back", K.BackMenu);
         Ui.Item(nowForming, "GUILD_MESSAGE39", K.Event, nowPartyError, partyMake.ChangeParty);
+        Ui.Item(nowForming, "GUILD_MENU_EQUIP", K.EventAndNext, equipment, partyMake.ChangeEquip);
         Ui.Item(nowForming, "GUILD_MENU_REMOVE_EQUIP", K.Event, null, partyMake.RemoveEquip);
         Ui.Item(nowForming, "Back", K.BackMenu);
         Ui.Set(forming, "partyMake", partyMake);
         Ui.Set(nowForming, "partyMake", partyMake);
         Ui.Fields(partyMake, "statusMenuPreview", StatusMenu("StatusPreview", partyRoot.gameObject), "statusMenu", StatusMenu("Status", forming.gameObject),
-            "partyMakeMenuRoot", partyRoot, "nowPartyCharaMake", nowParty);
+            "partyMakeMenuRoot", partyRoot, "nowPartyCharaMake", nowParty, "equipSetting", equipment);
 
         Ui.Fields(make, "rpgSceneManager", scene, "FirstMenuRoot", first, "defaultBattlePlayer", defaultPlayer, "InitParameterManager", parameters,
             "bonusText", bonus, "CharaClassMenuRoot", cls, "CharaColorMenuRoot", color, "message", message, "statusMenu", status,

@@ -100,22 +100,7 @@ public static partial class Scenes
 
         // Equip: member -> the four slots -> the bag's items of that kind the member can wear.
         var equipMember = Ui.Root<MainMenuPlayer>("MainMenuPlayer", go, menu, scene);
-        var equipment = Ui.Root<EquipSetting>("Equipment", go, menu, scene);
-        var equipError = Message("EquipError", go, menu, scene, "");
-        Members(equipMember, equipment, characterImage);
-        var statusChange = Ui.Text("StatusChange", equipment.gameObject);
-        foreach (var kind in new[] { ItemKind.Weapon, ItemKind.Shield, ItemKind.Armor, ItemKind.Helmet })
-        {
-            var list = Ui.Root<EquipMenu>("EquipMenu", go, menu, scene);
-            for (int i = 0; i < 6; i++) IconRow<MenuItem>(list);
-            var temp = Ui.Asset<BattleParameter>("TempBattleParameter", "Data", new BattleParameterBase { SkillManager = scene.SkillManager });
-            Ui.Fields(list, "EquipKind", kind, "ItemKindList", new List<ItemKind> { kind }, "StatusChange", statusChange, "equipSetting", equipment,
-                "TempBattleBattleParameter", temp, "scrollBar", ScrollBar(list.gameObject));
-            IconRow<MenuItem>(equipment, list);
-        }
-        Ui.Fields(equipment, "battlePlayerImage", PlayerImage("Image", equipment.gameObject), "characterMenu", CharacterMenu("CharacterMenu", equipment.gameObject),
-            "Status", Ui.Text("Status", equipment.gameObject), "StatusChange", statusChange, "description1", Ui.Text("Description1", equipment.gameObject),
-            "description2", Ui.Text("Description2", equipment.gameObject), "errorMessage", equipError, "cursedSprite", Data.Blank());
+        Members(equipMember, Equipment(go, menu, scene), characterImage);
 
         // Skills: member -> the race, class and class-level skills; left shows the inherited ones.
         var skillMember = Ui.Root<MainMenuPlayer>("MainMenuPlayer", go, menu, scene);

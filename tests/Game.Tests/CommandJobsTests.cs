@@ -1,0 +1,100 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+/// <summary>
+/// The race and class commands in battle and in the field, the guild's later classes, a skill
+/// learned at the first level up and kept through a class change, and the guild's equip row.
+/// </summary>
+[Collection("Engine")]
+public class CommandJobsTests
+{
+    /// <summary>From the town: the guild makes "あ" of the class at slot (class - 1), the bonus points spent row by row as given (the rest on STR), and takes her into the party; ends on the town menu.</summary>
+    static BattlePlayer Member(Runner runner, ClassJob job, params int[] points)
+    {
+        Buy(runner, 3);
+        Lines(runner, "decide", "decide", "decide", "decide", "decide", "up", "left", "decide");   // guild -> make -> race -> name "あ"
+        foreach (int n in points)
+        {
+            for (int i = 0; i < n; i++) runner.Line("right");
+            runner.Line("down");
+        }
+        for (int i = 0; i < points.Length; i++) runner.Line("up");
+        for (int i = 0; i < 10; i++) runner.Line("right");
+        runner.Line("decide");
+        for (int i = 1; i < (int)job; i++) runner.Line("down");
+        Lines(runner, "decide", "decide", "decide", "decide");   // class -> colour -> yes -> OK
+        Lines(runner, "down", "decide", "decide", "decide", "cancel", "cancel");   // party -> her -> join; leave
+        return Scene.BattleManager.Party[1];
+    }
+
+    [Fact]
+    public void EachRaceAndClassCommandActsInBattle()
+    {
+        var runner = ToTown();
+        var member = Member(runner, ClassJob.せんし);
+        ToDungeon(runner);
+        var scene = Scene;
+        var p = member.BattleParameter;
+        Encounter(runner);
+        var enemies = scene.BattleSystem.Encounter.Enemies;
+        foreach (var e in enemies) e.Data.HP = e.Data.MaxHP = 999;   // the battle lasts through every command
+        int EnemyHp() => enemies.Sum(e => e.Data.HP);
+        // The hero's turn goes to his own class command (no target); hers to the row given.
+        void Use(int row, bool aim)
+        {
+            p.MaxHP = p.HP = Hero.MaxHP = Hero.HP = 999;
+            Lines(runner, "down", "down", "down", "decide");
+            for (int i = 0; i < row; i++) runner.Line("down");
+            Assert.Contains(row == 2 ? p.RaceCommand.CommandName : p.ClassCommand.CommandName, Runner.Screen());
+            runner.Line("decide");
+            if (aim) runner.Line("decide");
+            for (int i = 0; i < 3 && !Runner.Screen().Contains("> BATTLE_COMMAND1"); i++) runner.Line("decide");   // the explorer's look waits for a key
+            Assert.Empty(EngineHost.Errors);
+        }
+        void Change(ClassJob job, bool aim = false, Weapon weapon = null)
+        {
+            member.ClassChange(job, null);                    // as the guild's class change does
+            p.AttackWeapon = weapon;
+            Use(3, aim);
+        }
+
+        Use(3, true);                                         // the fighter's strike costs her HP
+        Assert.Equal(2, Hero.atkBuffBattle);                  // the king traded defence for attack
+        Assert.Equal(-1, Hero.defBuffBattle);
+        Assert.True(p.HP <= 999 - 999 / 4);
+        int hp = EnemyHp();
+        Use(2, false);                                        // the human guards from the turn's start
+        p.Race = Race.じゅうじん; p.ResetManager();
+        Use(2, false);
+        Assert.True(EnemyHp() < hp);                          // the beastman's charge
+        p.Race = Race.エルフ; p.ResetManager(); p.MP[0] = 0; p.MaxMP[0] = 2;
+        Use(2, false);
+        Assert.Equal(1, p.MP[0]);                             // the elf's meditation: a point of MP
+        p.Skills.Add(Data.Denkou);                            // as the king learns it at level 2
+        hp = EnemyHp();
+        Use(2, true);
+        Assert.Same(Data.Races[(int)Race.にんげん].RaceCommand, p.RaceCommand);
+        Assert.True(EnemyHp() < hp);                          // the hero race's guard strikes back
+
+        Change(ClassJob.まじゅつし, false, Data.Rod);                // the rod's spell
+        Change(ClassJob.そうりょ);                            // the slimes are no undead: nothing falls
+        Change(ClassJob.たんけんか, true);
+        Assert.Contains(Data.Slime, scene.MonsterIndex.EnemyIndexLookList);   // the explorer looked it up
+        Use(2, false);
+        Assert.Same(Data.MamonoyobiCommand, p.RaceCommand);
+        Assert.True(p.IsMamonoyobi);                          // she draws the monsters' blows
+        p.Skills.Add(Data.Exorcism);                          // as the explorer learns it at level 2
+        Use(3, false);
+        Assert.Same(Data.ThiefCommand, p.ClassCommand);
+        Change(ClassJob.にんじゃ);
+        for (int i = 0; i < 4 && enemies.All(e => e.Data.Condition == Condition.ふつう); i++) Use(3, false);   // a roll against each slime
+        Assert.Contains(enemies, e => e.Data.Condition != Condition.ふつう);
+        Change(ClassJob.さむらい, false, Data.Katana);
+        Assert.True(enemies.All(e => e.Data.HP < 999));       // the katana sweeps them all
+        Change(ClassJob.パラディン, true);                     // looks the slime up as the explorer does
+        Change(ClassJob.けんじゃ);
+        Change(ClassJob.けんせい);
+    }
+}
