@@ -64,7 +64,7 @@ public class CommandSage : SpecialCommand
         // caster only if already excluded above, so it is another member.
         for (int i = 0; i < RPGSceneManager.BattleManager.Party.Length; i++)
         {
-            if (RPGSceneManager.BattleManager.Party[i].BattleParameter.Condition == Condition.のろい)
+            if (RPGSceneManager.BattleManager.Party[i] != null && RPGSceneManager.BattleManager.Party[i].BattleParameter.Condition == Condition.のろい)
             {
                 randomParty = i;
                 break;

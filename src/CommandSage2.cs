@@ -61,7 +61,7 @@ public class CommandSage2 : SpecialCommand
         // Takes the first cursed member in party order.
         for (int i = 0; i < RPGSceneManager.BattleManager.Party.Length; i++)
         {
-            if (RPGSceneManager.BattleManager.Party[i].BattleParameter.Condition == Condition.のろい)
+            if (RPGSceneManager.BattleManager.Party[i] != null && RPGSceneManager.BattleManager.Party[i].BattleParameter.Condition == Condition.のろい)
             {
                 randomParty = i;
                 break;

@@ -97,4 +97,54 @@ public class CommandJobsTests
         Change(ClassJob.けんじゃ);
         Change(ClassJob.けんせい);
     }
+
+    [Fact]
+    public void EachRaceAndClassCommandActsInTheField()
+    {
+        var runner = ToDungeon();
+        var scene = Scene;
+        var hero = scene.BattleManager.Party[0];
+        // Cancel tapped uses the skill under the side panel's cursor (r and l move it between the two); its messages are read to the end.
+        void Use(string expect, string move = null)
+        {
+            if (move != null) runner.Line(move);
+            runner.Line("cancel");
+            string seen = Runner.Screen();
+            for (int i = 0; i < 4 && (Runner.Screen().Contains("ACTION") || Runner.Screen().Contains("NONE_SKILL")); i++)
+            {
+                runner.Line("decide");
+                seen += Runner.Screen();
+            }
+            Assert.Contains(expect, seen);
+            Assert.Empty(EngineHost.Errors);
+        }
+        void Change(ClassJob job, string expect, Weapon weapon = null)
+        {
+            hero.ClassChange(job, null);
+            Hero.AttackWeapon = weapon;
+            Use(expect);
+        }
+
+        Hero.Race = Race.じゅうじん; Hero.ResetManager();
+        Use("FIELD_PARTY_ACTION16");                     // the beastman strikes what is in front
+        Hero.Race = Race.エルフ; Hero.ResetManager();
+        Use("BATTLE_PARTY_ACTION13");
+        Hero.Skills.Add(Data.Denkou);
+        Use("MAP_NAME_DUNGEON");
+        Assert.Equal(Dungeon.StartPos + 2 * Vector3Int.up, scene.Player.Pos);   // the hero race dashes two cells
+        Use("BATTLE_PARTY_ACTION20", "r");                    // the king
+        Change(ClassJob.せんし, "FIELD_PARTY_ACTION3");
+        Change(ClassJob.まじゅつし, "FIELD_PARTY_ACTION6");
+        Change(ClassJob.そうりょ, "BATTLE_PARTY_ACTION25");
+        Change(ClassJob.にんじゃ, "FIELD_PARTY_ACTION8");
+        Assert.True(scene.ActiveMap.IsNinjutsu);
+        Change(ClassJob.さむらい, "FIELD_PARTY_ACTION15", Data.Katana);   // a swing of the katana
+        Change(ClassJob.パラディン, "BATTLE_PARTY_ACTION25");
+        Change(ClassJob.けんじゃ, "FIELD_PARTY_ACTION10");     // nobody is cursed
+        Change(ClassJob.けんせい, "FIELD_PARTY_ACTION10");
+        Change(ClassJob.たんけんか, "FIELD_PARTY_ACTION2");    // where the party stands
+        Hero.Skills.Add(Data.Exorcism);
+        Use("BATTLE_PARTY_ACTION11");                    // nobody in front to rob
+        Use("BATTLE_COMMAND1", "l");                          // calling the monsters starts a battle
+    }
 }
