@@ -26,7 +26,7 @@ public class CommandJobsTests
         for (int i = 1; i < (int)job; i++) runner.Line("down");
         Lines(runner, "decide", "decide", "decide", "decide");   // class -> colour -> yes -> OK
         Lines(runner, "down", "decide", "decide", "decide", "cancel", "cancel");   // party -> her -> join; leave
-        return Scene.BattleManager.Party[1];
+        return Scene.BattleManager.Party.Last(m => m != null);
     }
 
     [Fact]
@@ -146,5 +146,49 @@ public class CommandJobsTests
         Hero.Skills.Add(Data.Exorcism);
         Use("BATTLE_PARTY_ACTION11");                    // nobody in front to rob
         Use("BATTLE_COMMAND1", "l");                          // calling the monsters starts a battle
+    }
+
+    [Fact]
+    public void TheLaterClassesCanBeMadeWithTheBonusPoints()
+    {
+        var runner = ToTown();
+        Assert.Equal(ClassJob.にんじゃ, Member(runner, ClassJob.にんじゃ, 0, 0, 3, 0, 0, 2).BattleParameter.ClassJob);
+        Assert.Equal(ClassJob.さむらい, Member(runner, ClassJob.さむらい, 3, 2).BattleParameter.ClassJob);
+        Assert.Equal(ClassJob.パラディン, Member(runner, ClassJob.パラディン, 2, 0, 0, 0, 3).BattleParameter.ClassJob);
+        Assert.Equal(ClassJob.けんじゃ, Member(runner, ClassJob.けんじゃ, 0, 0, 0, 3, 2).BattleParameter.ClassJob);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AMemberLearnsASkillAtLevelTwoAndAClassChangeKeepsIt()
+    {
+        var runner = ToTown();
+        var member = Member(runner, ClassJob.せんし);
+        ToDungeon(runner);
+        Encounter(runner);
+        for (int i = 0; i < 30 && Scene.BattleSystem.gameObject.activeSelf; i++) runner.Line("decide");
+        Assert.Equal(2, member.BattleParameter.Level);
+        Assert.Contains(Data.UpStr, member.BattleParameter.Skills);   // the fighter's level-2 skill
+        Lines(runner, "up", "down", "down", "decide");                // back to the exit, home
+        Lines(runner, "decide", "down", "down", "decide", "down", "decide", "down", "decide", "decide");   // guild -> class change -> her -> mage -> yes
+        Assert.Contains("★SKILL_UP_STR", Runner.Screen());            // the skill she keeps
+        Lines(runner, "decide");
+        Assert.Equal(ClassJob.まじゅつし, member.BattleParameter.ClassJob);
+        Assert.Contains(Data.UpStr, member.BattleParameter.Skills);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheGuildEquipsAMember()
+    {
+        var runner = ToTown();
+        var member = Member(runner, ClassJob.せんし);
+        Lines(runner, "down", "decide", "decide", "decide", "decide", "cancel", "cancel");   // shop -> weapons -> sword -> OK
+        Lines(runner, "decide", "down", "decide", "left", "down", "decide", "down", "decide");   // guild -> party -> the party's list -> her -> equip
+        Assert.Contains("> 　-", Runner.Screen());                                           // her four empty slots
+        Lines(runner, "decide", "decide");                                                  // weapon -> the sword
+        Assert.Same(Data.Sword, member.BattleParameter.AttackWeapon);
+        Assert.DoesNotContain(Data.Sword, Scene.BattleManager.Items);
+        Assert.Empty(EngineHost.Errors);
     }
 }
