@@ -148,14 +148,14 @@ public static partial class Scenes
         Ui.Fields(partyRoot, "partyMake", partyMake, "NextMenu", forming, "PartyMenu", nowParty, "errorItem", partyError.MenuItems[0],
             "scrollBar", ScrollBar(partyRoot.gameObject));
         Ui.Fields(nowParty, "partyMake", partyMake, "NextMenu", nowForming, "errorItem", nowPartyError.MenuItems[0]);
-        var equipment = Equipment(go, make, scene);   // a member's equip row: PartyMake.ChangeEquip, then the equipment screen
+        var equipment = Equipment(go, make, scene);   // a member's equip row (after removing): PartyMake.ChangeEquip, then the equipment screen
         Ui.Item(forming, "GUILD_MESSAGE42", K.Event, partyError, partyMake.ChangeParty);
-        Ui.Item(forming, "GUILD_MENU_EQUIP", K.EventAndNext, equipment, partyMake.ChangeEquip);
         Ui.Item(forming, "GUILD_MENU_REMOVE_EQUIP", K.Event, null, partyMake.RemoveEquip);
+        Ui.Item(forming, "GUILD_MENU_EQUIP", K.EventAndNext, equipment, partyMake.ChangeEquip);
         Ui.Item(forming, "Back", K.BackMenu);
         Ui.Item(nowForming, "GUILD_MESSAGE39", K.Event, nowPartyError, partyMake.ChangeParty);
-        Ui.Item(nowForming, "GUILD_MENU_EQUIP", K.EventAndNext, equipment, partyMake.ChangeEquip);
         Ui.Item(nowForming, "GUILD_MENU_REMOVE_EQUIP", K.Event, null, partyMake.RemoveEquip);
+        Ui.Item(nowForming, "GUILD_MENU_EQUIP", K.EventAndNext, equipment, partyMake.ChangeEquip);
         Ui.Item(nowForming, "Back", K.BackMenu);
         Ui.Set(forming, "partyMake", partyMake);
         Ui.Set(nowForming, "partyMake", partyMake);

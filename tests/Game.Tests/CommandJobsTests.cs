@@ -184,7 +184,7 @@ public class CommandJobsTests
         var runner = ToTown();
         var member = Member(runner, ClassJob.せんし);
         Lines(runner, "down", "decide", "decide", "decide", "decide", "cancel", "cancel");   // shop -> weapons -> sword -> OK
-        Lines(runner, "decide", "down", "decide", "left", "down", "decide", "down", "decide");   // guild -> party -> the party's list -> her -> equip
+        Lines(runner, "decide", "down", "decide", "left", "down", "decide", "down", "down", "decide");   // guild -> party -> the party's list -> her -> equip
         Assert.Contains("> 　-", Runner.Screen());                                           // her four empty slots
         Lines(runner, "decide", "decide");                                                  // weapon -> the sword
         Assert.Same(Data.Sword, member.BattleParameter.AttackWeapon);
