@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public static partial class Data
 {
-    public static Skill Denkou, Mamonoyobi, Exorcism, UpStr, UpAgi, UpIq, UpPie, UpLuc;
+    public static Skill Denkou, Mamonoyobi, Exorcism, UpStr, UpAgi, UpIq, UpPie;
     public static SpecialCommand ThiefCommand, MamonoyobiCommand;
     public static Weapon Rod, Katana;
 
@@ -58,8 +58,7 @@ public static partial class Data
         UpAgi = SkillAsset("UP_AGI", true);
         UpIq = SkillAsset("UP_IQ", true);
         UpPie = SkillAsset("UP_PIE", true);
-        UpLuc = SkillAsset("UP_LUC", true);
-        Skills = new List<Skill> { Denkou, Mamonoyobi, Exorcism, UpStr, UpAgi, UpIq, UpPie, UpLuc };
+        Skills = new List<Skill> { Denkou, Mamonoyobi, Exorcism, UpStr, UpAgi, UpIq, UpPie };
         // SkillList is read by level: the entry at 1 comes with the class, the one at 2 with the first level up.
         Learns(ClassJob.王, 2, Denkou);            // the hero takes on the hero race's lightning
         Learns(ClassJob.せんし, 2, UpStr);
@@ -71,7 +70,6 @@ public static partial class Data
         Learns(ClassJob.さむらい, 2, UpStr);
         Learns(ClassJob.パラディン, 2, UpPie);
         Learns(ClassJob.けんじゃ, 2, UpIq);
-        Learns(ClassJob.けんせい, 2, UpLuc);
 
         Rod = Ui.Asset<Weapon>("ROD", "nameItemKey", "ROD", "descriptionKey", "ROD_DESCRIPTION", "Money", 40, "Power", 1, "WeaponKind", WeaponKind.Rod,
             "Magic", MageMagic[0], "EquipClass", new List<ClassJob> { ClassJob.まじゅつし, ClassJob.けんじゃ, ClassJob.けんせい });
@@ -97,7 +95,7 @@ public static partial class Data
         Ui.Fields(manager, "denkou", Denkou, "heroRaceCommand", Races[(int)Race.にんげん].RaceCommand,
             "mamonoyobi", Mamonoyobi, "mamonoyobiCommand", MamonoyobiCommand,
             "exorcism", Exorcism, "exorcismCommand", ThiefCommand,
-            "upStr", UpStr, "upAgi", UpAgi, "upIq", UpIq, "upPie", UpPie, "upLuc", UpLuc);
+            "upStr", UpStr, "upAgi", UpAgi, "upIq", UpIq, "upPie", UpPie);
     }
 
     /// <summary>Every effect a command shows (BattleEffect, BattleEffectUp, ...) is the one effect prefab.</summary>
