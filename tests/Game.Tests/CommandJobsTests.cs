@@ -10,7 +10,7 @@ using static Play;
 [Collection("Engine")]
 public class CommandJobsTests
 {
-    /// <summary>From the town: the guild makes "あ" of the class at slot (class - 1), the bonus points spent row by row as given (the rest on STR), and takes her into the party; ends on the town menu.</summary>
+    /// <summary>From the town: buys the brave item, the guild makes "あ" of the class at slot (class - 1), the bonus points spent row by row as given (the rest on STR), and takes her into the party; ends on the town menu.</summary>
     static BattlePlayer Member(Runner runner, ClassJob job, params int[] points)
     {
         Buy(runner, 3);
@@ -78,7 +78,7 @@ public class CommandJobsTests
         Assert.Same(Data.Races[(int)Race.にんげん].RaceCommand, p.RaceCommand);
         Assert.True(EnemyHp() < hp);                          // the hero race's guard strikes back
 
-        Change(ClassJob.まじゅつし, false, Data.Rod);                // the rod's spell
+        Change(ClassJob.まじゅつし, false, Data.Rod);          // the rod's spell
         Change(ClassJob.そうりょ);                            // the slimes are no undead: nothing falls
         Change(ClassJob.たんけんか, true);
         Assert.Contains(Data.Slime, scene.MonsterIndex.EnemyIndexLookList);   // the explorer looked it up
@@ -126,7 +126,7 @@ public class CommandJobsTests
         }
 
         Hero.Race = Race.じゅうじん; Hero.ResetManager();
-        Use("FIELD_PARTY_ACTION16");                     // the beastman strikes what is in front
+        Use("FIELD_PARTY_ACTION16");                          // the beastman strikes what is in front
         Hero.Race = Race.エルフ; Hero.ResetManager();
         Use("BATTLE_PARTY_ACTION13");
         Hero.Skills.Add(Data.Denkou);
@@ -144,7 +144,7 @@ public class CommandJobsTests
         Change(ClassJob.けんせい, "FIELD_PARTY_ACTION10");
         Change(ClassJob.たんけんか, "FIELD_PARTY_ACTION2");    // where the party stands
         Hero.Skills.Add(Data.Exorcism);
-        Use("BATTLE_PARTY_ACTION11");                    // nobody in front to rob
+        Use("BATTLE_PARTY_ACTION11");                         // nobody in front to rob
         Use("BATTLE_COMMAND1", "l");                          // calling the monsters starts a battle
     }
 
@@ -169,7 +169,7 @@ public class CommandJobsTests
         for (int i = 0; i < 30 && Scene.BattleSystem.gameObject.activeSelf; i++) runner.Line("decide");
         Assert.Equal(2, member.BattleParameter.Level);
         Assert.Contains(Data.UpStr, member.BattleParameter.Skills);   // the fighter's level-2 skill
-        Lines(runner, "up", "down", "down", "decide");                // back to the exit, home
+        Lines(runner, "up", "down", "down", "decide");                // a step, a turn, back onto the exit: home
         Lines(runner, "decide", "down", "down", "decide", "down", "decide", "down", "decide", "decide");   // guild -> class change -> her -> mage -> yes
         Assert.Contains("★SKILL_UP_STR", Runner.Screen());            // the skill she keeps
         Lines(runner, "decide");
