@@ -124,6 +124,7 @@ public static partial class Scenes
             "battleSpeedAnimator", speed, "toutekiController", touteki, "oldSword", Data.OldSword,
             "BattleLevelUpManager", levelUp, "BattleTreasureManager", treasure, "systemMessage", systemMessage, "MessageLog", log);
         battle.BattleWindow = window;
+        battle.MiracleMagicMenu = MiracleMenu(go, scene);
         return battle;
     }
 }

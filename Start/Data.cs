@@ -76,6 +76,7 @@ public static partial class Data
         MapSpell = Ui.Asset<MapMagic>("MAPPING", "magicNameKey", "MAPPING", "descriptionKey", "MAPPING_DESCRIPTION", "battle", false);
         MageMagic[1] = LightSpell;
         MageMagic[2] = MapSpell;
+        MakeSpells();
 
         Skills = new List<Skill>();
         for (int i = 0; i < 6; i++) Skills.Add(Ui.Asset<Skill>("SKILL_" + i, "skillNameKey", "SKILL_" + i));
@@ -96,6 +97,7 @@ public static partial class Data
         var slimeData = new EnemyParameterBase { level = 1, MaxHP = 6, HP = 6, str = 5, vit = 3, agi = 3, iq = 3, pie = 3, luc = 3, Exp = 10, EnemyType = EnemyType.スライム };
         var drops = new Item[8];
         for (int i = 0; i < drops.Length; i++) drops[i] = Herb;
+        drops[7] = InochinoTama;   // the temple's revive needs one
         Slime = Ui.Asset<Enemy>("SLIME", "NameKey", "SLIME", "Sprite", Blank(), "Data", slimeData, "Money", 5, "DropItemList", drops,
             "Action", new List<EnemyAction> { Ui.Asset<EnemyAttack>("SLIME_ATTACK") });
         var group = Ui.Asset<EnemyGroup>("SLIME_GROUP", "Enemy", Slime, "EnemiesPosition", new List<Vector3> { new Vector3(-1, 0, 0), new Vector3(1, 0, 0) },
@@ -171,6 +173,7 @@ public static partial class Data
             else if (asset is Weapon weapon) weapon.effectObj = Effect;
             else if (asset is CommandAnthro anthro) Ui.Set(anthro, "BattleEffect", Effect);
         }
+        Ui.Set(RebornSpell, "BattleEffect2", Effect);   // the revive's second effect, on its caster
     }
 
     /// <summary>A blank readable sprite, the placeholder for missing art.</summary>

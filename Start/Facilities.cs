@@ -69,7 +69,8 @@ public static partial class Scenes
 
         Ui.Fields(shop, "rpgSceneManager", scene, "FirstMenuRoot", first, "ItemListManager", itemList, "moneyText", money,
             "Message", message, "errorMessage", error,
-            "ShopItemsDefault", new List<Item> { Data.Herb, Data.Torch, Data.MapScroll, Data.Sword, Data.BraveItem });
+            "ShopItemsDefault", new List<Item> { Data.Herb, Data.Torch, Data.MapScroll, Data.Sword, Data.BraveItem,
+                Data.Incense, Data.Book, Data.Armour, Data.WoodShield, Data.Cap });
         return shop;
     }
 

@@ -140,6 +140,7 @@ public static partial class Scenes
         Ui.Item(first, "Skills", K.NextMenu, skillMember);
         Ui.Item(first, "Formation", K.NextMenu, formation1);
         Ui.Item(first, "Sort Bag", K.Event, null, menu.ItemReflesh);
+        Ui.Item(first, "Equipment Bag", K.NextMenu, EquipmentBag(go, menu, scene));
         Ui.Item(first, "Config", K.NextMenu, ConfigRoot("Config", go, menu, scene, config));
         Ui.Item(first, "Save", K.NextMenu, save);
         Ui.Item(first, "Suspend", K.NextMenu, chudan);

@@ -46,9 +46,8 @@ public static partial class Scenes
     static SkillManager Skills()
     {
         var m = Ui.Add<SkillManager>("SkillManager");
-        var none = new List<Skill> { null, null, null, null, null, null };
-        Ui.Fields(m, "SkillNumberList", new List<Skill>(Data.Skills),
-            "MageMagicSkillList", new List<Skill>(none), "PriestMagicSkillList", new List<Skill>(none), "HeroMagicSkillList", new List<Skill>(none));
+        Ui.Set(m, "SkillNumberList", new List<Skill>(Data.Skills));
+        Data.MagicSkillLists(m);
         return m;
     }
 
@@ -164,10 +163,13 @@ public static partial class Scenes
 
         var itemList = Ui.Add<ItemListManager>("ItemListManager");
         itemList.RPGSceneManager = scene;
-        itemList.NormalItems = new List<NormalItem> { Data.Herb, Data.Torch, Data.MapScroll, Data.Incense, Data.BraveItem, Data.InochinoTama };
-        itemList.BookItems = new List<BookItem>();
-        itemList.BookMagics = new List<BookMagic>();
+        itemList.NormalItems = new List<NormalItem> { Data.Herb, Data.Torch, Data.MapScroll, Data.BraveItem, Data.Incense, Data.InochinoTama };
+        itemList.BookItems = new List<BookItem> { Data.Book };
+        itemList.BookMagics = new List<BookMagic> { Data.BookSpell };
         itemList.Weapons = new List<Weapon> { Data.Sword };
+        itemList.Shields = new List<Shield> { Data.WoodShield };
+        itemList.Armors = new List<Armor> { Data.Armour };
+        itemList.Helmets = new List<Helmet> { Data.Cap };
 
         var battle = Ui.Add<BattleManager>("BattleManager");
         Ui.Fields(battle, "RPGSceneManager", scene, "SkillManager", skills,

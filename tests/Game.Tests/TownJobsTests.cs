@@ -119,7 +119,7 @@ public class TownJobsTests
         Lines(runner, "decide");
         screen = Runner.Screen();
         Assert.Contains("ENEMY_TYPE:  スライム", screen);
-        Assert.Contains("HERB\n５Ｇ", screen);                  // the drop, then the coin
+        Assert.Contains("HERB\nINOCHINOTAMA\n５Ｇ", screen);    // the drops, then the coin
         Lines(runner, "cancel", "down", "decide");              // items: the herb bought is known
         screen = Runner.Screen();
         Assert.Contains("> 1:  HERB\n2:  ？？？", screen);
