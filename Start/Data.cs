@@ -87,7 +87,8 @@ public static partial class Data
         Torch = Ui.Asset<NormalItem>("TORCH", "nameItemKey", "TORCH", "descriptionKey", "TORCH_DESCRIPTION", "Money", 15, "Magic", LightSpell);
         MapScroll = Ui.Asset<NormalItem>("MAP_SCROLL", "nameItemKey", "MAP_SCROLL", "descriptionKey", "MAP_SCROLL_DESCRIPTION", "Money", 30, "Magic", MapSpell);
         Incense = Ui.Asset<NormalItem>("INCENSE", "nameItemKey", "INCENSE", "descriptionKey", "INCENSE_DESCRIPTION", "Money", 40,
-            "Magic", Ui.Asset<MayokeMagic>("MAYOKE", "magicNameKey", "MAYOKE", "descriptionKey", "MAYOKE_DESCRIPTION", "countMayoke", 100, "battle", false));
+            "Magic", Ui.Asset<MayokeMagic>("MAYOKE", "magicNameKey", "MAYOKE", "descriptionKey", "MAYOKE_DESCRIPTION", "countMayoke", 100, "battle", false,
+                "MagicFieldTarget", MagicFieldTarget.None));   // repels on the floor: no member to pick
         Sword = Ui.Asset<Weapon>("SWORD", "nameItemKey", "SWORD", "descriptionKey", "SWORD_DESCRIPTION", "Money", 50, "Power", 3,
             "EquipClass", new List<ClassJob>((ClassJob[])Enum.GetValues(typeof(ClassJob))));
 
