@@ -104,4 +104,54 @@ public class SpellJobsTests
         Assert.False(scene.InDungeon);
         Assert.Empty(EngineHost.Errors);
     }
+
+    /// <summary>In battle: Magic -> the class -> the slot -> the target row, if any; the turn then runs.</summary>
+    static void CastInBattle(Runner runner, MagicClass cls, int slot, bool target = false)
+    {
+        Pick(runner, 1, 0);
+        Pick(runner, (int)cls, 0);
+        Pick(runner, slot / 3, slot % 3);
+        if (target) runner.Line("decide");
+    }
+
+    [Fact]
+    public void BattleSpellsHitBuffDebuffSleepStopAndDrawAMiracle()
+    {
+        var runner = ToDungeon();
+        var battle = Scene.BattleSystem;
+        LearnAll(Hero);
+        Hero.MaxHP = 999;
+        Hero.HP = 999;
+        Scene.Player.StartCoroutine(battle.EncountEnemy(Data.OgreEncounter));
+        runner.Settle();
+        var ogre = battle.Encounter.Enemies[0].Data;
+        ogre.str = 1;                                                // its blows would fell the hero before the last spell
+
+        CastInBattle(runner, MagicClass.Mage, 0, true);              // MAGE_MAGIC1 on one
+        int hp = ogre.HP;
+        Assert.True(hp < 500);
+        CastInBattle(runner, MagicClass.Mage, 3, true);              // GROUP_FIRE on a group
+        Assert.True(ogre.HP < hp);
+        hp = ogre.HP;
+        CastInBattle(runner, MagicClass.Mage, 6);                    // FIRE_ALL on all
+        Assert.True(ogre.HP < hp);
+        CastInBattle(runner, MagicClass.Priest, 2, true);            // PROTECT on member 1
+        Assert.Equal(1, Hero.defBuffBattle);
+        CastInBattle(runner, MagicClass.Mage, 7, true);              // ARMOUR_DOWN on the ogre
+        Assert.Equal(-1, ogre.defBuffBattle);
+        EngineHost.Seed(3);                                          // the ogre sleeps through the turn's end; QUAKE is drawn first
+        CastInBattle(runner, MagicClass.Hero, 3);                    // SLEEP_ALL
+        Assert.Equal(Condition.ねむり, ogre.Condition);
+        CastInBattle(runner, MagicClass.Mage, 15);                   // STOP: time stands for the others
+        Assert.True(battle.TimeStop > 0);
+
+        hp = ogre.HP;
+        CastInBattle(runner, MagicClass.Priest, 17);                 // MIRACLE: three of its spells offered
+        Assert.True(battle.MiracleMagicMenu.IsOpen);
+        Assert.Contains("> QUAKE_DESCRIPTION", Runner.Screen());
+        runner.Line("decide");
+        Assert.Equal(hp - 10, ogre.HP);                              // QUAKE: a fixed 10 to all
+        Assert.False(Hero.PriestMagic[17]);                          // a miracle is spent once cast
+        Assert.Empty(EngineHost.Errors);
+    }
 }
