@@ -154,4 +154,81 @@ public class SpellJobsTests
         Assert.False(Hero.PriestMagic[17]);                          // a miracle is spent once cast
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void ABookIsReadAndTeachesItsSpell()
+    {
+        var runner = ToTown();
+        Buy(runner, 5);                                              // the book of MAGE_MAGIC1: level 1, 100 G
+        Lines(runner, "menu", "decide");                             // Items: the book's panel names its spell
+        Assert.Contains("MAGE_MAGIC1: MAGE_MAGIC1_DESCRIPTION", Runner.Screen());
+        Lines(runner, "decide", "decide");                           // the book -> member 1
+        Assert.Contains("MAGIC_FIELD_MESSAGE04", Runner.Screen());
+        runner.Line("decide");
+        Assert.True(Hero.MageMagic[0]);
+        Assert.Equal(3, Hero.MaxMP[0]);                              // one more cast of level 1
+        Assert.DoesNotContain(Data.Book, Scene.BattleManager.Items);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AGuildMadeMageLearnsASpellWithEachSpellSkill()
+    {
+        var runner = ToTown();
+        Buy(runner, 3);                                              // BRAVE_ITEM: the guild opens
+        Lines(runner, "decide", "decide", "decide", "decide", "decide", "up", "left", "decide");   // make "あ"
+        for (int i = 0; i < 10; i++) runner.Line("right");
+        Lines(runner, "decide", "down", "decide", "decide", "decide", "decide");                 // まじゅつし, made
+        var mage = Scene.BattleManager.PlayableChara[0].BattleParameter;
+        Assert.Equal(ClassJob.まじゅつし, mage.ClassJob);
+        Assert.Contains(Data.MageSkills[0], mage.Skills);           // with the class: slots 0 to 2
+        Assert.True(mage.MageMagic[0]);
+        Lines(runner, "down", "decide", "decide", "decide", "cancel", "cancel");                 // into the party
+        mage.Exp = 39;                                               // one short of level 3
+        ToDungeon(runner);
+        Encounter(runner);
+        for (int i = 0; i < 30 && !Runner.Screen().Contains("Lv2　→　Lv3"); i++) runner.Line("decide");
+        Assert.Contains(Data.MageSkills[1], mage.Skills);           // level 3: slots 3 to 5, the first at once
+        Assert.True(mage.MageMagic[3]);
+        Assert.Contains("BATTLE_SYSTEM_MESSAGE25", Runner.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ASlimeDropsATamaThatRevivesAtTheTemple()
+    {
+        var runner = ToDungeon();
+        Scene.PresetCharacters.AddSecondCharacter("CHARA_NAME2");
+        var second = Scene.BattleManager.Party[2].BattleParameter;
+        second.HP = 0;
+        second.Condition = Condition.し;
+        EngineHost.Seed(3);                                          // a battle whose slime drops its tama
+        Encounter(runner);
+        for (int i = 0; i < 30 && !Runner.Screen().Contains("BATTLE_SYSTEM_MESSAGE26"); i++) runner.Line("decide");
+        Assert.Contains("INOCHINOTAMA", Runner.Screen());
+        Lines(runner, "decide", "up", "down", "down", "decide");     // out by the exit, to the town menu
+        Lines(runner, "down", "down", "decide", "decide", "decide", "decide");   // Temple -> revive -> member 3 -> yes
+        Assert.Contains("TEMPLE_MESSAGE13", Runner.Screen());
+        Assert.Equal(Condition.ふつう, second.Condition);
+        Assert.DoesNotContain(Data.InochinoTama, Scene.BattleManager.Items);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ArmourIsBoughtDescribedAndEquipped()
+    {
+        var runner = ToTown();
+        Lines(runner, "down", "decide", "down", "decide");           // Shop -> Armour: shield, armour, helmet
+        Assert.Contains("WOOD_SHIELD", Runner.Screen());
+        Assert.Contains("CAP", Runner.Screen());
+        Lines(runner, "down", "decide", "decide", "cancel", "cancel", "cancel");   // LEATHER_ARMOUR x1
+        Lines(runner, "menu", "down", "down", "down", "down", "down", "down", "down", "decide");   // Equipment Bag
+        Assert.Contains("DEFENSE_SHORT＋２　LEATHER_ARMOUR_DESCRIPTION", Runner.Screen());
+        runner.Line("decide");                                       // its description: who may wear it
+        Assert.Contains("まじゅつし\nそうりょ", Runner.Screen());
+        Lines(runner, "cancel", "cancel", "up", "up", "up", "up", "up", "decide", "decide", "down", "down", "decide", "decide");   // Equip -> member 1 -> armour
+        Assert.Same(Data.Armour, Hero.Armor);
+        Assert.DoesNotContain(Data.Armour, Scene.BattleManager.Items);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
