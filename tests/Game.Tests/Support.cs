@@ -82,7 +82,7 @@ public static class Play
         runner.Settle();
     }
 
-    /// <summary>Buys one of the shop's normal items (row 0 HERB, 1 TORCH, 2 MAP_SCROLL, 3 BRAVE_ITEM) and returns to the town menu.</summary>
+    /// <summary>Buys one of the shop's normal items (row 0 HERB, 1 TORCH, 2 MAP_SCROLL, 3 BRAVE_ITEM, 4 INCENSE, 5 the book) and returns to the town menu.</summary>
     public static void Buy(Runner runner, int row)
     {
         Lines(runner, "down", "decide", "down", "down", "decide");
