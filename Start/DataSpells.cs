@@ -86,8 +86,9 @@ public static partial class Data
         Reborn2Spell = Spell<RebornMagic2>("REVIVE_ONE_HP", BattleTarget.Party);
         AllRecoverySpell = Spell<AllRecoveryMagic>("HEAL_ALL", BattleTarget.None, "minRecover", 5, "maxRecover", 10);
         BuffAllSpell = Spell<BuffAllMagic>("PROTECT_ALL", BattleTarget.None, "statusType", StatusType.Defense, "buffRank", 1);
+        // Its field action always refuses.
         CureAllSpell = Spell<StatusRecoveryAllMagic>("CURE_PARALYSIS_ALL", BattleTarget.None, "Condition", Condition.まひ, "field", false);
-        // The one kind of monster the start's floors hold.
+        // The kind of the floors' common monster, the slime.
         KillDevilSpell = Spell<KillDevilMagic>("BANISH", BattleTarget.Enemy, "enemyType", EnemyType.スライム);
         CureMpSpell = Spell<CureMagicPower>("MP_UP", BattleTarget.Party);
         BreathGuardSpell = Spell<BreathGuardMagic>("BREATH_GUARD", BattleTarget.None);
