@@ -77,6 +77,7 @@ public static partial class Data
             "MagicFieldTarget", MagicFieldTarget.None);
         MageMagic[1] = LightSpell;
         MageMagic[2] = MapSpell;
+        MakeSpells();
 
         MakeCommands();
 
@@ -87,7 +88,7 @@ public static partial class Data
         MapScroll = Ui.Asset<NormalItem>("MAP_SCROLL", "nameItemKey", "MAP_SCROLL", "descriptionKey", "MAP_SCROLL_DESCRIPTION", "Money", 30, "Magic", MapSpell);
         Incense = Ui.Asset<NormalItem>("INCENSE", "nameItemKey", "INCENSE", "descriptionKey", "INCENSE_DESCRIPTION", "Money", 40,
             "Magic", Ui.Asset<MayokeMagic>("MAYOKE", "magicNameKey", "MAYOKE", "descriptionKey", "MAYOKE_DESCRIPTION", "countMayoke", 100, "battle", false,
-                "MagicFieldTarget", MagicFieldTarget.None));
+                "MagicFieldTarget", MagicFieldTarget.None));   // repels on the floor: no member to pick
         Sword = Ui.Asset<Weapon>("SWORD", "nameItemKey", "SWORD", "descriptionKey", "SWORD_DESCRIPTION", "Money", 50, "Power", 3,
             "EquipClass", new List<ClassJob>((ClassJob[])Enum.GetValues(typeof(ClassJob))));
 
@@ -97,6 +98,7 @@ public static partial class Data
         var slimeData = new EnemyParameterBase { level = 1, MaxHP = 6, HP = 6, str = 5, vit = 3, agi = 3, iq = 3, pie = 3, luc = 3, Exp = 10, EnemyType = EnemyType.スライム };
         var drops = new Item[8];
         for (int i = 0; i < drops.Length; i++) drops[i] = Herb;
+        drops[7] = InochinoTama;   // the temple's revive needs one
         Slime = Ui.Asset<Enemy>("SLIME", "NameKey", "SLIME", "Sprite", Blank(), "Data", slimeData, "Money", 5, "DropItemList", drops,
             "Action", new List<EnemyAction> { Ui.Asset<EnemyAttack>("SLIME_ATTACK") });
         var group = Ui.Asset<EnemyGroup>("SLIME_GROUP", "Enemy", Slime, "EnemiesPosition", new List<Vector3> { new Vector3(-1, 0, 0), new Vector3(1, 0, 0) },
@@ -172,6 +174,7 @@ public static partial class Data
             else if (asset is Weapon weapon) weapon.effectObj = Effect;
             else if (asset is SpecialCommand command) CommandEffects(command);
         }
+        Ui.Set(RebornSpell, "BattleEffect2", Effect);   // the revive's second effect, on its caster
     }
 
     /// <summary>A blank readable sprite, the placeholder for missing art.</summary>
