@@ -110,6 +110,7 @@ public static partial class Data
         var ogreGroup = Ui.Asset<EnemyGroup>("OGRE_GROUP", "Enemy", Ogre, "EnemiesPosition", new List<Vector3> { Vector3.zero }, "minNum", 1, "maxNum", 1, "_row", 1);
         OgreEncounter = Ui.Asset<EncounterEnemies>("OGRE_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { ogreGroup },
             "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
+        MakeDungeonItems();
 
         foreach (var asset in Assets) ES3Internal.ES3ReferenceMgr.Add(asset);
         EnsureEffect();

@@ -6,7 +6,7 @@ using UnityEngine.Tilemaps;
 /// The dungeon: two small floors (walls around cells 1..5 x 1..5): 1F has the exit at (1,1), an
 /// up stair at (5,5) and a villager who stands at (2,4); 2F has a down stair at (5,5), a treasure
 /// chest at (1,5), a hidden poison trap at (3,3) and an ogre's battle tile at (5,1). Layout as
-/// src/Map.cs and MapManager expect.
+/// src/Map.cs and MapManager expect. The rooms east of these and 3F are in DungeonEvents.cs.
 /// </summary>
 public static partial class Dungeon
 {
@@ -24,11 +24,13 @@ public static partial class Dungeon
         if (wallTile == null) wallTile = Ui.Asset<Tile>("Wall");
         var floor1 = Floor("Floor1", prefabs, scene, typeof(EventTileExit), typeof(EventTileUpStair));
         var floor2 = Floor("Floor2", prefabs, scene, null, typeof(EventTileDownStair));
+        var floor3 = Floor("Floor3", prefabs, scene, null, null);
         Villager(floor1);
-        Chest(floor2, prefabs);
-        PoisonTrap(floor2);
+        Chest(floor2, prefabs, ChestPos, Data.Torch);
+        AddTrap<TrapPoison>(floor2, "POISON_TRAP", TrapPos);
         OgreTile(floor2);
-        var floors = new List<Map> { floor1, floor2 };
+        Furnish(floor1, floor2, floor3, prefabs);
+        var floors = new List<Map> { floor1, floor2, floor3 };
         var light = Ui.Add<DungeonLight>("DungeonLight", manager.gameObject, false);
         var scale = Ui.Obj("Scale", light.gameObject);
         Ui.Fields(light, "lightObj", Ui.Add<RectTransform>("Light", light.gameObject), "tilemap", Ui.Add<Tilemap>("Darkness", light.gameObject),
@@ -67,7 +69,7 @@ public static partial class Dungeon
 
         var events = Ui.Add<MapEventTileManager>("Events", go);
         if (startEvent != null) EventTile(startEvent, "Exit", events.gameObject, StartPos);
-        EventTile(farEvent, "Stair", events.gameObject, new Vector3Int(5, 5, 0));
+        if (farEvent != null) EventTile(farEvent, "Stair", events.gameObject, new Vector3Int(5, 5, 0));
 
         Ui.Fields(map, "mapName", "MAP_NAME_DUNGEON", "grid", grid, "wall", wall, "mapEventTileManager", events, "trapTile", traps,
             "inRoomTile", inRoom, "isOnLight", true, "encounters", new List<EncounterEnemies> { Data.SlimeEncounter });
@@ -83,34 +85,43 @@ public static partial class Dungeon
         return tile;
     }
 
-    /// <summary>A closed chest holding a torch (inspect it with decide while facing it).</summary>
-    static void Chest(Map floor, GameObject prefabs)
+    /// <summary>A closed chest holding an item (inspect it with decide while facing it).</summary>
+    static MapEventTreasure Chest(Map floor, GameObject prefabs, Vector3Int cell, Item item)
     {
         var events = ((MapEventTileManager)Ui.Get(floor, "mapEventTileManager")).gameObject;
-        var chest = EventTile(typeof(MapEventTreasure), "Chest", events, ChestPos);
+        var chest = EventTile(typeof(MapEventTreasure), "Chest", events, cell);
         chest.gameObject.AddComponent<SpriteRenderer>();
         var popup = Ui.Obj("ChestPopup", prefabs);
         Ui.Add<SpriteRenderer>("Icon", popup);
-        Ui.Fields(chest, "isMovable", false, "openSprite", Data.Blank(), "closeSprite", Data.Blank(), "item", Data.Torch,
+        Ui.Fields(chest, "isMovable", false, "openSprite", Data.Blank(), "closeSprite", Data.Blank(), "item", item,
             "SE", new AudioClip("ChestSE", 0.5f), "spriteRenderers", new List<SpriteRenderer>(), "eventObj", popup,
             "iconCoin", Data.Blank(), "openTileBase", Ui.Asset<Tile>("ChestOpen"));
+        return (MapEventTreasure)chest;
     }
 
-    static void PoisonTrap(Map floor)
+    /// <summary>A hidden trap: its own flag tile on the trap layout, and the trap asset that tile names.</summary>
+    static void AddTrap<T>(Map floor, string name, Vector3Int cell) where T : Trap
     {
         var traps = (TrapTile)Ui.Get(floor, "trapTile");
-        var flag = Ui.Asset<Tile>("PoisonTrapFlag");
-        traps.trapFlagTile.SetTile(TrapPos, flag);
-        traps.traps.Add(Ui.Asset<TrapPoison>("POISON_TRAP", "trapName", "POISON_TRAP", "tileBase", flag, "description", "POISON_TRAP_DESCRIPTION"));
+        var flag = Ui.Asset<Tile>(name + "_FLAG");
+        traps.trapFlagTile.SetTile(cell, flag);
+        traps.traps.Add(Ui.Asset<T>(name, "trapName", name, "tileBase", flag, "description", name + "_DESCRIPTION"));
     }
 
     /// <summary>A villager who stands still and says one line when spoken to (decide while facing him).</summary>
     static void Villager(Map floor)
     {
-        var npc = Scenes.Walker<NPC>("Villager", floor.gameObject);
+        Npc<NPC>("Villager", floor, NpcPos, "NPC_VILLAGER_MESSAGE1");
+    }
+
+    /// <summary>A character who stands still on the cell and says the given lines when spoken to.</summary>
+    static T Npc<T>(string name, Map floor, Vector3Int cell, params string[] messages) where T : NPC
+    {
+        var npc = Scenes.Walker<T>(name, floor.gameObject);
         Ui.Set(npc, "stop", true);
-        npc.Messages = new List<string> { "NPC_VILLAGER_MESSAGE1" };
-        npc.transform.position = new Vector3(NpcPos.x + 0.5f, NpcPos.y + 0.6875f, 0);
+        npc.Messages = new List<string>(messages);
+        npc.transform.position = new Vector3(cell.x + 0.5f, cell.y + 0.6875f, 0);
+        return npc;
     }
 
     /// <summary>A battle tile: stepping on it always fights the ogre, far too strong for a new party.</summary>

@@ -88,8 +88,22 @@ public static partial class Scenes
         rect.sizeDelta = new Vector2(400, 0);
         Ui.Fields(window, "RPGSceneManager", scene, "Text", KeyGuide("Text", go), "rectTransform", rect,
             "nextIcon", Ui.Add<RectTransform>("NextIcon", go),
-            "menuYesNo", Choice("MenuYesNo", go, scene, ("Yes", window.ChooseYes), ("No", window.ChooseNo)));
+            "menuYesNo", Choice("MenuYesNo", go, scene, ("Yes", window.ChooseYes), ("No", window.ChooseNo)),
+            "menuElevator", Choice("MenuElevator", go, scene, ("", window.ChooseFloorNum), ("", window.ChooseFloorNum)),
+            "menuPassword", PasswordMenu(go, scene, window));
         return window;
+    }
+
+    /// <summary>Four digits side by side: up and down turn the one under the cursor, decide or cancel closes.</summary>
+    static Menu PasswordMenu(GameObject parent, RPGSceneManager scene, MessageWindow window)
+    {
+        var menu = Ui.Add<TownMenu>("MenuPassword", parent);
+        var root = Ui.Root<MenuRootPassword>("MenuPasswordGroup", menu.gameObject, menu, scene);
+        root.column = 4;
+        Ui.Set(root, "MessageWindow", window);
+        for (int i = 0; i < 4; i++) Ui.Item(root, "", K.Event, null, menu.Close);
+        Ui.Fields(menu, "rpgSceneManager", scene, "FirstMenuRoot", root);
+        return menu;
     }
 
     static MessageBox MessageBox(GameObject parent, RPGSceneManager scene)

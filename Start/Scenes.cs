@@ -186,6 +186,8 @@ public static partial class Scenes
         var second = Character("SecondCharacter", prefabs, skills, (ClassJob)1, 18, 9);
         var third = Character("ThirdCharacter", prefabs, skills, (ClassJob)2, 14, 9);
         second.ImageNumber = third.ImageNumber = 0;
+        second.BattleParameter.Race = Race.じゅうじん;   // the race commands their tutorial hints name
+        third.BattleParameter.Race = Race.エルフ;
 
         var presets = Ui.Add<PresetCharacters>("PresetCharacters");
         Ui.Fields(presets, "RPGSceneManager", scene, "defaultBattlePlayer", defaultPlayer, "MainCharacter", hero,
