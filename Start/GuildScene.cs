@@ -218,16 +218,17 @@ public static partial class Scenes
         Ui.Item(confirm2, "GUILD_MENU_NO", K.BackMenu);
         Ui.Item(confirm3, "OK", K.Event, null, make.ConfirmCharaDelete);
 
-        // Rename: member -> the name entry (a menu of its own, opened by NameSetting).
+        // Rename: member -> the name entry (a menu of its own, opened by NameSetting; beside the
+        // guild's menu, as the companions who join in the dungeon open it too).
         var rename = Ui.Root<NameChangeMenuRoot>("ChangeName", go, make, scene);
-        var nameMenu = Ui.Add<Menu>("NameSettingMenu", go, false);
-        var nameSetting = Ui.Add<NameSetting>("NameSetting", go);
+        var nameMenu = Ui.Add<Menu>("NameSettingMenu", go.transform.parent.gameObject, false);
+        var nameSetting = Ui.Add<NameSetting>("NameSetting", go.transform.parent.gameObject);
         var nameChange = Ui.Add<NameChange>("NameChange", go);
         var renameError = Message("ChangeNameError", go, make, scene, "");
         Ui.Set(nameMenu, "rpgSceneManager", scene);
         var nameUi = NameEntry(nameMenu.gameObject, nameMenu, scene, null);
         Ui.Fields(nameSetting, "Menu", nameMenu, "spriteRenderer", Ui.Add<SpriteRenderer>("Face", nameSetting.gameObject),
-            "textInputMenuRoot", Ui.Get(nameUi, "textInputMenuRoot"), "nameInputUI", nameUi, "TextMeshKeyIcon", KeyGuide("Message", nameSetting.gameObject));
+            "textInputMenuRoot", Ui.Get(nameUi, "textInputMenuRoot"), "nameInputUI", nameUi, "TextMeshKeyIcon", KeyGuide("Message", nameMenu.gameObject));
         Roster(rename, renameError, K.Event);
         Ui.Fields(rename, "NameChange", nameChange, "NameSetting", nameSetting);
         scene.NameSetting = nameSetting;

@@ -260,6 +260,7 @@ public static partial class Scenes
         scene.Flash = flash;
         scene.ShortCutCommand = shortcut;
         scene.InsertMovie = insertMovie;
+        insertMovie.RPGSceneManager = scene;   // the movie names the companions who joined
         scene.DungeonMap = dungeonMap;
         scene.Ending = ending;
     }
