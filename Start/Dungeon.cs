@@ -33,7 +33,9 @@ public static partial class Dungeon
         var floors = new List<Map> { floor1, floor2, floor3 };
         var light = Ui.Add<DungeonLight>("DungeonLight", manager.gameObject, false);
         var scale = Ui.Obj("Scale", light.gameObject);
-        Ui.Fields(light, "lightObj", Ui.Add<RectTransform>("Light", light.gameObject), "tilemap", Ui.Add<Tilemap>("Darkness", light.gameObject),
+        var lightObj = Ui.Add<RectTransform>("Light", light.gameObject);
+        lightObj.sizeDelta = new Vector2(3.5f, 3.5f);   // the smallest light (radius 1.75) until a torch or spell
+        Ui.Fields(light, "lightObj", lightObj, "tilemap", Ui.Add<Tilemap>("Darkness", light.gameObject),
             "tileBaseBlack", Ui.Asset<Tile>("Black"), "transformScale", scale.transform);
         Ui.Fields(manager, "rpgSceneManager", scene, "dungeonMaps", floors, "dungeonLight", light);
     }
