@@ -240,6 +240,42 @@ public class DungeonEventsTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    [Fact]
+    public void TheEventsOf3FGiveTheirItemsAndTheSpringOf1FHeals()
+    {
+        var runner = ToDungeon();
+        var scene = At(runner, 3, Dungeon.HelmetPos + Vector3Int.down, Vector3Int.up);
+        Lines(runner, "decide");                                                // the chest's helmet sets its flag
+        Assert.Contains(Data.BraveHelmet, scene.BattleManager.Items);
+        Lines(runner, "decide");
+        Assert.True(scene.EventFlag.HasBraveHelmet);
+        At(runner, 3, Dungeon.BluePos + Vector3Int.up, Vector3Int.down);
+        Lines(runner, "decide", "decide");                                      // the blue stone, from above
+        Assert.Contains(Data.BraveShield, scene.BattleManager.Items);
+        At(runner, 3, Dungeon.MoonPos + Vector3Int.left, Vector3Int.right);
+        Lines(runner, "decide");
+        Assert.Contains("ENENT_MESSAGE49", Runner.Screen());                    // without the moon stone
+        Lines(runner, "decide");
+        scene.BattleManager.ItemsAdd(Data.MoonStone, false);
+        Lines(runner, "decide", "decide", "wait 3");
+        Assert.True(Open(scene, Dungeon.MoonPos));
+        scene.PresetCharacters.AddThirdCharacter("C");
+        scene.SubMenu.ResetSubMenu();                                           // as the joining does
+        At(runner, 3, Dungeon.ArmorPos, Vector3Int.up);
+        Lines(runner, "r", "r", "cancel");                                      // the elf's race command, on the cell
+        Until(runner, "ENENT_MESSAGE97");
+        Lines(runner, "decide", "decide");
+        Assert.Contains(Data.BraveArmor, scene.BattleManager.Items);
+        Assert.True(scene.EventFlag.HasBraveArmor);
+
+        At(runner, 1, Dungeon.CurePos + Vector3Int.down, Vector3Int.up);
+        Hero.HP = 1;
+        Lines(runner, "decide", "decide", "wait 2");                            // yes: the party is healed
+        Assert.Contains("ENENT_MESSAGE06", Runner.Screen());
+        Assert.Equal(Hero.MaxHP, Hero.HP);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     /// <summary>On 3F both up stairs stop the climb, and the ending tile shows this build's notice: each sends the party home.</summary>
     [Theory]
     [InlineData(1, 8, "TRIAL_MESSAGE01")]
