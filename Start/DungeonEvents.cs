@@ -100,6 +100,7 @@ public static partial class Dungeon
         Tile<EventTileLockDoorDirection>(floor3, "DirectionDoor", DirectionDoorPos, false, "openDirection", Vector3Int.up,
             "spriteRenderers", new List<SpriteRenderer>()).gameObject.AddComponent<SpriteRenderer>();
         Tile<EventTilePasswordDoor>(floor3, "PasswordDoor", PasswordDoorPos, false, "password", Password);
+        // The locked door takes its key, and every unlock spell the data holds (UnlockMagic asks the tile).
         Tile<MapEventLockDoor>(floor3, "LockDoor", LockDoorPos, false, "keyItem", Data.DoorKey, "message", "LOCK_DOOR_MESSAGE",
             "spriteRenderers", new List<SpriteRenderer>(), "enableMagics", Data.Assets.OfType<UnlockMagic>().ToList<Magic>())
             .gameObject.AddComponent<SpriteRenderer>();
