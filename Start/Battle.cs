@@ -7,7 +7,7 @@ using K = MenuItem.Kind;
 /// <summary>The battle screen: the command window and its roots, enemy and party images, status and messages.</summary>
 public static partial class Scenes
 {
-    static EnemyImage EnemyPrefab(GameObject prefabs)
+    internal static EnemyImage EnemyPrefab(GameObject prefabs)
     {
         var enemy = Ui.Add<EnemyImage>("EnemyImage", prefabs);
         var go = enemy.gameObject;
@@ -114,7 +114,8 @@ public static partial class Scenes
         Ui.Fields(log, "logText", Ui.Text("Log", log.gameObject), "logTitleText", Ui.Text("Title", log.gameObject));
 
         var speed = Ui.Add<Animator>("BattleSpeed", go, false);
-        var toutekiEffect = Ui.Add<ToutekiEffect>("ToutekiEffect", prefabs);
+        var toutekiEffect = Ui.Fill(Ui.Add<ToutekiEffect>("ToutekiEffect", prefabs));
+        Ui.Set(toutekiEffect, "animator", toutekiEffect.gameObject.AddComponent<Animator>());
         var touteki = Ui.Add<ToutekiController>("ToutekiController", go);
         Ui.Set(touteki, "toutekiEffect", toutekiEffect);
 

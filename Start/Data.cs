@@ -110,6 +110,7 @@ public static partial class Data
         var ogreGroup = Ui.Asset<EnemyGroup>("OGRE_GROUP", "Enemy", Ogre, "EnemiesPosition", new List<Vector3> { Vector3.zero }, "minNum", 1, "maxNum", 1, "_row", 1);
         OgreEncounter = Ui.Asset<EncounterEnemies>("OGRE_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { ogreGroup },
             "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
+        MakeEnemies();
 
         foreach (var asset in Assets) ES3Internal.ES3ReferenceMgr.Add(asset);
         EnsureEffect();
@@ -171,6 +172,7 @@ public static partial class Data
             else if (asset is Weapon weapon) weapon.effectObj = Effect;
             else if (asset is CommandAnthro anthro) Ui.Set(anthro, "BattleEffect", Effect);
         }
+        EnemyEffects(holder);
     }
 
     /// <summary>A blank readable sprite, the placeholder for missing art.</summary>

@@ -28,6 +28,7 @@ public static partial class Dungeon
         Chest(floor2, prefabs);
         PoisonTrap(floor2);
         OgreTile(floor2);
+        Monsters(floor2);
         var floors = new List<Map> { floor1, floor2 };
         var light = Ui.Add<DungeonLight>("DungeonLight", manager.gameObject, false);
         var scale = Ui.Obj("Scale", light.gameObject);

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 2F's monsters: its random encounters (slimes and chimeras), and the boss who stands at (1,3),
+/// says his line when spoken to (decide while facing him), then fights to his own music.
+/// </summary>
+public static partial class Dungeon
+{
+    public static readonly Vector3Int BossPos = new Vector3Int(1, 3, 0);
+
+    static void Monsters(Map floor)
+    {
+        Ui.Set(floor, "encounters", Data.MonsterEncounters);
+        var boss = Scenes.Walker<Boss>("Boss", floor.gameObject);
+        Ui.Fields(boss, "stop", true, "encounter", Data.BossEncounter, "intro", new AudioClip("BOSS_INTRO", 1f), "loop", new AudioClip("BOSS_LOOP", 60f));
+        boss.Messages = new List<string> { "BOSS_MESSAGE1" };
+        boss.transform.position = new Vector3(BossPos.x + 0.5f, BossPos.y + 0.6875f, 0);
+    }
+}

@@ -1,0 +1,235 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+/// <summary>
+/// The enemies' moves, grouped by kind (attacks, spells, breaths and cries, support, summons and
+/// escape), each made by 2F's chimera through the battle's own turn; then the boss: his move
+/// picker, his talk and his fight at (1,3) on 2F.
+/// </summary>
+[Collection("Engine")]
+public class EnemyActionTests
+{
+    static BattleSystem Battle => Scene.BattleSystem;
+
+    static T Move<T>() where T : EnemyAction => Data.Chimera.Action.OfType<T>().Single();
+
+    /// <summary>
+    /// An ambush (the enemies move first) by 2F's slimes and chimeras, or by the given encounter:
+    /// the first enemy of the given kind (a chimera) stays, too tough to fall, and the others are
+    /// down; every enemy makes the given move (with none, each keeps its own).
+    /// </summary>
+    static Enemy Ambush(Runner runner, EnemyAction move, EncounterEnemies encounter = null, Enemy kind = null)
+    {
+        Scene.Player.StartCoroutine(Battle.EncountEnemy(encounter ?? Data.ChimeraEncounter, false, true));
+        var enemy = Battle.Encounter.Enemies.First(e => e.NameKey == (kind ?? Data.Chimera).NameKey);
+        foreach (var e in Battle.Encounter.Enemies) if (e != enemy) e.Data.HP = 0;
+        Tough(enemy);
+        if (move != null) Narrow(move);
+        runner.Settle();
+        return enemy;
+    }
+
+    static void Tough(Enemy enemy)
+    {
+        enemy.Data.MaxHP = 999;
+        enemy.Data.HP = 999;
+    }
+
+    static void Narrow(EnemyAction move)
+    {
+        foreach (var e in Battle.Encounter.Enemies) e.Action = new List<EnemyAction> { move };
+    }
+
+    /// <summary>The next turn: the party, healed, attacks; the enemies make the given move. Returns the turn's log.</summary>
+    static List<string> Turn(Runner runner, EnemyAction move)
+    {
+        if (move != null) Narrow(move);
+        Hero.HP = Hero.MaxHP;
+        int from = Battle.SystemMessageLog.Count;
+        for (int i = 0; i < Scene.BattleManager.NumberPartyMember; i++) Lines(runner, "decide", "decide");
+        return Battle.SystemMessageLog.Skip(from).ToList();
+    }
+
+    /// <summary>Turns of the move until the log shows its effect's message (a roll may miss), at most ten.</summary>
+    static void Until(Runner runner, EnemyAction move, string key)
+    {
+        for (int i = 0; i < 10 && !Battle.SystemMessageLog.Contains(key); i++) Turn(runner, move);
+        Assert.Contains(key, Battle.SystemMessageLog);
+    }
+
+    [Fact]
+    public void AttacksShootPoisonDrainStrikeTwiceAndShake()
+    {
+        var runner = ToDungeon();
+        Ambush(runner, Move<EnemyAttackBow>());
+        Assert.Contains("ENEMY_ACTION_ATTACK_BOW", Battle.SystemMessageLog);
+        Assert.True(Hero.HP < Hero.MaxHP);
+
+        Until(runner, Move<EnemyAttackCondition>(), "ENEMY_POISON_MESSAGE");
+        Assert.Equal(Condition.どく, Hero.Condition);
+        Hero.Condition = Condition.ふつう;
+        Hero.Exp = Hero.TotalExp(2) + 5;                 // level 2, as after a won battle
+        Until(runner, Move<EnemyAttackDrain>(), "ENEMY_DRAIN_MESSAGE");
+        Assert.Equal(1, Hero.Level);
+
+        Assert.Equal(2, Turn(runner, Move<EnemyDouble>()).Count(l => l == "ENEMY_ACTION_ATTACK"));
+        var log = Turn(runner, Move<EnemyQuake>());
+        Assert.Contains("BATTLE_EMENY_ACTION5", log);
+        Assert.True(Hero.HP < Hero.MaxHP);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void SpellsHurtSilenceHealAndGuardTheEnemies()
+    {
+        var runner = ToDungeon();
+        var chimera = Ambush(runner, Move<EnemyMagicSingleAttack>());
+        Assert.Contains("ENEMY_FIRE_MESSAGE", Battle.SystemMessageLog);
+        Assert.True(Hero.HP < Hero.MaxHP);
+        foreach (var (move, key) in new (EnemyAction, string)[] { (Move<EnemyMagicSingleTarget>(), "ENEMY_FIRE_MESSAGE"),
+            (Move<EnemyMagicGroupAttack>(), "ENEMY_BLIZZARD_MESSAGE"), (Move<EnemyMagicAllAttack>(), "ENEMY_STORM_MESSAGE") })
+        {
+            var log = Turn(runner, move);
+            Assert.Contains(key, log);
+            Assert.Contains(log, l => l.StartsWith("CHARA_NAME1 HP_KEY -"));
+        }
+
+        foreach (var (move, key) in new (EnemyAction, string)[] { (Move<EnemyMagicRecoverySingle>(), "BATTLE_MAGIC_MESSAGE_RECOVER_SINGLE"),
+            (Move<EnemyMagicRecoveryAll>(), "BATTLE_MAGIC_MESSAGE_RECOVER_ALL") })
+        {
+            chimera.Data.HP = 900;
+            var log = Turn(runner, move);
+            Assert.Contains(key, log);
+            Assert.Contains(log, l => l.StartsWith("CHIMERA HP_KEY +"));
+        }
+
+        Assert.Contains("ENEMY_GUARD_ALL_MESSAGE", Turn(runner, Move<EnemyActionBuffAll>()));
+        Assert.Equal(1, chimera.Data.defBuffBattle);
+        Until(runner, Move<EnemyMagicConditionDamage>(), "ENEMY_SILENCE_MESSAGE");
+        Assert.Equal(Condition.ちんもく, Hero.Condition);
+
+        chimera.Data.Condition = Condition.ちんもく;       // a silenced caster loses its turn
+        Assert.Contains("BATTLE_MAGIC_SILENCE", Turn(runner, Move<EnemyMagicSingleAttack>()));
+        Assert.Equal(Hero.MaxHP, Hero.HP);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BreathsAndCriesReachTheWholeParty()
+    {
+        var runner = ToDungeon();
+        Ambush(runner, Move<EnemyBreathSingle>());
+        Assert.Contains("ENEMY_BREATH", Battle.SystemMessageLog);
+        Assert.True(Hero.HP < Hero.MaxHP);
+        Assert.Contains("ENEMY_BREATH", Turn(runner, Move<EnemyBreathGroup>()));
+        Assert.True(Hero.HP < Hero.MaxHP);
+        var log = Turn(runner, Move<EnemyNoBreath>());
+        Assert.Contains("BATTLE_EMENY_ACTION2", log);
+        Assert.Contains("BATTLE_NONE_SKILL", log);
+        Assert.Equal(Hero.MaxHP, Hero.HP);
+
+        Hero.MP[0] = 8;
+        Until(runner, Move<EnemyActionNoise>(), "BATTLE_EMENY_ACTION4");
+        Assert.Equal(4, Hero.MP[0]);
+        Until(runner, Move<EnemyConditionDamage>(), "ENEMY_SLEEP_MESSAGE");
+        Assert.Contains("BATTLE_MESSAGE_SLEEP_RECOVER", Battle.SystemMessageLog);   // asleep for a turn or more
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void SupportDefendsCuresResetsCopiesAndRunsAway()
+    {
+        var runner = ToDungeon();
+        var chimera = Ambush(runner, Move<EnemyDefense>());
+        Assert.Contains("BATTLE_BUFF_DEF", Battle.SystemMessageLog);
+        Assert.Equal(1, chimera.Data.defBuffBattle);
+
+        chimera.Data.Condition = Condition.ちんもく;
+        Assert.Contains("BATTLE_SYSTEM_MESSAGE14", Turn(runner, Move<EnemyItem>()));   // it uses an item on itself
+        Assert.Equal(Condition.ふつう, chimera.Data.Condition);
+        Hero.Condition = Condition.どく;
+        Assert.Contains("BATTLE_EMENY_ACTION10", Turn(runner, Move<EnemyBuffReset>()));
+        Assert.Equal(0, chimera.Data.defBuffBattle);
+        Assert.Equal(Condition.ふつう, Hero.Condition);
+
+        var enemies = Battle.Encounter.Enemies;
+        Assert.Contains("BATTLE_EMENY_ACTION7", Turn(runner, Move<EnemyZoushoku>()));     // a copy fills a fallen slot
+        Assert.Equal(2, enemies.Count(e => !e.Data.Dead));
+
+        var log = Turn(runner, Move<EnemyRun>());
+        Assert.Contains("BATTLE_EMENY_ACTION6", log);
+        Assert.True(Battle.IsRunEnemy);
+        Assert.All(enemies, e => Assert.True(e.Data.Dead));
+        for (int i = 0; i < 5 && Battle.gameObject.activeSelf; i++) runner.Line("decide");
+        Assert.False(Battle.gameObject.activeSelf);
+        Assert.True(Scene.InDungeon);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ABlowSendsAMemberBackToTown()
+    {
+        var runner = ToTown();
+        var made = MakeCharacter(runner);
+        Lines(runner, "down", "decide", "decide", "decide");     // party -> あ -> join
+        for (int i = 0; i < 5 && !Runner.Screen().Contains("> Guild"); i++) runner.Line("cancel");
+        Assert.Same(made, Scene.BattleManager.Party[1]);
+        ToDungeon(runner);
+        EngineHost.Seed(2);            // rolls where the blow lands within a few turns
+        Ambush(runner, Move<EnemyFukitobashi>());
+        Until(runner, Move<EnemyFukitobashi>(), "BATTLE_EMENY_ACTION12");
+        Assert.Null(Scene.BattleManager.Party[1]);
+        Assert.Contains(made, Scene.BattleManager.PlayableChara);
+        Assert.NotNull(Scene.BattleManager.Party[0]);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheBossCallsHisPartnerBackCuresHimselfOrStrikesTwice()
+    {
+        var runner = ToDungeon();
+        var boss = Ambush(runner, null, Data.BossEncounter, Data.BossEnemy);   // his partner (slot 1) is down
+        var partner = Battle.Encounter.Enemies[1];
+        Assert.Contains("BATTLE_EMENY_ACTION13", Battle.SystemMessageLog);
+        Assert.False(partner.Data.Dead);
+
+        Tough(partner);
+        partner.Action = new List<EnemyAction> { Move<EnemyDefense>() };
+        boss.Data.Condition = Condition.どく;
+        Assert.Contains("BATTLE_SYSTEM_MESSAGE14", Turn(runner, null));
+        Assert.Equal(Condition.ふつう, boss.Data.Condition);
+        Assert.Equal(2, Turn(runner, null).Count(l => l == "ENEMY_ACTION_ATTACK"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheBossOn2FSpeaksThenFightsToHisMusicAndIsGoneOnceBeaten()
+    {
+        var runner = ToDungeon();
+        Lines(runner, "up", "up", "up", "up", "right", "right", "right", "right", "right");   // to 2F
+        Lines(runner, "down", "down", "left", "left", "left", "left", "left", "down");         // to (1,4), facing him
+        var boss = (Boss)Scene.ActiveMap.GetMassData(Dungeon.BossPos).character;
+        Assert.NotNull(boss);
+        Lines(runner, "decide");
+        Assert.Contains("BOSS_MESSAGE1", Runner.Screen());
+        Lines(runner, "decide");
+        Assert.Contains("BOSS", Runner.Screen().Split('\n'));
+        Assert.Equal("BOSS_LOOP", GameObject.Find("AudioBGM").GetComponent<AudioSource>().clip.name);
+
+        foreach (var e in Battle.Encounter.Enemies) e.Data.HP = 1;        // worn down, to be won in a few turns
+        Battle.Encounter.Enemies[1].Action = new List<EnemyAction> { Move<EnemyDefense>() };
+        for (int i = 0; i < 30 && Battle.gameObject.activeSelf; i++)
+        {
+            Hero.HP = Hero.MaxHP;
+            runner.Line("decide");
+        }
+        Assert.False(Battle.gameObject.activeSelf);
+        Assert.True(Scene.InDungeon);
+        Assert.DoesNotContain(boss, Scene.ActiveMap.Characters);
+        Assert.Null(Scene.ActiveMap.GetMassData(Dungeon.BossPos).character);
+        Assert.Empty(EngineHost.Errors);
+    }
+}
