@@ -58,10 +58,10 @@ public static partial class Data
             summon,
             Ui.Asset<EnemyZoushoku>("CHIMERA_ZOUSHOKU", "se", se),
         };
-        var data = new EnemyParameterBase { level = 3, MaxHP = 20, HP = 20, str = 4, vit = 5, agi = 6, iq = 6, pie = 6, luc = 8, Exp = 30, EnemyType = EnemyType.まじゅう };
+        var data = new EnemyParameterBase { level = 2, MaxHP = 16, HP = 16, str = 4, vit = 5, agi = 6, iq = 6, pie = 6, luc = 12, Exp = 30, EnemyType = EnemyType.まじゅう };
         Chimera = Ui.Asset<Enemy>("CHIMERA", "NameKey", "CHIMERA", "Sprite", Blank(), "Data", data, "Money", 15, "Action", actions);
-        // Two rows of two: the front row fills first, a third chimera stands behind.
-        var chimeras = Group("CHIMERA_GROUP", Chimera, 3, 2, new Vector3(3, 1, 0), new Vector3(5, 1, 0), new Vector3(3, -1, 0), new Vector3(5, -1, 0));
+        // Rows of one: the first chimera stands in front, a second behind it.
+        var chimeras = Group("CHIMERA_GROUP", Chimera, 2, 1, new Vector3(4, 1, 0), new Vector3(4, -1, 0));
         ChimeraEncounter = Encounter("CHIMERA_ENCOUNTER", SlimeEncounter.EnemyGroups[0], chimeras);
         MonsterEncounters = new List<EncounterEnemies> { ChimeraEncounter };
 
