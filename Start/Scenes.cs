@@ -206,7 +206,7 @@ public static partial class Scenes
         var mapChange = MapChange(canvas, scene);
         var loadMenu = LoadMenu(canvas, scene, saveManager, battle, config, mapChange);
         var monsterIndex = Ui.Add<MonsterIndex>("MonsterIndex");
-        monsterIndex.EnemyList = new List<Enemy> { Data.Slime, Data.Ogre };
+        monsterIndex.EnemyList = new List<Enemy> { Data.Slime, Data.Ogre, Data.Chimera, Data.BossEnemy };
         var itemIndex = Ui.Add<ItemIndex>("ItemIndex", canvas, false);
         Ui.Fields(itemIndex, "RPGSceneManager", scene, "ItemListManager", itemList, "braveSword", Data.Sword, "oldSword", Data.OldSword);
         Ui.Fill(itemIndex);

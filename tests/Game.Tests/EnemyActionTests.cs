@@ -216,6 +216,7 @@ public class EnemyActionTests
         Lines(runner, "decide");
         Assert.Contains("BOSS", Runner.Screen().Split('\n'));
         Assert.Equal("BOSS_LOOP", GameObject.Find("AudioBGM").GetComponent<AudioSource>().clip.name);
+        Assert.Contains(Data.BossEnemy, Scene.MonsterIndex.EnemyIndexLookList);   // the library's book has met him
 
         foreach (var e in Battle.Encounter.Enemies) e.Data.HP = 1;        // worn down, to be won in a few turns
         Battle.Encounter.Enemies[1].Action = new List<EnemyAction> { Move<EnemyDefense>() };
