@@ -60,7 +60,7 @@ public static partial class Data
         };
         var data = new EnemyParameterBase { level = 2, MaxHP = 16, HP = 16, str = 4, vit = 5, agi = 6, iq = 6, pie = 6, luc = 12, Exp = 30, EnemyType = EnemyType.まじゅう };
         Chimera = Ui.Asset<Enemy>("CHIMERA", "NameKey", "CHIMERA", "Sprite", Blank(), "Data", data, "Money", 15, "Action", actions);
-        // Rows of one: the first chimera stands in front, a second behind it.
+        // Rows of one: a lone chimera stands in the front row (the list's end), a second fills the row behind.
         var chimeras = Group("CHIMERA_GROUP", Chimera, 2, 1, new Vector3(4, 1, 0), new Vector3(4, -1, 0));
         ChimeraEncounter = Encounter("CHIMERA_ENCOUNTER", SlimeEncounter.EnemyGroups[0], chimeras);
         MonsterEncounters = new List<EncounterEnemies> { ChimeraEncounter };
