@@ -114,6 +114,7 @@ public static partial class Data
         OgreEncounter = Ui.Asset<EncounterEnemies>("OGRE_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { ogreGroup },
             "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
         MakeDungeonItems();
+        MakeEnemies();
 
         foreach (var asset in Assets) ES3Internal.ES3ReferenceMgr.Add(asset);
         EnsureEffect();
@@ -176,6 +177,7 @@ public static partial class Data
             else if (asset is SpecialCommand command) CommandEffects(command);
         }
         Ui.Set(RebornSpell, "BattleEffect2", Effect);   // the revive's second effect, on its caster
+        EnemyEffects(holder);
     }
 
     /// <summary>A blank readable sprite, the placeholder for missing art.</summary>

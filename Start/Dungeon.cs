@@ -30,6 +30,8 @@ public static partial class Dungeon
         AddTrap<TrapPoison>(floor2, "POISON_TRAP", TrapPos);
         OgreTile(floor2);
         Furnish(floor1, floor2, floor3, prefabs);
+        Monsters(floor2);
+        Ui.Set(floor3, "encounters", Data.MonsterEncounters);
         var floors = new List<Map> { floor1, floor2, floor3 };
         var light = Ui.Add<DungeonLight>("DungeonLight", manager.gameObject, false);
         var scale = Ui.Obj("Scale", light.gameObject);
