@@ -136,7 +136,7 @@ public static partial class Scenes
         for (int i = 0; i < 8; i++) IconRow<MenuItem>(inventory);
         Ui.Fields(inventory, "ItemKindList", new List<ItemKind> { ItemKind.Item }, "MenuParty", target,
             "Description", Ui.Text("Description", inventory.gameObject), "iconCutBreath", Ui.Obj("IconCutBreath", go, false), "iconCutMagic", Ui.Obj("IconCutMagic", go, false),
-            "bookDescriptionObj", Ui.Obj("BookDescription", go, false), "scrollBar", ScrollBar(inventory.gameObject));
+            "bookDescriptionObj", Ui.Obj("BookDescription", inventory.gameObject, false), "scrollBar", ScrollBar(inventory.gameObject));
         Ui.Set(inventory, "bookDescriptionText", Ui.Text("Text", (GameObject)Ui.Get(inventory, "bookDescriptionObj")));
         Members(target, null);
         for (int i = 0; i < 5; i++)

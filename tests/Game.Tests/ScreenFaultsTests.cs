@@ -1,0 +1,20 @@
+using UnityEngine;
+using Xunit;
+using static Play;
+
+/// <summary>The screen after the pages the later jobs added: what the game puts away goes.</summary>
+[Collection("Engine")]
+public class ScreenFaultsTests
+{
+    [Fact]
+    public void TheBooksPanelGoesWithTheBag()
+    {
+        var runner = ToTown();
+        Buy(runner, 5);                                              // the book
+        Lines(runner, "menu", "decide");
+        Assert.Contains("MAGE_MAGIC1: MAGE_MAGIC1_DESCRIPTION", Runner.Screen());
+        runner.Line("cancel");                                       // back to the main menu's rows
+        Assert.DoesNotContain("MAGE_MAGIC1: ", Runner.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+}
