@@ -77,6 +77,7 @@ public static partial class Scenes
         hit.gameObject.AddComponent<Canvas>();
         var damage = Ui.Text("Damage", go);
         damage.gameObject.AddComponent<Canvas>();
+        hit.color = damage.color = new Color(1, 1, 1, 0);   // the popups show while their animation (missing art) plays, and end clear
         var condition = Ui.Add<SpriteRenderer>("Condition", go).gameObject;
         Ui.Fields(image, "hit", hit, "damage", damage, "hitShadows", new List<TextMeshProUGUI>(), "damageShadows", new List<TextMeshProUGUI>(),
             "condition", condition, "ConditionAnimator", condition.AddComponent<Animator>(), "ConditionSprite", ConditionSprites().ToArray());

@@ -17,4 +17,15 @@ public class ScreenFaultsTests
         Assert.DoesNotContain("MAGE_MAGIC1: ", Runner.Screen());
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void ABattleTurnLeavesNoHitOrDamagePopup()
+    {
+        var runner = ToDungeon();
+        Encounter(runner);
+        Lines(runner, "decide", "decide");                           // attack: blows are struck both ways
+        Assert.Contains(Scene.BattleSystem.SystemMessageLog, l => l.Contains("HP_KEY -"));
+        Assert.DoesNotContain("BATTLE_POPUP_MESSAGE", Runner.Screen());   // the popups' animation ends clear
+        Assert.Empty(EngineHost.Errors);
+    }
 }
