@@ -112,11 +112,12 @@ public static partial class Scenes
         Ui.Item(first, "GUILD_MENU_LEAVE", K.BackMenu);
 
         // Race, then the name entry (page tabs and grid), then the bonus points.
-        var param = Ui.Add<CharaMakeParam>("CharaMakeParam", go);
+        var param = Ui.Add<CharaMakeParam>("CharaMakeParam", go, false);
         var stats = new List<string> { "STR", "VIT", "AGI", "IQ", "PIE", "LUC" };
         foreach (var _ in stats) Ui.Item<MenuItem>(param.gameObject, "", K.Event);
         for (int i = 0; i < 3; i++) Ui.Item(race, Data.Races[i].name, K.NextMenu);   // the three playable races
-        Ui.Fields(race, "CharaMake", make, "CharaMakeParam", param, "description", Ui.Text("Description", race.gameObject), "skill", Ui.Text("Skill", race.gameObject));
+        Ui.Fields(race, "CharaMake", make, "CharaMakeParam", param, "description", Ui.Text("Description", race.gameObject), "skill", Ui.Text("Skill", race.gameObject),
+            "activeTogather", new List<GameObject> { param.gameObject });   // the stats show while the making is open
         var nameInput = NameEntry(go, make, scene, point);
 
         foreach (var stat in stats) Ui.Item(point, stat, K.NextMenu);

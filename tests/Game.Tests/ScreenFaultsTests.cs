@@ -28,4 +28,16 @@ public class ScreenFaultsTests
         Assert.DoesNotContain("BATTLE_POPUP_MESSAGE", Runner.Screen());   // the popups' animation ends clear
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void TheMakingsStatsGoWhenTheMakingEnds()
+    {
+        var runner = ToTown();
+        MakeCharacter(runner);                                       // ends on the guild's rows
+        Assert.EndsWith("GUILD_MENU_LEAVE\n", Runner.Screen());     // the new member's 15 8 8 8 8 8 are put away
+        Lines(runner, "decide");
+        Assert.Contains("> ヒューマン", Runner.Screen());
+        Assert.EndsWith("8\n8\n8\n8\n8\n8\n", Runner.Screen());  // the next making shows its race's stats
+        Assert.Empty(EngineHost.Errors);
+    }
 }
