@@ -85,7 +85,7 @@ public static partial class Scenes
         var make = Ui.Add<CharaMake>("CharaMake", parent, false);
         var go = make.gameObject;
         var message = KeyGuide("Message", go);
-        var bonus = Ui.Text("BonusText", go);
+        var bonus = Ui.Text("BonusText", go, "", false);
         var image = PlayerImage("BattlePlayerImage", go);
 
         var first = Ui.Root<MenuRoot>("FirstMenuGroup", go, make, scene);
@@ -117,7 +117,7 @@ public static partial class Scenes
         foreach (var _ in stats) Ui.Item<MenuItem>(param.gameObject, "", K.Event);
         for (int i = 0; i < 3; i++) Ui.Item(race, Data.Races[i].name, K.NextMenu);   // the three playable races
         Ui.Fields(race, "CharaMake", make, "CharaMakeParam", param, "description", Ui.Text("Description", race.gameObject), "skill", Ui.Text("Skill", race.gameObject),
-            "activeTogather", new List<GameObject> { param.gameObject });   // the stats show while the making is open
+            "activeTogather", new List<GameObject> { param.gameObject, bonus.gameObject });   // the stats and points show while the making is open
         var nameInput = NameEntry(go, make, scene, point);
 
         foreach (var stat in stats) Ui.Item(point, stat, K.NextMenu);

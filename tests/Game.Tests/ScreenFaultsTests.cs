@@ -30,11 +30,12 @@ public class ScreenFaultsTests
     }
 
     [Fact]
-    public void TheMakingsStatsGoWhenTheMakingEnds()
+    public void TheMakingsStatsAndPointsGoWhenTheMakingEnds()
     {
         var runner = ToTown();
         MakeCharacter(runner);                                       // ends on the guild's rows
         Assert.EndsWith("GUILD_MENU_LEAVE\n", Runner.Screen());     // the new member's 15 8 8 8 8 8 are put away
+        Assert.DoesNotContain("GUILD_MESSAGE31", Runner.Screen());   // and the bonus points left
         Lines(runner, "decide");
         Assert.Contains("> ヒューマン", Runner.Screen());
         Assert.EndsWith("8\n8\n8\n8\n8\n8\n", Runner.Screen());  // the next making shows its race's stats
