@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The enemies' actions: one monster, the chimera, whose Action list holds each EnemyAction class
 /// with the fields its code reads (its own spells, the image a summon or a copy slides in with,
-/// sub-actions, conditions), met on 2F with slimes; and the boss, whose one move (EnemyActionMasa)
+/// sub-actions, conditions), met on 2F with slimes; an undead, the kind the priest's and the
+/// sage's commands fell; and the boss, whose one move (EnemyActionMasa)
 /// picks among the chimera's, fought with a chimera at its side in slot 1, the partner its code
 /// calls back.
 /// </summary>
@@ -58,7 +59,7 @@ public static partial class Data
             summon,
             Ui.Asset<EnemyZoushoku>("CHIMERA_ZOUSHOKU", "se", se),
         };
-        var data = new EnemyParameterBase { level = 2, MaxHP = 16, HP = 16, str = 4, vit = 5, agi = 6, iq = 6, pie = 6, luc = 12, Exp = 30, EnemyType = EnemyType.まじゅう };
+        var data = new EnemyParameterBase { level = 2, MaxHP = 16, HP = 16, str = 4, vit = 5, agi = 6, iq = 6, pie = 6, luc = 12, Exp = 30, EnemyType = EnemyType.アンデッド };
         Chimera = Ui.Asset<Enemy>("CHIMERA", "NameKey", "CHIMERA", "Sprite", Blank(), "Data", data, "Money", 15, "Action", actions);
         // Rows of one: a lone chimera stands in the front row (the list's end), a second fills the row behind.
         var chimeras = Group("CHIMERA_GROUP", Chimera, 2, 1, new Vector3(4, 1, 0), new Vector3(4, -1, 0));

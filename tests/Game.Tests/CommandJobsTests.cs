@@ -99,6 +99,32 @@ public class CommandJobsTests
     }
 
     [Fact]
+    public void ThePriestAndTheSageFellTheUndeadChimeras()
+    {
+        var runner = ToDungeon();
+        var battle = Scene.BattleSystem;
+        EngineHost.Seed(3);                                // two chimeras beside the slimes
+        Scene.Player.StartCoroutine(battle.EncountEnemy(Data.ChimeraEncounter));
+        runner.Settle();
+        var chimeras = battle.Encounter.Enemies.Where(e => e.Data.EnemyType == EnemyType.アンデッド).ToList();
+        Assert.Equal(2, chimeras.Count);
+        Hero.luc = 20;                                        // the fall is a roll on luck
+        foreach (var job in new[] { ClassJob.そうりょ, ClassJob.けんじゃ })
+        {
+            Scene.BattleManager.Party[0].ClassChange(job, null);
+            int fallen = chimeras.Count(e => e.Data.Dead);
+            for (int i = 0; i < 5 && chimeras.Count(e => e.Data.Dead) == fallen; i++)
+            {
+                Hero.HP = Hero.MaxHP = 999;
+                Hero.Condition = Condition.ふつう;
+                Lines(runner, "down", "down", "down", "decide");
+            }
+            Assert.Equal(fallen + 1, chimeras.Count(e => e.Data.Dead));
+        }
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void EachRaceAndClassCommandActsInTheField()
     {
         var runner = ToDungeon();
