@@ -40,7 +40,7 @@ public class SpellJobsTests
     }
 
     [Fact]
-    public void FieldSpellsCureReviveHealRevealTeleportLiftAndEscape()
+    public void FieldSpellsCureReviveHealRevealTeleportLiftUnlockAndEscape()
     {
         var runner = ToTown();
         Buy(runner, 4);                                              // INCENSE
@@ -77,10 +77,6 @@ public class SpellJobsTests
         Lines(runner, "decide");                                     // ENENT_MESSAGE13
         Assert.Equal(100, Ui.Get(scene.Player, "countMayoke"));
 
-        Cast(runner, MagicClass.Mage, 13);                           // UNLOCK: no door ahead, nothing spent
-        Assert.Equal(9, Hero.MP[4]);
-        CloseMenu(runner);
-
         Lines(runner, "up", "up");                                   // to (1,3)
         Cast(runner, MagicClass.Mage, 11);                           // TELEPORT: the map opens on (0,0)
         Assert.Contains("MAP_SYSTEM_MESSAGE3", Runner.Screen());
@@ -96,6 +92,16 @@ public class SpellJobsTests
         Assert.Contains("MAGIC_FIELD_MESSAGE01", Runner.Screen());
         Lines(runner, "decide", "wait 3");
         Assert.Equal(2, scene.MapManager.Floor);
+
+        scene.StartCoroutine(scene.MapManager.SetFloorNum(3));       // before 3F's locked door, as walking there does
+        runner.Settle();
+        scene.SetPlayer(new Vector3Int(Dungeon.LockDoorPos.x, Dungeon.LockDoorPos.y - 1, 3));
+        scene.Player.PlayerDirection = Vector3Int.up;
+        Cast(runner, MagicClass.Mage, 13);                           // UNLOCK
+        CloseMenu(runner);
+        Assert.Contains("ENENT_MESSAGE68", Runner.Screen());
+        runner.Line("decide");
+        Assert.True(scene.ActiveMap.GetMassData(Dungeon.LockDoorPos).isMovable);
 
         Cast(runner, MagicClass.Mage, 5);                            // ESCAPE
         CloseMenu(runner);
