@@ -10,7 +10,7 @@ public static partial class Scenes
     {
         var movie = Ui.Add<InsertMovie>("InsertMovie", parent);
         var go = movie.gameObject;
-        var movieObj = Ui.Obj("Movie", go);
+        var movieObj = Picture(Ui.Obj("Movie", go));   // the video covers the screen
         Ui.Fields(movie, "vp", Ui.Add<VideoPlayer>("VideoPlayer", movieObj), "insert", new VideoClip("InsertMovie", 10), "event9F", new VideoClip("Event9F", 10),
             "textMeshCenter", Ui.Text("Center", movieObj), "textMeshLeft1", Ui.Text("Left1", movieObj), "textMeshLeft2", Ui.Text("Left2", movieObj),
             "textMeshRight1", Ui.Text("Right1", movieObj), "textMeshRight2", Ui.Text("Right2", movieObj), "textMeshBottom", Ui.Text("Bottom", movieObj),
