@@ -81,7 +81,8 @@ public static partial class Dungeon
         Ui.Fields(Npc<ThirdPlayer>("ThirdPlayer", floor2, ThirdPlayerPos, "THIRD_PLAYER_MESSAGE1"),
             "MessagesYesNo", new List<string> { "THIRD_PLAYER_ASK" }, "MessagesYes", new List<string> { "THIRD_PLAYER_YES" },
             "MessagesNo", new List<string> { "THIRD_PLAYER_NO" }, "MessagesAddParty", new List<string> { "THIRD_PLAYER_JOINED" },
-            "charaNameKey", "THIRD_PLAYER_NAME", "nakamaSE", new AudioClip("NakamaSE", 1f), "npc", companion, "encounter", Data.SlimeEncounter);
+            "charaNameKey", "THIRD_PLAYER_NAME", "nakamaSE", new AudioClip("NakamaSE", 1f), "npc", companion, "encounter", Data.SlimeEncounter,
+            "intro", new AudioClip("THIRD_PLAYER_INTRO", 1f), "loop", new AudioClip("THIRD_PLAYER_LOOP", 60f));
         Ui.Set(Npc<RockNPC>("Rock", floor2, RockPos, "ROCK_MESSAGE1"), "enableCommands", new List<SpecialCommand> { fighter });
         AddTrap<TrapMagic>(floor2, "MAGIC_TRAP", MagicTrapPos);
         AddTrap<TrapSilence>(floor2, "SILENCE_TRAP", SilenceTrapPos);

@@ -223,7 +223,8 @@ public class DungeonEventsTests
         Lines(runner, "decide");
         Assert.Contains("THIRD_PLAYER_MESSAGE1", Runner.Screen());
         Lines(runner, "decide");
-        Assert.Contains("SLIME", Runner.Screen());                              // his guard's fight
+        Assert.Contains("SLIME", Runner.Screen());                              // his guard's fight, to its own music
+        Assert.Equal("THIRD_PLAYER_LOOP", GameObject.Find("AudioBGM").GetComponent<AudioSource>().clip.name);
         Until(runner, "THIRD_PLAYER_ASK");
         Lines(runner, "decide", "decide", "up", "left", "decide", "wait 9", "decide");
         Assert.Contains("THIRD_PLAYER_JOINED", Runner.Screen());
@@ -234,6 +235,7 @@ public class DungeonEventsTests
 
         Lines(runner, "decide", "up", "decide");                                // the town, then the dungeon again
         Assert.Contains("INSERT_MOVIE01", Runner.Screen());
+        Assert.DoesNotContain("Guild", Runner.Screen());                        // the movie covers the town
         Lines(runner, "wait 140");
         Assert.Contains("ENENT_MESSAGE141", Runner.Screen());
         Assert.True(scene.EventFlag.IsPlayingInsertMovie);
