@@ -101,18 +101,13 @@ public static partial class Data
         drops[7] = InochinoTama;   // the temple's revive needs one
         Slime = Ui.Asset<Enemy>("SLIME", "NameKey", "SLIME", "Sprite", Blank(), "Data", slimeData, "Money", 5, "DropItemList", drops,
             "Action", new List<EnemyAction> { Ui.Asset<EnemyAttack>("SLIME_ATTACK") });
-        var group = Ui.Asset<EnemyGroup>("SLIME_GROUP", "Enemy", Slime, "EnemiesPosition", new List<Vector3> { new Vector3(-1, 0, 0), new Vector3(1, 0, 0) },
-            "minNum", 1, "maxNum", 2, "_row", 2);
-        SlimeEncounter = Ui.Asset<EncounterEnemies>("SLIME_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { group },
-            "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
+        SlimeEncounter = Encounter("SLIME_ENCOUNTER", Group("SLIME_GROUP", Slime, 2, 2, new Vector3(-1, 0, 0), new Vector3(1, 0, 0)));
 
         // The ogre that guards a corner of 2F: one, far stronger than a new party.
         var ogreData = new EnemyParameterBase { level = 10, MaxHP = 500, HP = 500, str = 60, vit = 30, agi = 30, iq = 3, pie = 3, luc = 3, Exp = 500, EnemyType = EnemyType.ひとがた };
         Ogre = Ui.Asset<Enemy>("OGRE", "NameKey", "OGRE", "Sprite", Blank(), "Data", ogreData, "Money", 50, "DropItemList", drops,
             "Action", new List<EnemyAction> { Ui.Asset<EnemyAttack>("OGRE_ATTACK") });
-        var ogreGroup = Ui.Asset<EnemyGroup>("OGRE_GROUP", "Enemy", Ogre, "EnemiesPosition", new List<Vector3> { Vector3.zero }, "minNum", 1, "maxNum", 1, "_row", 1);
-        OgreEncounter = Ui.Asset<EncounterEnemies>("OGRE_ENCOUNTER", "EnemyGroups", new List<EnemyGroup> { ogreGroup },
-            "Enemies", new List<Enemy>(), "EnemiesPosition", new List<Vector3>());
+        OgreEncounter = Encounter("OGRE_ENCOUNTER", Group("OGRE_GROUP", Ogre, 1, 1, Vector3.zero));
         MakeDungeonItems();
         MakeEnemies();
 

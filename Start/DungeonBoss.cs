@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,9 +11,7 @@ public static partial class Dungeon
     static void Monsters(Map floor)
     {
         Ui.Set(floor, "encounters", Data.MonsterEncounters);
-        var boss = Scenes.Walker<Boss>("Boss", floor.gameObject);
-        Ui.Fields(boss, "stop", true, "encounter", Data.BossEncounter, "intro", new AudioClip("BOSS_INTRO", 1f), "loop", new AudioClip("BOSS_LOOP", 60f));
-        boss.Messages = new List<string> { "BOSS_MESSAGE1" };
-        boss.transform.position = new Vector3(BossPos.x + 0.5f, BossPos.y + 0.6875f, 0);
+        var boss = Npc<Boss>("Boss", floor, BossPos, "BOSS_MESSAGE1");
+        Ui.Fields(boss, "encounter", Data.BossEncounter, "intro", new AudioClip("BOSS_INTRO", 1f), "loop", new AudioClip("BOSS_LOOP", 60f));
     }
 }
