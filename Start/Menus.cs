@@ -133,11 +133,8 @@ public static partial class Scenes
         Ui.Item(first, "Give Up", K.NextMenu, zenmetsu);
         Ui.Item(first, "Close", K.BackMenu);
 
-        for (int i = 0; i < 8; i++) IconRow<MenuItem>(inventory);
-        Ui.Fields(inventory, "ItemKindList", new List<ItemKind> { ItemKind.Item }, "MenuParty", target,
-            "Description", Ui.Text("Description", inventory.gameObject), "iconCutBreath", Ui.Obj("IconCutBreath", go, false), "iconCutMagic", Ui.Obj("IconCutMagic", go, false),
-            "bookDescriptionObj", Ui.Obj("BookDescription", inventory.gameObject, false), "scrollBar", ScrollBar(inventory.gameObject));
-        Ui.Set(inventory, "bookDescriptionText", Ui.Text("Text", (GameObject)Ui.Get(inventory, "bookDescriptionObj")));
+        ItemPage(inventory, ItemKind.Item);
+        Ui.Set(inventory, "MenuParty", target);
         Members(target, null);
         for (int i = 0; i < 5; i++)
         {
@@ -178,6 +175,17 @@ public static partial class Scenes
 
 public static partial class Scenes
 {
+    /// <summary>A page of the bag: rows of the given kinds, their description, the breath/magic cut icons and a book's panel.</summary>
+    static void ItemPage(ItemMainMenu page, params ItemKind[] kinds)
+    {
+        var go = page.gameObject;
+        for (int i = 0; i < 8; i++) IconRow<MenuItem>(page);
+        Ui.Fields(page, "ItemKindList", new List<ItemKind>(kinds), "Description", Ui.Text("Description", go),
+            "iconCutBreath", Ui.Obj("IconCutBreath", go, false), "iconCutMagic", Ui.Obj("IconCutMagic", go, false),
+            "bookDescriptionObj", Ui.Obj("BookDescription", go, false), "scrollBar", ScrollBar(go));
+        Ui.Set(page, "bookDescriptionText", Ui.Text("Text", (GameObject)Ui.Get(page, "bookDescriptionObj")));
+    }
+
     /// <summary>The spell grids of the three magic classes (six levels of three spells), each a row of the class menu.</summary>
     static void MagicNumbers(string name, GameObject parent, Menu menu, RPGSceneManager scene, MagicClassMenuRoot classes, params object[] fields)
     {

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using K = MenuItem.Kind;
@@ -29,13 +28,8 @@ public static partial class Scenes
             "classText", classes, "taiseiObj", taisei, "taiseiText", Ui.Text("Text", taisei));
 
         var page = Ui.Root<ItemMainMenu>("ItemEquipment", parent, menu, scene);
-        var go = page.gameObject;
-        for (int i = 0; i < 8; i++) IconRow<MenuItem>(page);
-        var book = Ui.Obj("BookDescription", go, false);
-        Ui.Fields(page, "ItemKindList", new List<ItemKind> { ItemKind.Weapon, ItemKind.Shield, ItemKind.Armor, ItemKind.Helmet },
-            "Description", Ui.Text("Description", go), "equipDescription", description, "iconCutBreath", Ui.Obj("IconCutBreath", go, false),
-            "iconCutMagic", Ui.Obj("IconCutMagic", go, false), "bookDescriptionObj", book, "bookDescriptionText", Ui.Text("Text", book),
-            "scrollBar", ScrollBar(go));
+        ItemPage(page, ItemKind.Weapon, ItemKind.Shield, ItemKind.Armor, ItemKind.Helmet);
+        Ui.Set(page, "equipDescription", description);
         return page;
     }
 }
