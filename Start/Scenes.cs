@@ -378,7 +378,7 @@ public static partial class Scenes
         MonsterIndex monsters, ItemIndex items)
     {
         var go = town.gameObject;
-        var townMenu = Ui.Add<TownMenu>("TownMenu", go);
+        var townMenu = Ui.Add<TownMenu>("TownMenu", go, false);
         Picture(townMenu.gameObject);
         var first = Ui.Root<MenuRoot>("TownMenuGroup", townMenu.gameObject, townMenu, scene);
         Ui.Item(first, "Guild", K.Event, null, town.EnterCharaMake);

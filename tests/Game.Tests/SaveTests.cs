@@ -166,6 +166,7 @@ public class SaveTests : IDisposable
         var scene = Scene;
         Assert.True(scene.InDungeon);
         Assert.Equal(pos, scene.Player.PosFloor);
+        Assert.Contains("MAP_NAME_DUNGEON", Runner.Screen());  // the side panel, not the town's picture
         Assert.Equal(50, scene.BattleManager.Money);
         Assert.False(File.Exists(SaveFile(SaveManager.FILE_NAME_TEMP)));
         Assert.True(File.Exists(SaveFile(SaveManager.FILE_NAME_1)));
