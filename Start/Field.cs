@@ -73,7 +73,7 @@ public static partial class Scenes
     /// <summary>A yes/no style menu whose rows call the given handlers.</summary>
     static Menu Choice(string name, GameObject parent, RPGSceneManager scene, params (string text, UnityEngine.Events.UnityAction call)[] rows)
     {
-        var menu = Ui.Add<TownMenu>(name, parent);
+        var menu = Ui.Add<Menu>(name, parent);
         var root = Ui.Root<MenuRoot>(name + "Group", menu.gameObject, menu, scene);
         foreach (var row in rows) Ui.Item(root, row.text, K.Event, null, row.call);
         Ui.Fields(menu, "rpgSceneManager", scene, "FirstMenuRoot", root);
@@ -97,7 +97,7 @@ public static partial class Scenes
     /// <summary>Four digits side by side: up and down turn the one under the cursor, decide or cancel closes.</summary>
     static Menu PasswordMenu(GameObject parent, RPGSceneManager scene, MessageWindow window)
     {
-        var menu = Ui.Add<TownMenu>("MenuPassword", parent);
+        var menu = Ui.Add<Menu>("MenuPassword", parent);
         var root = Ui.Root<MenuRootPassword>("MenuPasswordGroup", menu.gameObject, menu, scene);
         root.column = 4;
         Ui.Set(root, "MessageWindow", window);

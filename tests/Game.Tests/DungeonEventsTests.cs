@@ -53,6 +53,9 @@ public class DungeonEventsTests
         Assert.Contains("ENENT_MESSAGE01", Runner.Screen());
         Lines(runner, "decide", "decide");
         Assert.Contains("２Ｆ\n３Ｆ", Runner.Screen());                          // the floors but this one
+        Lines(runner, "cancel");                                                // no ride
+        Assert.DoesNotContain("３Ｆ", Runner.Screen());
+        Lines(runner, "decide");                                                // the key is in: the floors at once
         Lines(runner, "down", "decide", "wait 3");                              // the ride
         Assert.Equal(3, scene.MapManager.Floor);
         Assert.Equal(Dungeon.ElevatorBoxPos, scene.Player.Pos);
@@ -96,7 +99,7 @@ public class DungeonEventsTests
         Lines(runner, "decide");
         Assert.Contains("ENENT_MESSAGE07", Runner.Screen());
         Assert.Contains("> ０ ０ ０ ０", Runner.Screen());
-        Lines(runner, "decide");
+        Lines(runner, "cancel");                                                // cancel closes it too
         Assert.Contains("ENENT_MESSAGE09", Runner.Screen());
         Lines(runner, "decide", "decide");
         Lines(runner, "up", "right", "up", "up", "right", "up", "up", "up", "right", "down", "down", "down", "down", "down", "down");
