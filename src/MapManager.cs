@@ -148,6 +148,7 @@ public class MapManager : MonoBehaviour
         lightCount = 0;
         ChangeMap(player.Pos, new List<Vector3Int>());
         MapAround(player.Pos, mappingRange);
+        RPGSceneManager.SubMenu.ResetSubMenu();
     }
 
     /// <summary>
@@ -234,15 +235,15 @@ public class MapManager : MonoBehaviour
         Floor = floor;
         MapSaveData.IsVisibleTrap = false;
         ChangeMap(RPGSceneManager.Player.Pos, new List<Vector3Int>());
-        MoveEvent(RPGSceneManager.Player.Pos);
+        MoveEvent(RPGSceneManager.Player.Pos, false);
         RPGSceneManager.SubMenu.ResetSubMenu();
     }
 
     /// <summary>
     /// 1歩ごとの処理: maps around the player (wider with the auto-mapping skill) and the whole
-    /// room when in one, and counts down the light.
+    /// room when in one, and counts down the light on a step (isStep), not on arriving on a floor.
     /// </summary>
-    public void MoveEvent(Vector3Int pos)
+    public void MoveEvent(Vector3Int pos, bool isStep = true)
     {
         bool isAutoMapping = RPGSceneManager.SkillManager.IsEnableAutoMapping(RPGSceneManager.BattleManager.Party);
         MapAround(pos, isAutoMapping ? mappingRangeAuto : mappingRange);
@@ -251,7 +252,7 @@ public class MapManager : MonoBehaviour
             MapRoom(pos);
         }
 
-        if (DungeonLight.gameObject.activeSelf)
+        if (isStep && DungeonLight.gameObject.activeSelf)
         {
             lightCount++;
             if (lightCount >= lightDownStep)

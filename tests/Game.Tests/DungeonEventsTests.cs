@@ -118,12 +118,12 @@ public class DungeonEventsTests
         var scene = Scene;
         var light = scene.MapManager.DungeonLight;
         Assert.False(light.gameObject.activeSelf);                              // 1F is lit
-        At(runner, 3, Dungeon.ElevatorBoxPos, Vector3Int.up);
-        Assert.True(light.gameObject.activeSelf);
         scene.BattleManager.ItemsAdd(Data.Torch, false);
         Lines(runner, "hold cancel", "left", "release cancel");                 // the shortcut's light: the torch
         Assert.Contains("ENENT_MESSAGE53", Runner.Screen());
         Lines(runner, "decide", "wait 1");
+        At(runner, 3, Dungeon.ElevatorBoxPos, Vector3Int.up);                   // the arrival is no step
+        Assert.True(light.gameObject.activeSelf);
         Assert.Equal(3f, light.LightRudius, 3);
         Assert.DoesNotContain(Data.Torch, scene.BattleManager.Items);
         for (int i = 0; i < 9; i++) runner.Line("left");                        // a turn and 8 steps, each way
