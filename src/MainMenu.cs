@@ -220,6 +220,8 @@ public class MainMenu : Menu
                     {
                         AudioManager.PlayCancelSE();
                     }
+                    // The rebuilt list's current row may be another item: no step into its submenu.
+                    yield break;
                 }
                 break;
             case "ItemTarget":

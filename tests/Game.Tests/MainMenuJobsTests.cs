@@ -45,6 +45,19 @@ public class MainMenuJobsTests
     }
 
     [Fact]
+    public void TheLastIncenseUsedOpensNoMemberListForTheHerbAfterIt()
+    {
+        var runner = ToTown();
+        Buy(runner, 4);                                   // INCENSE,
+        Buy(runner, 0);                                   // then HERB
+        ToDungeon(runner);
+        Lines(runner, "menu", "decide", "decide");        // Items -> INCENSE: used at once
+        Assert.Equal(new[] { Data.Herb }, Scene.BattleManager.Items.ToArray());
+        Assert.DoesNotContain("Member1", Runner.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void SortBagOrdersTheItemsByNumber()
     {
         var runner = ToTown();
