@@ -95,7 +95,7 @@ public static partial class Scenes
         Ui.Fields(list, "Temple", temple, "NextMenu", confirm);
         confirm.Temple = temple;
         Ui.Item(confirm, "TEMPLE_MENU_YES", K.EventAndNext, cured, temple.Cure);
-        Ui.Item(confirm, "TEMPLE_MENU_NO", K.BackMenu);
+        Ui.Item(confirm, "TEMPLE_MENU_NO", K.Event, null, temple.InputCancelKey);   // as cancel: the top menu and its header
         cured.Temple = temple;
         Ui.Item(cured, "OK", K.Event, null, temple.ReturnTempleMenu);
 
