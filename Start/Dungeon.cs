@@ -5,8 +5,10 @@ using UnityEngine.Tilemaps;
 /// <summary>
 /// The dungeon: two small floors (walls around cells 1..5 x 1..5): 1F has the exit at (1,1), an
 /// up stair at (5,5) and a villager who stands at (2,4); 2F has a down stair at (5,5), a treasure
-/// chest at (1,5), a hidden poison trap at (3,3) and an ogre's battle tile at (5,1). Layout as
-/// src/Map.cs and MapManager expect. The rooms east of these and 3F are in DungeonEvents.cs.
+/// chest at (1,5) (a torch; with one in the bag a map scroll, with that too a herb), a hidden
+/// poison trap at (3,3) and an ogre's battle tile at (5,1). Each floor plays its own music. Layout
+/// as src/Map.cs and MapManager expect. The rooms east of these, 2F's loop and 3F are in
+/// DungeonEvents.cs.
 /// </summary>
 public static partial class Dungeon
 {
@@ -26,7 +28,7 @@ public static partial class Dungeon
         var floor2 = Floor("Floor2", prefabs, scene, null, typeof(EventTileDownStair));
         var floor3 = Floor("Floor3", prefabs, scene, null, null);
         Villager(floor1);
-        Chest(floor2, prefabs, ChestPos, Data.Torch);
+        Ui.Fields(Chest(floor2, prefabs, ChestPos, Data.Torch), "itemSub", Data.MapScroll, "itemSubSub", Data.Herb);
         AddTrap<TrapPoison>(floor2, "POISON_TRAP", TrapPos);
         OgreTile(floor2);
         Furnish(floor1, floor2, floor3, prefabs);
@@ -76,7 +78,8 @@ public static partial class Dungeon
         if (farEvent != null) EventTile(farEvent, "Stair", events.gameObject, new Vector3Int(5, 5, 0));
 
         Ui.Fields(map, "mapName", "MAP_NAME_DUNGEON", "grid", grid, "wall", wall, "mapEventTileManager", events, "trapTile", traps,
-            "inRoomTile", inRoom, "isOnLight", true, "encounters", new List<EncounterEnemies> { Data.SlimeEncounter });
+            "inRoomTile", inRoom, "isOnLight", true, "encounters", new List<EncounterEnemies> { Data.SlimeEncounter },
+            "introBGM", new AudioClip(name.ToUpperInvariant() + "_INTRO", 1f), "loopBGM", new AudioClip(name.ToUpperInvariant() + "_LOOP", 60f));
         return map;
     }
 

@@ -8,26 +8,31 @@ using UnityEngine.Tilemaps;
 /// (lit by the torch or the light spell) whose up stairs stop the climb in the trial build. Each
 /// event tile, trap and companion the trial's floors can hold stands once, with the fields its code
 /// reads. Rows are drawn top (north) first: '#' a wall, 'D' a door, anything else floor; the
-/// letters mark where the events below stand.
+/// letters mark where the events below stand. 2F is 20 x 20 and loops: walls fill it but for its
+/// rooms and the passage at y=2, which runs east from the east room to the floor's edge and on
+/// across it into the west room at (0,2) (its rows 7..19 are all wall).
 ///
-/// 1F x 6..12        2F x 6..12        3F x 0..12
-///  6 #######         6 #######        10 #############
-///  5 #C..V.#         5 #.nt..#         9 #U.T...E....#
-///  4 #...B.#         4 D.....#         8 #...........#
-///  3 #..2..#         3 #...r.#         7 ##L#P#D#K####
-///  2 D.....#         2 #msw..#         6 #k.........h#
-///  1 #....k#         1 #....U#         5 #.B.....O...#
-///  0 #######         0 #######         4 #s..........#
-///                                      3 ##R#W#M#G##.#
-///                                      2 #....y...A..#
-///                                      1 #p.q.......S#
-///                                      0 #############
+/// 1F x 6..12        2F x 0..19                 3F x 0..12
+///  6 #######         6 ####################    10 #############
+///  5 #C-.V.#         5 #.....#.ntV.########     9 #U.T...E....#
+///  4 #--.B.#         4 #.....D...B.########     8 #...........#
+///  3 #..2..#         3 #.....#...r.########     7 ##L#P#D#K####
+///  2 D.....#         2 ......#msw..........     6 #k.........h#
+///  1 #g.a.k#         1 #.....#....U########     5 #.B.....O...#
+///  0 #######         0 ####################     4 #s..........#
+///                                               3 ##R#W#M#G##.#
+///                                               2 #....y...A..#
+///                                               1 #p.q.......S#
+///                                               0 #############
 ///
-/// 1F: C healing spot, V elevator (ridden from its box B, facing up), 2 the second companion
-/// (joins a lone hero), k chest with the elevator's key.
-/// 2F: n the third companion and t the guard he stands with (beat the guard, he joins), r a rock
-/// the fighter's command pushes, m/s/w hidden magic, silence and warp traps (w sends the party to
-/// (2,2)), U up stair to 3F.
+/// 1F: C healing spot, - cells where no monster comes, V elevator (ridden from its box B, facing
+/// up; its menu lists 4F too, which the trial refuses), 2 the second companion (joins a lone hero),
+/// a an adventurer who fights when the party's command charges him (the slimes' fight), g chest
+/// with money, k chest with the elevator's key. The room x 7..11 is flagged as a room.
+/// 2F: its west room (x 1..5) as Dungeon.cs fills it; n the third companion and t the guard he
+/// stands with (beat the guard, he joins), V elevator (its box B; riding down puts the floor's mask
+/// over it), r a rock the fighter's command pushes, m/s/w hidden magic, silence and warp traps (w
+/// sends the party to (2,2)), U up stair to 3F. The room x 7..11 is flagged as a room.
 /// 3F: S down stair, U up stair and T the trial's up stair (both stop the climb), E ending tile
 /// (the trial's notice), L door that opens facing up, P password door (1234), D door, K locked
 /// door (the key from chest k, or an unlock spell), k/s/h chests with the door key, the moon stone
@@ -39,7 +44,8 @@ using UnityEngine.Tilemaps;
 public static partial class Dungeon
 {
     public static readonly Vector3Int CurePos = new Vector3Int(7, 5, 0), ElevatorPos = new Vector3Int(10, 5, 0),
-        ElevatorBoxPos = new Vector3Int(10, 4, 0), SecondPlayerPos = new Vector3Int(9, 3, 0), ElevatorKeyPos = new Vector3Int(11, 1, 0);
+        ElevatorBoxPos = new Vector3Int(10, 4, 0), SecondPlayerPos = new Vector3Int(9, 3, 0), ElevatorKeyPos = new Vector3Int(11, 1, 0),
+        CalmPos = new Vector3Int(8, 5, 0), MoneyPos = new Vector3Int(7, 1, 0), AdventurerPos = new Vector3Int(9, 1, 0);
     public static readonly Vector3Int ThirdPlayerPos = new Vector3Int(9, 5, 0), ThirdCompanionPos = new Vector3Int(8, 5, 0),
         RockPos = new Vector3Int(10, 3, 0), MagicTrapPos = new Vector3Int(7, 2, 0), SilenceTrapPos = new Vector3Int(8, 2, 0),
         WarpTrapPos = new Vector3Int(9, 2, 0), WarpToPos = new Vector3Int(2, 2, 0), UpStair2Pos = new Vector3Int(11, 1, 0);
@@ -62,21 +68,30 @@ public static partial class Dungeon
         var anthro = Data.Races[(int)Race.じゅうじん].RaceCommand;
         var elf = Data.Races[(int)Race.エルフ].RaceCommand;
 
-        Paint(floor1, 6, "#######", "#C..V.#", "#...B.#", "#..2..#", "D.....#", "#....k#", "#######");
+        Paint(floor1, 6, "#######", "#C-.V.#", "#--.B.#", "#..2..#", "D.....#", "#g.a.k#", "#######");
+        Room(floor1);
+        var calm = Ui.Add<Tilemap>("NotEncount", floor1.gameObject);
+        var calmTile = Ui.Asset<Tile>("Calm");
+        foreach (var cell in new[] { CalmPos, CalmPos + Vector3Int.down, CurePos + Vector3Int.down }) calm.SetTile(cell, calmTile);
+        Ui.Set(floor1, "notEncount", calm);
         var effect = Ui.Obj("CureEffect", prefabs);
         effect.AddComponent<Animator>();
         effect.AddComponent<AnimationDestroy>();
         Tile<EventTileCure>(floor1, "Cure", CurePos, false, "_effect", effect);
-        Tile<EventTileElevator>(floor1, "Elevator", ElevatorPos, false, "itemKey", Data.ElevatorKey, "se", new AudioClip("ElevatorSE", 1f),
-            "message", "ELEVATOR_MESSAGE");
-        Tile<EventTileEvevatorBox>(floor1, "ElevatorBox", ElevatorBoxPos, true, "eventObj", Ui.Obj("ElevatorPopup", prefabs))
-            .gameObject.AddComponent<SpriteRenderer>();
+        Elevator(floor1, prefabs);
         Ui.Fields(Npc<SecondPlayer>("SecondPlayer", floor1, SecondPlayerPos, "SECOND_PLAYER_MESSAGE1"),
             "MessagesYes", new List<string> { "SECOND_PLAYER_YES" }, "MessagesNo", new List<string> { "SECOND_PLAYER_NO" },
             "MessagesAddParty", new List<string> { "SECOND_PLAYER_JOINED" }, "charaNameKey", "SECOND_PLAYER_NAME", "nakamaSE", new AudioClip("NakamaSE", 1f));
         Chest(floor1, prefabs, ElevatorKeyPos, Data.ElevatorKey);
+        Ui.Set(Chest(floor1, prefabs, MoneyPos, null), "money", 100);
+        Npc<NPC>("Adventurer", floor1, AdventurerPos, "ADVENTURER_MESSAGE1").encounterAdventure = Data.SlimeEncounter;
 
-        Paint(floor2, 6, "#######", "#.nt..#", "D.....#", "#...r.#", "#msw..#", "#....U#", "#######");
+        Ui.Set(floor2, "isLoop", true);
+        Paint(floor2, 0, Enumerable.Repeat(new string('#', 20), 13).Concat(new[] { "####################", "#.....#.ntV.########",
+            "#.....D...B.########", "#.....#...r.########", "......#msw..........", "#.....#....U########", "####################" }).ToArray());
+        Room(floor2);
+        Elevator(floor2, prefabs);
+        Ui.Set(floor2, "objectMask", Ui.Obj("ElevatorMask", prefabs));
         var companion = Npc<NPC>("ThirdCompanion", floor2, ThirdCompanionPos, "THIRD_COMPANION_MESSAGE1");
         Ui.Fields(Npc<ThirdPlayer>("ThirdPlayer", floor2, ThirdPlayerPos, "THIRD_PLAYER_MESSAGE1"),
             "MessagesYesNo", new List<string> { "THIRD_PLAYER_ASK" }, "MessagesYes", new List<string> { "THIRD_PLAYER_YES" },
@@ -121,6 +136,23 @@ public static partial class Dungeon
         Tile<EventTilePoleStair>(floor3, "PoleStair", PoleStairPos, false, "isUp", false, "brokenSprite", Data.Blank(), "pillarCut", pillarCut,
             "enableCommands", new List<SpecialCommand> { fighter }).gameObject.AddComponent<SpriteRenderer>();
         Tile<EventTilePole>(floor3, "Pole", PolePos, false, "pillarCut", pillarCut, "enableCommands", new List<SpecialCommand> { fighter })
+            .gameObject.AddComponent<SpriteRenderer>();
+    }
+
+    /// <summary>Flags the east room (x 7..11, y 1..5) on the floor's InRoomFlag layer: the room view and its mapping run there.</summary>
+    static void Room(Map floor)
+    {
+        var flag = (Tilemap)Ui.Get(floor.InRoomTile, "inRoomFlag");
+        var tile = Ui.Asset<Tile>("RoomFlag");
+        for (int x = 7; x <= 11; x++) for (int y = 1; y <= 5; y++) flag.SetTile(new Vector3Int(x, y, 0), tile);
+    }
+
+    /// <summary>The elevator, ridden from its box below it (facing up); the key of 1F's chest makes it run.</summary>
+    static void Elevator(Map floor, GameObject prefabs)
+    {
+        Tile<EventTileElevator>(floor, "Elevator", ElevatorPos, false, "itemKey", Data.ElevatorKey, "se", new AudioClip("ElevatorSE", 1f),
+            "message", "ELEVATOR_MESSAGE");
+        Tile<EventTileEvevatorBox>(floor, "ElevatorBox", ElevatorBoxPos, true, "eventObj", Ui.Obj("ElevatorPopup", prefabs))
             .gameObject.AddComponent<SpriteRenderer>();
     }
 

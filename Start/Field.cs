@@ -89,7 +89,7 @@ public static partial class Scenes
         Ui.Fields(window, "RPGSceneManager", scene, "Text", KeyGuide("Text", go), "rectTransform", rect,
             "nextIcon", Ui.Add<RectTransform>("NextIcon", go),
             "menuYesNo", Choice("MenuYesNo", go, scene, ("Yes", window.ChooseYes), ("No", window.ChooseNo)),
-            "menuElevator", Choice("MenuElevator", go, scene, ("", window.ChooseFloorNum), ("", window.ChooseFloorNum)),
+            "menuElevator", Choice("MenuElevator", go, scene, ("", window.ChooseFloorNum), ("", window.ChooseFloorNum), ("", window.ChooseFloorNum)),
             "menuPassword", PasswordMenu(go, scene, window));
         return window;
     }

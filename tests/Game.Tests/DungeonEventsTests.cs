@@ -3,9 +3,10 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The dungeon's events through the start, one key at a time: the doors, the elevator, the dark
-/// 3F and its light, the walls the party's commands break, the traps of 2F, the companions who
-/// join, the password door and the trial's stop on 3F (cells in Start/DungeonEvents.cs).
+/// The dungeon's events through the start, one key at a time: the doors, 1F's room, the elevator,
+/// the cells where no monster comes, the dark 3F and its light, the walls the party's commands
+/// break, 2F's loop and traps, the companions who join, the password door and the trial's stop on
+/// 3F (cells in Start/DungeonEvents.cs).
 /// </summary>
 [Collection("Engine")]
 public class DungeonEventsTests
@@ -41,7 +42,10 @@ public class DungeonEventsTests
         Assert.True(scene.ActiveMap.GetMassData(new Vector3Int(6, 2, 0)).isDoor);
         Lines(runner, "right");                                                 // it opens
         Assert.False(scene.ActiveMap.GetMassData(new Vector3Int(6, 2, 0)).isDoor);
-        Lines(runner, "right", "right", "right", "right", "right", "up", "up", "up");   // through it, on to the elevator's box
+        Lines(runner, "right", "right");                                        // through it, into the room
+        Assert.True(scene.ActiveMap.InRoomTile.IsInRoom);                       // the room view
+        Assert.True(scene.MapManager.MapSaveData.IsMapped[0][12 + 6 * 20]);     // the whole room mapped, to its far corner
+        Lines(runner, "right", "right", "right", "up", "up", "up");             // on to the elevator's box
         Assert.Equal(Dungeon.ElevatorBoxPos, scene.Player.Pos);
         Assert.Contains("ENENT_MESSAGE59", Runner.Screen());
         Lines(runner, "decide", "decide");                                      // facing the elevator without its key
@@ -52,11 +56,24 @@ public class DungeonEventsTests
         Lines(runner, "decide");
         Assert.Contains("ENENT_MESSAGE01", Runner.Screen());
         Lines(runner, "decide", "decide");
-        Assert.Contains("２Ｆ\n３Ｆ", Runner.Screen());                          // the floors but this one
+        Assert.Contains("２Ｆ\n３Ｆ\n４Ｆ", Runner.Screen());                    // the floors but this one
         Lines(runner, "down", "decide", "wait 3");                              // the ride
         Assert.Equal(3, scene.MapManager.Floor);
         Assert.Equal(Dungeon.ElevatorBoxPos, scene.Player.Pos);
         Assert.Contains("MAP_NAME_DUNGEON　３Ｆ", Runner.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void NoMonsterComesOnTheCellsByTheSpring()
+    {
+        var runner = ToDungeon();
+        var scene = At(runner, 1, Dungeon.CalmPos, Vector3Int.up);
+        Encounter(runner);
+        Assert.False(scene.BattleSystem.gameObject.activeSelf);
+        At(runner, 1, Dungeon.CalmPos + Vector3Int.right, Vector3Int.up);        // the next cell
+        Encounter(runner);
+        Assert.True(scene.BattleSystem.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -182,6 +199,16 @@ public class DungeonEventsTests
     }
 
     [Fact]
+    public void The2FPassageCrossesTheFloorsEdge()
+    {
+        var runner = ToDungeon();
+        var scene = At(runner, 2, Dungeon.WarpToPos, Vector3Int.left);
+        Lines(runner, "left", "left", "left");                                  // (1,2), (0,2), then over the west edge
+        Assert.Equal(new Vector3Int(19, 2, 0), scene.Player.Pos);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void TheTrapsOf2FEmptyTheMagicSilenceAndWarp()
     {
         var runner = ToDungeon();
@@ -191,6 +218,7 @@ public class DungeonEventsTests
         Assert.Contains("TRAP_MESSAGE11", Runner.Screen());
         Until(runner, "TRAP_MESSAGE14");
         Assert.Equal(0, Hero.MP[0]);
+        Assert.NotNull(scene.ActiveMap.TrapTile.trapTile.GetTile(Dungeon.MagicTrapPos + Vector3Int.left * 20));   // the loop's copy
         Lines(runner, "decide", "right", "right");
         Assert.Equal(Dungeon.SilenceTrapPos, scene.Player.Pos);
         Until(runner, "TRAP_MESSAGE16");
