@@ -80,6 +80,7 @@ public static partial class Data
         MakeSpells();
 
         MakeCommands();
+        MakeSkills();
 
         Herb = Ui.Asset<NormalItem>("HERB", "nameItemKey", "HERB", "descriptionKey", "HERB_DESCRIPTION", "Money", 10, "Magic", PriestMagic[0]);
         BraveItem = Ui.Asset<NormalItem>("BRAVE_ITEM", "nameItemKey", "BRAVE_ITEM", "descriptionKey", "BRAVE_ITEM_DESCRIPTION", "Money", 20);

@@ -48,7 +48,8 @@ public static partial class Data
             var type = command.GetType();
             command.BattleTarget = System.Array.IndexOf(aimed, type) >= 0 ? BattleTarget.Enemy : BattleTarget.None;
             if (magics.TryGetValue(type, out var magic)) Ui.Fields(command, "magic", magic, "color", Color.white);
-            if (type == typeof(CommandNinja)) Ui.Set(command, "conditionList", new List<Condition> { Condition.ねむり, Condition.まひ });
+            // The ninja's ailments; an enemy cures the last three with its item (EnemyItem).
+            if (type == typeof(CommandNinja)) Ui.Set(command, "conditionList", new List<Condition> { Condition.ねむり, Condition.まひ, Condition.どく, Condition.ちんもく, Condition.くらやみ });
         }
 
         Denkou = SkillAsset("DENKOU", false);
@@ -96,6 +97,7 @@ public static partial class Data
             "mamonoyobi", Mamonoyobi, "mamonoyobiCommand", MamonoyobiCommand,
             "exorcism", Exorcism, "exorcismCommand", ThiefCommand,
             "upStr", UpStr, "upAgi", UpAgi, "upIq", UpIq, "upPie", UpPie);
+        MoreSkillFields(manager);
     }
 
     /// <summary>Every effect a command shows (BattleEffect, BattleEffectUp, ...) is the one effect prefab.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Tilemaps;
 
 /// <summary>
 /// The spells of the three lists (each spell class of src/ in one slot, with the fields its code
@@ -24,6 +25,7 @@ public static partial class Data
     public static FukitobashiMagic FukitobashiSpell;
     public static UnlockMagic UnlockSpell;
     public static LiftMagic LiftSpell;
+    public static Trap LiftHole;
     public static StopMagic StopSpell;
     // The priest list.
     public static StatusRecoveryMagic CurePoisonSpell;
@@ -65,17 +67,19 @@ public static partial class Data
     {
         GroupSpell = Spell<GroupAttackMagic>("GROUP_FIRE", BattleTarget.Enemy, "minDamage", 3, "maxDamage", 8);
         SleepSpell = Spell<StatusDamageMagic>("SLEEP", BattleTarget.Enemy, "Condition", Condition.ねむり);
-        EscapeSpell = Spell<EscapeMagic>("ESCAPE", BattleTarget.None);
+        // The spells that move the party close the menu once cast (MainMenu.MagicCo); their effect waits for it to close.
+        EscapeSpell = Spell<EscapeMagic>("ESCAPE", BattleTarget.None, "IsCloseMenu", true);
         AllAttackSpell = Spell<AllAttackMagic>("FIRE_ALL", BattleTarget.None, "minDamage", 4, "maxDamage", 10);
         DebuffGroupSpell = Spell<DebuffGroupMagic>("ARMOUR_DOWN", BattleTarget.Enemy, "statusType", StatusType.Defense, "buffRank", 1);
         ToushiSpell = Spell<ToushiMagic>("TOUSHI", BattleTarget.None, "battle", false);
         ParalyzeAllSpell = Spell<StatusDamageMagicAll>("PARALYZE_ALL", BattleTarget.None, "Condition", Condition.まひ);
         DebuffAllSpell = Spell<DebuffAllMagic>("SLOW_ALL", BattleTarget.None, "statusType", StatusType.Agi, "buffRank", 1);
-        TeleportSpell = Spell<TeleportMagic>("TELEPORT", BattleTarget.None);
+        TeleportSpell = Spell<TeleportMagic>("TELEPORT", BattleTarget.None, "IsCloseMenu", true);
         FukitobashiSpell = Spell<FukitobashiMagic>("FUKITOBASHI", BattleTarget.Enemy);
         UnlockSpell = Spell<UnlockMagic>("UNLOCK", BattleTarget.None, "battle", false);
-        // No trap of the start's floors is a trap hole: the spell rises where the floor above holds no trap.
-        LiftSpell = Spell<LiftMagic>("LIFT", BattleTarget.None, "battle", false);
+        // The spell rises only from under its hole, a trap of the floor above (Dungeon puts it on 2F, over 1F's (1,2)), seen from the start.
+        LiftHole = Ui.Asset<TrapPoison>("HOLE", "trapName", "HOLE", "tileBase", Ui.Asset<Tile>("HOLE_FLAG"), "isOpen", true, "description", "HOLE_DESCRIPTION");
+        LiftSpell = Spell<LiftMagic>("LIFT", BattleTarget.None, "battle", false, "IsCloseMenu", true, "trapHole", LiftHole);
         StopSpell = Spell<StopMagic>("STOP", BattleTarget.None);
         Slots(MageMagic, 3, GroupSpell, SleepSpell, EscapeSpell, AllAttackSpell, DebuffGroupSpell, ToushiSpell, ParalyzeAllSpell, DebuffAllSpell,
             TeleportSpell, FukitobashiSpell, UnlockSpell, LiftSpell, StopSpell);

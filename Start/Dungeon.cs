@@ -16,6 +16,7 @@ public static partial class Dungeon
     public static readonly Vector3Int TrapPos = new Vector3Int(3, 3, 0);
     public static readonly Vector3Int NpcPos = new Vector3Int(2, 4, 0);
     public static readonly Vector3Int OgrePos = new Vector3Int(5, 1, 0);
+    public static readonly Vector3Int HolePos = new Vector3Int(1, 2, 0);
 
     static Tile wallTile;
 
@@ -28,6 +29,8 @@ public static partial class Dungeon
         Villager(floor1);
         Chest(floor2, prefabs, ChestPos, Data.Torch);
         AddTrap<TrapPoison>(floor2, "POISON_TRAP", TrapPos);
+        floor2.TrapTile.trapFlagTile.SetTile(HolePos, Data.LiftHole.TileBase);   // the lift spell's hole: it rises from 1F's cell below
+        floor2.TrapTile.traps.Add(Data.LiftHole);
         OgreTile(floor2);
         Furnish(floor1, floor2, floor3, prefabs);
         Monsters(floor2);

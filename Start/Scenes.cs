@@ -171,8 +171,8 @@ public static partial class Scenes
         itemList.BookItems = new List<BookItem> { Data.Book };
         itemList.BookMagics = new List<BookMagic> { Data.BookSpell };
         itemList.Weapons = new List<Weapon> { Data.Sword, Data.Rod, Data.Katana };
-        itemList.Shields = new List<Shield> { Data.WoodShield };
-        itemList.Armors = new List<Armor> { Data.Armour };
+        itemList.Shields = new List<Shield> { Data.WoodShield, Data.ScaleShield };
+        itemList.Armors = new List<Armor> { Data.Armour, Data.Robe };
         itemList.Helmets = new List<Helmet> { Data.Cap };
 
         var battle = Ui.Add<BattleManager>("BattleManager");
@@ -189,8 +189,12 @@ public static partial class Scenes
         // The hero knows the first hero spell (a heal) with two casts of level-1 MP.
         hero.BattleParameter.MP[0] = hero.BattleParameter.MaxMP[0] = 2;
         hero.BattleParameter.HeroMagic[0] = true;
-        var second = Character("SecondCharacter", prefabs, skills, (ClassJob)1, 18, 9);
-        var third = Character("ThirdCharacter", prefabs, skills, (ClassJob)2, 14, 9);
+        // The companions: the hidden けんせい, named on the equipment pages once he joins, and ゆうしゃ, whose
+        // magic menu opens on the hero's school, knowing its first spell as the hero does.
+        var second = Character("SecondCharacter", prefabs, skills, ClassJob.けんせい, 18, 9);
+        var third = Character("ThirdCharacter", prefabs, skills, ClassJob.ゆうしゃ, 14, 9);
+        third.BattleParameter.MP[0] = third.BattleParameter.MaxMP[0] = 2;
+        third.BattleParameter.HeroMagic[0] = true;
         second.ImageNumber = third.ImageNumber = 0;
         second.BattleParameter.Race = Race.じゅうじん;   // the race commands their tutorial hints name
         third.BattleParameter.Race = Race.エルフ;

@@ -104,7 +104,7 @@ public class CommandJobsTests
     {
         var runner = ToDungeon();
         var battle = Scene.BattleSystem;
-        EngineHost.Seed(3);                                // two chimeras beside the slimes
+        EngineHost.Seed(4);                                // rolls that fell one chimera a class
         Scene.Player.StartCoroutine(battle.EncountEnemy(Data.ChimeraEncounter));
         runner.Settle();
         var chimeras = battle.Encounter.Enemies.Where(e => e.Data.EnemyType == EnemyType.アンデッド).ToList();

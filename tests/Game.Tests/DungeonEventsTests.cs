@@ -142,8 +142,10 @@ public class DungeonEventsTests
     {
         var runner = ToDungeon();
         var scene = Scene;
-        scene.PresetCharacters.AddSecondCharacter("B");                         // the anthro fighter and the elf mage
+        scene.PresetCharacters.AddSecondCharacter("B");                         // the anthro and the elf, made fighter and mage
         scene.PresetCharacters.AddThirdCharacter("C");
+        scene.BattleManager.Party[2].ClassChange(ClassJob.せんし, null);
+        scene.BattleManager.Party[3].ClassChange(ClassJob.まじゅつし, null);
         var wall = new Vector3Int(x, y, 0);
         At(runner, 3, wall + Vector3Int.up, Vector3Int.down);
         for (int i = 0; i < moves; i++) runner.Line("r");
@@ -163,6 +165,7 @@ public class DungeonEventsTests
         var runner = ToDungeon();
         var scene = Scene;
         scene.PresetCharacters.AddSecondCharacter("B");
+        scene.BattleManager.Party[2].ClassChange(ClassJob.せんし, null);        // a fighter
         At(runner, 3, Dungeon.PoleStairPos + Vector3Int.right, Vector3Int.left);
         Lines(runner, "r", "r", "r", "cancel");                                 // the fighter's class command
         Assert.Contains("FIELD_PARTY_ACTION3", Runner.Screen());
