@@ -168,11 +168,32 @@ public class CommandJobsTests
         Change(ClassJob.さむらい, "FIELD_PARTY_ACTION15", Data.Katana);   // a swing of the katana
         Change(ClassJob.パラディン, "BATTLE_PARTY_ACTION25");
         Change(ClassJob.けんじゃ, "FIELD_PARTY_ACTION10");     // nobody is cursed
-        Change(ClassJob.けんせい, "FIELD_PARTY_ACTION10");
         Change(ClassJob.たんけんか, "FIELD_PARTY_ACTION2");    // where the party stands
         Hero.Skills.Add(Data.Exorcism);
         Use("BATTLE_PARTY_ACTION11");                         // nobody in front to rob
         Use("BATTLE_COMMAND1", "l");                          // calling the monsters starts a battle
+    }
+
+    /// <summary>The companions' classes: the second's hidden けんせい, named on the equipment page once he joins, his command his own in the field; the third's ゆうしゃ, whose magic opens on the hero's school.</summary>
+    [Fact]
+    public void TheCompanionsTakeTheSwordSaintAndTheBraveClasses()
+    {
+        var runner = ToTown();
+        Lines(runner, "down", "decide", "down", "decide", "down", "decide", "decide", "cancel", "cancel", "cancel");   // LEATHER_ARMOUR x1
+        ToDungeon(runner);
+        Lines(runner, "menu", "down", "down", "down", "down", "down", "down", "down", "decide", "decide");   // Equipment Bag -> its page
+        Assert.Contains("けんじゃ\n？？？\n王", Runner.Screen());
+        Scene.PresetCharacters.AddSecondCharacter("B");                     // as they join on 1F and 2F
+        Scene.PresetCharacters.AddThirdCharacter("C");
+        Scene.SubMenu.ResetSubMenu();
+        Lines(runner, "cancel", "decide");
+        Assert.Contains("けんじゃ\nけんせい\n王", Runner.Screen());
+        Lines(runner, "cancel", "cancel", "up", "up", "up", "up", "up", "up", "decide", "down", "down", "decide", "decide");   // Magic -> C
+        Assert.Contains("> HERO_MAGIC1", Runner.Screen());
+        for (int i = 0; i < 6 && Scene.MainMenu.gameObject.activeSelf; i++) runner.Line("cancel");
+        Lines(runner, "r", "r", "r", "cancel");                             // B's class command
+        Assert.Contains("FIELD_PARTY_ACTION10 B", Runner.Screen());          // nobody is cursed
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -202,6 +223,30 @@ public class CommandJobsTests
         Lines(runner, "decide");
         Assert.Equal(ClassJob.まじゅつし, member.BattleParameter.ClassJob);
         Assert.Contains(Data.UpStr, member.BattleParameter.Skills);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>Each of SkillManager's checks holds for a member of some class at level 8 at most, the skills its SkillList gives by then.</summary>
+    [Fact]
+    public void EverySkillCheckHoldsForSomeClassByLevelEight()
+    {
+        ToTown();
+        var member = Scene.BattleManager.Party[0];
+        var checks = typeof(SkillManager).GetMethods().Where(m => m.Name.StartsWith("Is")).ToList();
+        var held = new System.Collections.Generic.HashSet<string>();
+        foreach (ClassJob job in System.Enum.GetValues(typeof(ClassJob)))
+        {
+            if (job == ClassJob.Monster) continue;
+            member.ClassChange(job, null);
+            Hero.Exp = Hero.TotalExp(8);
+            member.RefleshStatus();                                   // the skills up to its level, as the status page gives them
+            foreach (var check in checks)
+            {
+                object on = check.GetParameters()[0].ParameterType == typeof(BattleParameterBase) ? Hero : Scene.BattleManager.Party;
+                if ((bool)check.Invoke(Scene.SkillManager, new[] { on })) held.Add(check.Name);
+            }
+        }
+        Assert.Equal(checks.Select(c => c.Name).OrderBy(n => n), held.OrderBy(n => n));
         Assert.Empty(EngineHost.Errors);
     }
 

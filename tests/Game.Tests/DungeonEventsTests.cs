@@ -89,6 +89,19 @@ public class DungeonEventsTests
     }
 
     [Fact]
+    public void ANinjaOpensTheLockedDoorWithoutItsKey()
+    {
+        var runner = ToDungeon();
+        var scene = At(runner, 3, Dungeon.LockDoorPos + Vector3Int.down, Vector3Int.up);
+        scene.BattleManager.Party[0].ClassChange(ClassJob.にんじゃ, null);     // the ninja's first skill
+        Lines(runner, "up");                                                    // walking into it
+        Assert.Contains("ENENT_MESSAGE66", Runner.Screen());
+        Lines(runner, "decide");
+        Assert.True(Open(scene, Dungeon.LockDoorPos));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void ThePasswordOpensTheDoorAndAWrongOneDoesNot()
     {
         var runner = ToDungeon();

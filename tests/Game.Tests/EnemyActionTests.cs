@@ -139,14 +139,21 @@ public class EnemyActionTests
     }
 
     [Fact]
-    public void SupportDefendsCuresResetsCopiesAndRunsAway()
+    public void SupportDefendsCuresResetsCallsCopiesAndRunsAway()
     {
         var runner = ToDungeon();
         var chimera = Ambush(runner, Move<EnemyDefense>());
         Assert.Contains(Battle.SystemMessageLog, l => l.StartsWith("BATTLE_BUFF_DEF"));
         Assert.Equal(1, chimera.Data.defBuffBattle);
 
-        chimera.Data.Condition = Condition.ちんもく;
+        Scene.BattleManager.Party[0].ClassChange(ClassJob.にんじゃ, null);      // the ninja's ailments, the last three curable
+        var curable = new[] { Condition.どく, Condition.ちんもく, Condition.くらやみ };
+        for (int i = 0; i < 10 && !curable.Contains(chimera.Data.Condition); i++)
+        {
+            Narrow(Move<EnemyDefense>());
+            Lines(runner, "down", "down", "down", "decide", "down", "down", "down", "decide");   // his class command
+        }
+        Assert.Contains(chimera.Data.Condition, curable);
         Assert.Contains(Turn(runner, Move<EnemyItem>()), l => l.StartsWith("BATTLE_SYSTEM_MESSAGE14"));   // it uses an item on itself
         Assert.Equal(Condition.ふつう, chimera.Data.Condition);
         Hero.Condition = Condition.どく;
@@ -155,8 +162,11 @@ public class EnemyActionTests
         Assert.Equal(Condition.ふつう, Hero.Condition);
 
         var enemies = Battle.Encounter.Enemies;
-        Assert.Contains(Turn(runner, Move<EnemyZoushoku>()), l => l.StartsWith("BATTLE_EMENY_ACTION7"));     // a copy fills a fallen slot
-        Assert.Contains(enemies, e => e != chimera && !e.Data.Dead);
+        Assert.True(enemies[1].Data.Dead);                                                               // the slime of slot 1, not there yet
+        Assert.Contains(Turn(runner, Move<EnemySummon>()), l => l.StartsWith("BATTLE_EMENY_ACTION13 CHIMERA SLIME"));   // called in
+        Assert.False(enemies[1].Data.Dead);
+        Assert.Contains(Turn(runner, Move<EnemyZoushoku>()), l => l.StartsWith("BATTLE_EMENY_ACTION7"));     // a copy fills the felled chimera's slot
+        Assert.False(enemies[2].Data.Dead);
 
         var log = Turn(runner, Move<EnemyRun>());
         Assert.Contains(log, l => l.StartsWith("BATTLE_EMENY_ACTION6"));

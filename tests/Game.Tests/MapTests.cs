@@ -188,6 +188,21 @@ public class MapTests
     }
 
     [Fact]
+    public void TheExplorersSkillsShowTheTrapsAndMapTwoCellsAround()
+    {
+        Enter();
+        var explorer = scene.BattleManager.Party[0];
+        explorer.ClassChange(ClassJob.たんけんか, null);
+        explorer.BattleParameter.Exp = explorer.BattleParameter.TotalExp(4);
+        explorer.RefleshStatus();                          // level 4: the trap sight (3) and the auto-mapping (4)
+        scene.SubMenu.ResetSubMenu();                      // as the panel is redrawn after a battle
+        Assert.Same(trapFlag, maps.ActiveMap.GetMassData(TrapCell).trapTile); // shown before it is found
+        Go("right", "right");                              // a turn, a step to (2,1)
+        Assert.True(Mapped(1, 4, 1) && Mapped(1, 4, 3));   // two cells around
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void DownStairFrom1FLeavesTheDungeon()
     {
         Enter();

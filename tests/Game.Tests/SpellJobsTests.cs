@@ -78,20 +78,27 @@ public class SpellJobsTests
         Assert.Equal(100, Ui.Get(scene.Player, "countMayoke"));
 
         Lines(runner, "up", "up");                                   // to (1,3)
+        scene.MapManager.MapSaveData.FloorMax = 2;                   // as climbing to 2F does
+        Cast(runner, MagicClass.Mage, 14);                           // LIFT, which closes the menu itself
+        Assert.False(scene.MainMenu.gameObject.activeSelf);
+        Assert.Contains("MAGIC_FIELD_MESSAGE01", Runner.Screen());
+        Lines(runner, "decide", "wait 2");
+        Assert.Contains("MAGIC_FIELD_MESSAGE02", Runner.Screen());   // no hole above: the party bumps the ceiling
+        Lines(runner, "decide");
+        Assert.Equal(1, scene.MapManager.Floor);
         Cast(runner, MagicClass.Mage, 11);                           // TELEPORT: the map opens on (0,0)
         Assert.Contains("MAP_SYSTEM_MESSAGE3", Runner.Screen());
         Lines(runner, "up", "up", "right", "decide");                // (1,2), walked before
-        CloseMenu(runner);
+        Assert.False(scene.MainMenu.gameObject.activeSelf);
         Assert.Contains("MAGIC_FIELD_MESSAGE08", Runner.Screen());
         runner.Line("decide");
-        Assert.Equal(new Vector3Int(1, 2, 0), scene.Player.Pos);
+        Assert.Equal(Dungeon.HolePos, scene.Player.Pos);
 
-        scene.MapManager.MapSaveData.FloorMax = 2;                   // as climbing to 2F does
-        Cast(runner, MagicClass.Mage, 14);                           // LIFT: up through the floor above
-        CloseMenu(runner);
+        Cast(runner, MagicClass.Mage, 14);                           // LIFT: up through 2F's hole
         Assert.Contains("MAGIC_FIELD_MESSAGE01", Runner.Screen());
         Lines(runner, "decide", "wait 3");
         Assert.Equal(2, scene.MapManager.Floor);
+        Assert.Equal(Dungeon.HolePos, scene.Player.Pos);
 
         scene.StartCoroutine(scene.MapManager.SetFloorNum(3));       // before 3F's locked door, as walking there does
         runner.Settle();
@@ -104,7 +111,7 @@ public class SpellJobsTests
         Assert.True(scene.ActiveMap.GetMassData(Dungeon.LockDoorPos).isMovable);
 
         Cast(runner, MagicClass.Mage, 5);                            // ESCAPE
-        CloseMenu(runner);
+        Assert.False(scene.MainMenu.gameObject.activeSelf);
         Assert.Contains("MAGIC_FIELD_MESSAGE05", Runner.Screen());
         Lines(runner, "decide", "wait 3");
         Assert.False(scene.InDungeon);
