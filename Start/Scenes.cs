@@ -183,6 +183,8 @@ public static partial class Scenes
         // Prefabs and preset characters: kept under an inactive holder, outside the running scene.
         var prefabs = Ui.Obj("Prefabs", null, false);
         var defaultPlayer = Character("DefaultBattlePlayer", prefabs, skills, default(ClassJob), 1, 1);
+        // 王: the new game's copy of him (PresetCharacters.MakeNewCharacter) keeps no isMainCharacter, so only
+        // this class makes him the main character (BattlePlayer.IsMainCharacter), whom a wipe-out restores.
         var hero = Character("MainCharacter", prefabs, skills, ClassJob.王, 20, 10);
         hero.ImageNumber = 0;
         hero.isMainCharacter = true;

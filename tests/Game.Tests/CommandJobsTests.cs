@@ -5,8 +5,9 @@ using static Play;
 
 /// <summary>
 /// The race and class commands in battle (the priest's and the sage's on the undead chimeras) and
-/// in the field, the guild's later classes, a skill learned at the first level up and kept through
-/// a class change, and the guild's equip row.
+/// in the field, the companions' classes, the guild's later classes, a skill learned at the first
+/// level up and kept through a class change, every skill check within reach, and the guild's equip
+/// row.
 /// </summary>
 [Collection("Engine")]
 public class CommandJobsTests
