@@ -109,6 +109,19 @@ public class DungeonEventsTests
     }
 
     [Fact]
+    public void ANinjaOpensTheLockedDoorWithoutItsKey()
+    {
+        var runner = ToDungeon();
+        var scene = At(runner, 3, Dungeon.LockDoorPos + Vector3Int.down, Vector3Int.up);
+        scene.BattleManager.Party[0].ClassChange(ClassJob.にんじゃ, null);     // the ninja's first skill
+        Lines(runner, "up");                                                    // walking into it
+        Assert.Contains("ENENT_MESSAGE66", Runner.Screen());
+        Lines(runner, "decide");
+        Assert.True(Open(scene, Dungeon.LockDoorPos));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void ThePasswordOpensTheDoorAndAWrongOneDoesNot()
     {
         var runner = ToDungeon();
@@ -162,8 +175,10 @@ public class DungeonEventsTests
     {
         var runner = ToDungeon();
         var scene = Scene;
-        scene.PresetCharacters.AddSecondCharacter("B");                         // the anthro fighter and the elf mage
+        scene.PresetCharacters.AddSecondCharacter("B");                         // the anthro and the elf, made fighter and mage
         scene.PresetCharacters.AddThirdCharacter("C");
+        scene.BattleManager.Party[2].ClassChange(ClassJob.せんし, null);
+        scene.BattleManager.Party[3].ClassChange(ClassJob.まじゅつし, null);
         var wall = new Vector3Int(x, y, 0);
         At(runner, 3, wall + Vector3Int.up, Vector3Int.down);
         for (int i = 0; i < moves; i++) runner.Line("r");
@@ -183,6 +198,7 @@ public class DungeonEventsTests
         var runner = ToDungeon();
         var scene = Scene;
         scene.PresetCharacters.AddSecondCharacter("B");
+        scene.BattleManager.Party[2].ClassChange(ClassJob.せんし, null);        // a fighter
         At(runner, 3, Dungeon.PoleStairPos + Vector3Int.right, Vector3Int.left);
         Lines(runner, "r", "r", "r", "cancel");                                 // the fighter's class command
         Assert.Contains("FIELD_PARTY_ACTION3", Runner.Screen());
