@@ -91,7 +91,7 @@ public class SpellJobsTests
         Lines(runner, "up", "up", "right", "decide");                // (1,2), walked before
         Assert.False(scene.MainMenu.gameObject.activeSelf);
         Assert.Contains("MAGIC_FIELD_MESSAGE08", Runner.Screen());
-        runner.Line("decide");
+        Lines(runner, "decide", "up", "up");                         // on to (1,4), under the hole
         Assert.Equal(Dungeon.HolePos, scene.Player.Pos);
 
         Cast(runner, MagicClass.Mage, 14);                           // LIFT: up through 2F's hole
