@@ -37,10 +37,10 @@ public class CommandFighter : SpecialCommand
 
         yield return MovePlayer(party, targetNumber);
 
-        // Sets the attacker's HP after the strike to a quarter of max HP, but never more than
-        // current HP minus 1: MaxHP 100 and HP 60 give 25, HP 20 gives 19.
+        // The strike costs the attacker a quarter of max HP, but never more than current HP
+        // minus 1: MaxHP 100 and HP 60 give 25, HP 25 gives 24, HP 20 gives 19.
         int newHP = BattleManager.Party[party].BattleParameter.MaxHP / 4;
-        if (newHP > BattleManager.Party[party].BattleParameter.HP)
+        if (newHP >= BattleManager.Party[party].BattleParameter.HP)
         {
             newHP = BattleManager.Party[party].BattleParameter.HP - 1;
         }

@@ -42,10 +42,11 @@ public class CommandJobsTests
         var enemies = scene.BattleSystem.Encounter.Enemies;
         foreach (var e in enemies) e.Data.HP = e.Data.MaxHP = 999;   // the battle lasts through every command
         int EnemyHp() => enemies.Sum(e => e.Data.HP);
-        // The hero's turn goes to his own class command (no target); hers to the row given.
-        void Use(int row, bool aim)
+        // The hero's turn goes to his own class command (no target); hers to the row given, at the HP given.
+        void Use(int row, bool aim, int hp = 999)
         {
-            p.MaxHP = p.HP = Hero.MaxHP = Hero.HP = 999;
+            p.MaxHP = Hero.MaxHP = Hero.HP = 999;
+            p.HP = hp;
             Lines(runner, "down", "down", "down", "decide");
             for (int i = 0; i < row; i++) runner.Line("down");
             Assert.Contains(row == 2 ? p.RaceCommand.CommandName : p.ClassCommand.CommandName, Runner.Screen());
@@ -65,6 +66,10 @@ public class CommandJobsTests
         Assert.Equal(2, Hero.atkBuffBattle);                  // the king traded defence for attack
         Assert.Equal(-1, Hero.defBuffBattle);
         Assert.True(p.HP <= 999 - 999 / 4);
+        foreach (var e in enemies) e.Data.Condition = Condition.ねむり;   // asleep, the slimes are surely hit
+        Use(3, true, 999 / 4);                                // at a quarter of her max HP the strike leaves her 1
+        Assert.Contains("あ HP_KEY -" + (999 / 4 - 1), scene.BattleSystem.SystemMessageLog);
+        foreach (var e in enemies) e.Data.Condition = Condition.ふつう;
         int hp = EnemyHp();
         Use(2, false);                                        // the human guards from the turn's start
         p.Race = Race.じゅうじん; p.ResetManager();
