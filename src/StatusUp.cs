@@ -25,8 +25,8 @@ public class StatusUp : Magic
         string statusKey = "";
         bool flg = false;
         // Any statusNum outside 0 to 5 changes nothing and leaves statusKey empty, so the "no
-        // change" message is shown.
-        switch (statusNum)
+        // change" message is shown. A dead ally goes through as -1, so nothing is raised.
+        switch (player.BattleParameter.Dead ? -1 : statusNum)
         {
             case 0: statusKey = Localize.Get("STR", Local.OTHER);
                 // Stats cap at 99; at 99 the spell reports no change and yields false.
@@ -106,8 +106,7 @@ public class StatusUp : Magic
                 }
                 break;
         }
-        // The dead check comes after the switch, so a dead ally's stat is still raised, but the
-        // result is false and no message is shown.
+        // For a dead ally the result is false and no message is shown.
         if (player.BattleParameter.Dead)
         {
             yield return false;

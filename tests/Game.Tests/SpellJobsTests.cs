@@ -57,6 +57,10 @@ public class SpellJobsTests
         CloseMenu(runner);
         second.HP = 0;
         second.Condition = Condition.し;
+        int str = second.str;
+        Cast(runner, MagicClass.Hero, 7, 1);                         // STRENGTH_UP on the dead member 3: nothing rises
+        Assert.Equal(str, second.str);
+        CloseMenu(runner);
         Cast(runner, MagicClass.Priest, 4, 1);                       // REVIVE_ONE_HP -> the second row, member 3
         Assert.Equal(Condition.ふつう, second.Condition);
         Assert.Equal(1, second.HP);
