@@ -1943,9 +1943,10 @@ public class BattleSystem : MonoBehaviour
                 }
             }
 
-            // Members kept in PartyTopuu go back to their empty slot and leave PlayableChara.
+            // Members kept in PartyTopuu go back to their empty slot and leave PlayableChara, but
+            // not after a defeat (isActive): they stay in town, so the party still counts as wiped out.
             // Party and PartyTopuu are both indexed by i, so Party must not be longer than 5.
-            if (PartyTopuu[i] != null && RPGSceneManager.BattleManager.Party[i] == null && RPGSceneManager.BattleManager.PlayableChara.Contains(PartyTopuu[i]))
+            if (!isActive && PartyTopuu[i] != null && RPGSceneManager.BattleManager.Party[i] == null && RPGSceneManager.BattleManager.PlayableChara.Contains(PartyTopuu[i]))
             {
                 RPGSceneManager.BattleManager.Party[i] = PartyTopuu[i];
                 RPGSceneManager.BattleManager.PlayableChara.Remove(PartyTopuu[i]);

@@ -38,9 +38,10 @@ public class EnemyRun : EnemyAction
         // 逃げていくアニメーションを再生
         RPGSceneManager.BattleSystem.EnemyImageController.
             EnemyImagesList[enemyNum].Animator.Play("EnemyRun", 0, 0f);
-        // The enemy leaves by having its HP set to zero; the IsRunEnemy flag tells it apart from
-        // an enemy that was defeated.
+        // The enemy leaves by having its HP set to zero and its image marked inactive, so no later
+        // death counts its EXP; the IsRunEnemy flag tells it apart from an enemy that was defeated.
         RPGSceneManager.BattleSystem.Encounter.Enemies[enemyNum].Data.HP = 0;
+        RPGSceneManager.BattleSystem.EnemyImageController.EnemyImagesList[enemyNum].active = false;
         RPGSceneManager.BattleSystem.IsRunEnemy = true;
         yield return new WaitForSeconds(1.5f / battleSpeed);
     }

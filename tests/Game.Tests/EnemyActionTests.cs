@@ -25,7 +25,8 @@ public class EnemyActionTests
     {
         Scene.Player.StartCoroutine(Battle.EncountEnemy(encounter ?? Data.ChimeraEncounter, false, true));
         var enemy = Battle.Encounter.Enemies.First(e => e.NameKey == (kind ?? Data.Chimera).NameKey);
-        foreach (var e in Battle.Encounter.Enemies) if (e != enemy) e.Data.HP = 0;
+        for (int i = 0; i < Battle.Encounter.Enemies.Count; i++)   // the others down and hidden, as the battle leaves the fallen
+            if (Battle.Encounter.Enemies[i] != enemy) { Battle.Encounter.Enemies[i].Data.HP = 0; Battle.EnemyImageController.HideEnemy(i); }
         Tough(enemy);
         if (move != null) Narrow(move);
         runner.Settle();
@@ -156,20 +157,24 @@ public class EnemyActionTests
 
         var enemies = Battle.Encounter.Enemies;
         Assert.Contains(Turn(runner, Move<EnemyZoushoku>()), l => l.StartsWith("BATTLE_EMENY_ACTION7"));     // a copy fills a fallen slot
-        Assert.Contains(enemies, e => e != chimera && !e.Data.Dead);
+        var copy = enemies.Single(e => e != chimera && !e.Data.Dead);
 
-        var log = Turn(runner, Move<EnemyRun>());
-        Assert.Contains(log, l => l.StartsWith("BATTLE_EMENY_ACTION6"));
+        Narrow(Move<EnemyDefense>());
+        chimera.Action = new List<EnemyAction> { Move<EnemyRun>() };
+        Assert.Contains(Turn(runner, null), l => l.StartsWith("BATTLE_EMENY_ACTION6"));
         Assert.True(Battle.IsRunEnemy);
-        Assert.All(enemies, e => Assert.True(e.Data.Dead));
+        copy.Data.HP = 1;                                 // the copy falls next: its EXP alone, not the fled chimera's
+        int exp = Hero.Exp;
+        Turn(runner, null);
         for (int i = 0; i < 5 && Battle.gameObject.activeSelf; i++) runner.Line("decide");
+        Assert.Equal(exp + copy.Data.Exp, Hero.Exp);
         Assert.False(Battle.gameObject.activeSelf);
         Assert.True(Scene.InDungeon);
         Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
-    public void ABlowSendsAMemberBackToTown()
+    public void ABlowSendsAMemberBackToTownAndALossAfterItSendsTheHeroHome()
     {
         var runner = ToTown();
         var made = MakeCharacter(runner);
@@ -177,11 +182,22 @@ public class EnemyActionTests
         for (int i = 0; i < 5 && !Runner.Screen().Contains("> Guild"); i++) runner.Line("cancel");
         Assert.Same(made, Scene.BattleManager.Party[1]);
         ToDungeon(runner);
-        Ambush(runner, Move<EnemyFukitobashi>());
+        Encounter(runner);                                        // a random battle: the Player reads its outcome
+        foreach (var e in Battle.Encounter.Enemies) Tough(e);
         Until(runner, Move<EnemyFukitobashi>(), "BATTLE_EMENY_ACTION12");
         Assert.Null(Scene.BattleManager.Party[1]);
         Assert.Contains(made, Scene.BattleManager.PlayableChara);
         Assert.NotNull(Scene.BattleManager.Party[0]);
+
+        Narrow(Data.Slime.Action[0]);                            // then the slimes fell the hero: a loss
+        for (int i = 0; i < 20 && !Runner.Screen().Contains("BATTLE_SYSTEM_MESSAGE8"); i++)
+        {
+            Hero.HP = 1;
+            runner.Line("decide");
+        }
+        runner.Line("decide");
+        Assert.False(Scene.InDungeon);
+        Assert.Contains("TOWN_MESSAGE4", Runner.Screen());       // the lone hero carried home
         Assert.Empty(EngineHost.Errors);
     }
 
