@@ -215,14 +215,15 @@ public class MenuRoot : MonoBehaviour
         {
             _index = value;
             MenuItem[] menuItems = MenuItems;
-            // The clamp uses the count of active items, so selectable positions are the first
-            // ActiveItemCount children.
+            // The clamp and the mark count active items only, as the getter and the decide do, so
+            // a hidden row between shown ones is skipped.
             _index = Mathf.Clamp(_index, 0, ActiveItemCount - 1);
             IndexSetting();
+            MenuItem selected = menuItems.Where(_i => _i.gameObject.activeSelf).ElementAtOrDefault(_index);
             for (int i = 0; i < menuItems.Length; i++)
             {
-                menuItems[i].IsSelecting = i == _index;
-                if (i == _index)
+                menuItems[i].IsSelecting = menuItems[i] == selected;
+                if (menuItems[i] == selected)
                 {
                     MenuItems[i].Color = colorSelect;
                 }
