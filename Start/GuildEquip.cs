@@ -9,6 +9,7 @@ public static partial class Scenes
         var equipment = Ui.Root<EquipSetting>("Equipment", go, menu, scene);
         var equipError = Message("EquipError", go, menu, scene, "");
         var statusChange = Ui.Text("StatusChange", equipment.gameObject);
+        LeftRightGuide(equipment.gameObject);
         foreach (var kind in new[] { ItemKind.Weapon, ItemKind.Shield, ItemKind.Armor, ItemKind.Helmet })
         {
             var list = Ui.Root<EquipMenu>("EquipMenu", go, menu, scene);

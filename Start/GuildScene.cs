@@ -208,9 +208,9 @@ public static partial class Scenes
 
         // Delete: member -> are you sure -> really -> gone.
         var delete = Ui.Root<DeleteCharacterMenuRoot>("DeleteCharacter", go, make, scene);
-        var confirm1 = Ui.Root<MenuRoot>("ConfirmCharaDelete1", go, make, scene);
-        var confirm2 = Ui.Root<MenuRoot>("ConfirmCharaDelete2", go, make, scene);
-        var confirm3 = Ui.Root<MenuRoot>("ConfirmCharaDelete3", go, make, scene);
+        var confirm1 = Ui.Root<ConfirmMenuRoot>("ConfirmCharaDelete1", go, make, scene);
+        var confirm2 = Ui.Root<ConfirmMenuRoot>("ConfirmCharaDelete2", go, make, scene);
+        var confirm3 = Ui.Root<ConfirmMenuRoot>("ConfirmCharaDelete3", go, make, scene);
         var deleteError = Message("DeleteError", go, make, scene, "");
         var deleter = Ui.Add<DeleteCharacter>("DeleteControl", go);
         deleter.RPGSceneManager = scene;
@@ -256,7 +256,7 @@ public static partial class Scenes
     static NameInputUI NameEntry(GameObject parent, Menu menu, RPGSceneManager scene, MenuRoot next)
     {
         var ui = Ui.Add<NameInputUI>("NameInputUI", parent);
-        var tabs = Ui.Root<MenuRoot>("TextType", ui.gameObject, menu, scene);
+        var tabs = Ui.Root<TextTypeMenuRoot>("TextType", ui.gameObject, menu, scene);   // its Index is the page
         var grid = Ui.Root<TextInputMenuRoot>("Hiragana", ui.gameObject, menu, scene);
         var nameText = Ui.Text("NameText", grid.gameObject);
         grid.gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
@@ -264,8 +264,7 @@ public static partial class Scenes
         var masks = new List<GameObject>();
         for (int page = 0; page < 2; page++)
         {
-            int p = page;
-            Ui.Item(tabs, "Page " + (page + 1), K.EventAndNext, grid, () => grid.TextListNum = p);
+            Ui.Item(tabs, "Page " + (page + 1), K.NextMenu, grid);
             masks.Add(Ui.Obj("Mask" + (page + 1), tabs.gameObject, false));
         }
         for (int i = 0; i < PageJP1.Length; i++) Ui.Item(grid, "", K.Event);

@@ -16,6 +16,13 @@ public static partial class Scenes
         return controller;
     }
 
+    /// <summary>The two arrows of a page that l and r turn to the next member (the status and the equipment).</summary>
+    static void LeftRightGuide(GameObject page)
+    {
+        var guide = Ui.Add<LeftRightGuide>("LeftRightGuide", page);
+        Ui.Fields(guide, "rightArrow", Ui.Add<RectTransform>("RightArrow", guide.gameObject), "leftArrow", Ui.Add<RectTransform>("LeftArrow", guide.gameObject));
+    }
+
     static CharacterMenu CharacterMenu(string name, GameObject parent)
     {
         var menu = Ui.Add<CharacterMenu>(name, parent);
@@ -91,6 +98,7 @@ public static partial class Scenes
         var statusRoot = Ui.Root<StatusMenuRoot>("Status", go, menu, scene);
         var statusMenu = StatusMenu("StatusMenu", statusRoot.gameObject);
         Ui.Set(statusRoot, "StatusMenu", statusMenu);
+        LeftRightGuide(statusRoot.gameObject);
         Ui.Item(statusRoot, "MAINMENU_STATUS_PAGE", K.Event, null, statusMenu.OnClickPageUp);   // stats -> spells -> skills
         Ui.Item(statusRoot, "MAINMENU_BACKMENU", K.BackMenu);
         Members(magicMember, magicClass, characterImage);

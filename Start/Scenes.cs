@@ -313,7 +313,7 @@ public static partial class Scenes
         var size = Ui.Root<MenuRoot>("ScreenSize", go, menu, scene);
 
         var slots = Ui.Root<LoadMenuRoot>("LoadData", go, menu, scene);
-        var confirmLoad = Ui.Root<MenuRoot>("ConfirmLoad", go, menu, scene);
+        var confirmLoad = Ui.Root<ConfirmMenuRoot>("ConfirmLoad", go, menu, scene);
         var autoSlot = SaveSlot(first, SaveManager.FILE_NAME_AUTO, saveManager, battle, true);
         Ui.Item(first, "New Game", K.EventAndNext, controls, menu.SelectNewGame);
         Ui.Item(first, "Load", K.NextMenu, slots);
