@@ -77,7 +77,7 @@ public static partial class Data
         TeleportSpell = Spell<TeleportMagic>("TELEPORT", BattleTarget.None, "IsCloseMenu", true);
         FukitobashiSpell = Spell<FukitobashiMagic>("FUKITOBASHI", BattleTarget.Enemy);
         UnlockSpell = Spell<UnlockMagic>("UNLOCK", BattleTarget.None, "battle", false);
-        // The spell rises only from under its hole, a trap of the floor above (Dungeon puts it on 2F, over 1F's (1,4)), seen from the start.
+        // The spell rises only from under its hole, a trap of the floor above (Dungeon puts it on 2F, over 1F's (4,1)), seen from the start.
         LiftHole = Ui.Asset<TrapPoison>("HOLE", "trapName", "HOLE", "tileBase", Ui.Asset<Tile>("HOLE_FLAG"), "isOpen", true, "description", "HOLE_DESCRIPTION");
         LiftSpell = Spell<LiftMagic>("LIFT", BattleTarget.None, "battle", false, "IsCloseMenu", true, "trapHole", LiftHole);
         StopSpell = Spell<StopMagic>("STOP", BattleTarget.None);

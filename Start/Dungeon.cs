@@ -18,7 +18,7 @@ public static partial class Dungeon
     public static readonly Vector3Int TrapPos = new Vector3Int(3, 3, 0);
     public static readonly Vector3Int NpcPos = new Vector3Int(2, 4, 0);
     public static readonly Vector3Int OgrePos = new Vector3Int(5, 1, 0);
-    public static readonly Vector3Int HolePos = new Vector3Int(1, 4, 0);
+    public static readonly Vector3Int HolePos = new Vector3Int(4, 1, 0);
 
     static Tile wallTile;
 

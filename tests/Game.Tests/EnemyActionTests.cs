@@ -166,10 +166,11 @@ public class EnemyActionTests
         Assert.True(enemies[1].Data.Dead);                                                               // the slime of slot 1, not there yet
         Assert.Contains(Turn(runner, Move<EnemySummon>()), l => l.StartsWith("BATTLE_EMENY_ACTION13 CHIMERA SLIME"));   // called in
         Assert.False(enemies[1].Data.Dead);
+        Assert.Contains(Turn(runner, Move<EnemyZoushoku>()), l => l.StartsWith("BATTLE_EMENY_ACTION7"));     // a copy fills the felled chimera's slot
+        var copy = enemies[2];
+        Assert.False(copy.Data.Dead);
         enemies[1].Data.HP = 0;
-        Battle.EnemyImageController.HideEnemy(1);                                                        // down again, as the battle leaves the fallen
-        Assert.Contains(Turn(runner, Move<EnemyZoushoku>()), l => l.StartsWith("BATTLE_EMENY_ACTION7"));     // a copy fills a fallen slot
-        var copy = enemies.Single(e => e != chimera && !e.Data.Dead);
+        Battle.EnemyImageController.HideEnemy(1);                                                        // the slime down, as the battle leaves the fallen
 
         Narrow(Move<EnemyDefense>());
         chimera.Action = new List<EnemyAction> { Move<EnemyRun>() };

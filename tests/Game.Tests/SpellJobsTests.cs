@@ -95,7 +95,7 @@ public class SpellJobsTests
         Lines(runner, "up", "up", "right", "decide");                // (1,2), walked before
         Assert.False(scene.MainMenu.gameObject.activeSelf);
         Assert.Contains("MAGIC_FIELD_MESSAGE08", Runner.Screen());
-        Lines(runner, "decide", "up", "up");                         // on to (1,4), under the hole
+        Lines(runner, "decide", "right", "right", "right", "right", "down", "down");   // a turn, then on to (4,1), under the hole
         Assert.Equal(Dungeon.HolePos, scene.Player.Pos);
 
         Cast(runner, MagicClass.Mage, 14);                           // LIFT: up through 2F's hole
