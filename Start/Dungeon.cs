@@ -31,8 +31,7 @@ public static partial class Dungeon
         Villager(floor1);
         Ui.Fields(Chest(floor2, prefabs, ChestPos, Data.Torch), "itemSub", Data.MapScroll, "itemSubSub", Data.Herb);
         AddTrap<TrapPoison>(floor2, "POISON_TRAP", TrapPos);
-        floor2.TrapTile.trapFlagTile.SetTile(HolePos, Data.LiftHole.TileBase);   // the lift spell's hole: it rises from 1F's cell below
-        floor2.TrapTile.traps.Add(Data.LiftHole);
+        PlaceTrap(floor2, Data.LiftHole, HolePos);   // the lift spell's hole: it rises from 1F's cell below
         OgreTile(floor2);
         Furnish(floor1, floor2, floor3, prefabs);
         Monsters(floor2);
@@ -112,10 +111,15 @@ public static partial class Dungeon
     /// <summary>A hidden trap: its own flag tile on the trap layout, and the trap asset that tile names.</summary>
     static void AddTrap<T>(Map floor, string name, Vector3Int cell) where T : Trap
     {
-        var traps = (TrapTile)Ui.Get(floor, "trapTile");
         var flag = Ui.Asset<Tile>(name + "_FLAG");
-        traps.trapFlagTile.SetTile(cell, flag);
-        traps.traps.Add(Ui.Asset<T>(name, "trapName", name, "tileBase", flag, "description", name + "_DESCRIPTION"));
+        PlaceTrap(floor, Ui.Asset<T>(name, "trapName", name, "tileBase", flag, "description", name + "_DESCRIPTION"), cell);
+    }
+
+    /// <summary>A trap on the floor's trap layout: its flag tile on the cell, the trap in the floor's list.</summary>
+    static void PlaceTrap(Map floor, Trap trap, Vector3Int cell)
+    {
+        floor.TrapTile.trapFlagTile.SetTile(cell, trap.TileBase);
+        floor.TrapTile.traps.Add(trap);
     }
 
     /// <summary>A villager who stands still and says one line when spoken to (decide while facing him).</summary>
