@@ -104,7 +104,7 @@ public static partial class Dungeon
         Ui.Add<SpriteRenderer>("Icon", popup);
         Ui.Fields(chest, "isMovable", false, "openSprite", Data.Blank(), "closeSprite", Data.Blank(), "item", item,
             "SE", new AudioClip("ChestSE", 0.5f), "spriteRenderers", new List<SpriteRenderer>(), "eventObj", popup,
-            "iconCoin", Data.Blank(), "openTileBase", Ui.Asset<Tile>("ChestOpen"));
+            "iconCoin", Data.Blank(), "openTileBase", Ui.Asset<Tile>("ChestOpen"), "isMappingInRoom", true);
         return (MapEventTreasure)chest;
     }
 

@@ -28,7 +28,8 @@ using UnityEngine.Tilemaps;
 /// 1F: C healing spot, - cells where no monster comes, V elevator (ridden from its box B, facing
 /// up; its menu lists 4F too, which the trial refuses), 2 the second companion (joins a lone hero),
 /// a an adventurer who fights when the party's command charges him (the slimes' fight), g chest
-/// with money, k chest with the elevator's key. The room x 7..11 is flagged as a room.
+/// with money, k chest with the elevator's key. The room x 7..11 is flagged as a room, and
+/// stepping in maps its seen events (the spring, the elevator and its box, the chests, the stair).
 /// 2F: its west room (x 1..5) as Dungeon.cs fills it; n the third companion and t the guard he
 /// stands with (beat the guard, he joins), V elevator (its box B; riding down puts the floor's mask
 /// over it), r a rock the fighter's command pushes, m/s/w hidden magic, silence and warp traps (w
@@ -77,7 +78,7 @@ public static partial class Dungeon
         var effect = Ui.Obj("CureEffect", prefabs);
         effect.AddComponent<Animator>();
         effect.AddComponent<AnimationDestroy>();
-        Tile<EventTileCure>(floor1, "Cure", CurePos, false, "_effect", effect);
+        Tile<EventTileCure>(floor1, "Cure", CurePos, false, "_effect", effect, "isMappingInRoom", true);
         Elevator(floor1, prefabs);
         Ui.Fields(Npc<SecondPlayer>("SecondPlayer", floor1, SecondPlayerPos, "SECOND_PLAYER_MESSAGE1"),
             "MessagesYes", new List<string> { "SECOND_PLAYER_YES" }, "MessagesNo", new List<string> { "SECOND_PLAYER_NO" },
@@ -104,7 +105,7 @@ public static partial class Dungeon
         AddTrap<TrapWarp>(floor2, "WARP_TRAP", WarpTrapPos);
         floor2.TrapTile.WarpPosFrom.Add(new Vector2Int(WarpTrapPos.x, WarpTrapPos.y));
         floor2.TrapTile.WarpPosTo.Add(new Vector2Int(WarpToPos.x, WarpToPos.y));
-        Tile<EventTileUpStair>(floor2, "UpStair", UpStair2Pos, true);
+        Tile<EventTileUpStair>(floor2, "UpStair", UpStair2Pos, true, "isMappingInRoom", true);
 
         Paint(floor3, 0, "#############", "#U.T...E....#", "#...........#", "##L#P#D#K####", "#k.........h#", "#.B.....O...#",
             "#s..........#", "##R#W#M#G##.#", "#....y...A..#", "#p.q.......S#", "#############");
@@ -151,8 +152,8 @@ public static partial class Dungeon
     static void Elevator(Map floor, GameObject prefabs)
     {
         Tile<EventTileElevator>(floor, "Elevator", ElevatorPos, false, "itemKey", Data.ElevatorKey, "se", new AudioClip("ElevatorSE", 1f),
-            "message", "ELEVATOR_MESSAGE");
-        Tile<EventTileEvevatorBox>(floor, "ElevatorBox", ElevatorBoxPos, true, "eventObj", Ui.Obj("ElevatorPopup", prefabs))
+            "message", "ELEVATOR_MESSAGE", "isMappingInRoom", true);
+        Tile<EventTileEvevatorBox>(floor, "ElevatorBox", ElevatorBoxPos, true, "eventObj", Ui.Obj("ElevatorPopup", prefabs), "isMappingInRoom", true)
             .gameObject.AddComponent<SpriteRenderer>();
     }
 

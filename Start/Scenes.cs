@@ -83,13 +83,13 @@ public static partial class Scenes
             "condition", condition, "ConditionAnimator", condition.AddComponent<Animator>(), "ConditionSprite", ConditionSprites().ToArray());
     }
 
-    /// <summary>A character of the first race.</summary>
+    /// <summary>A character of the first race at level 1, holding that level's skills (its class's SkillList 0 and 1) as a scene's character does.</summary>
     static BattlePlayer Character(string name, GameObject parent, SkillManager skills, ClassJob job, int hp, int stat)
     {
         var player = Ui.Add<BattlePlayer>(name, parent);
         player.BattleParameter = new BattleParameterBase
         {
-            SkillManager = skills, ClassJob = job, MaxHP = hp, HP = hp,
+            SkillManager = skills, ClassJob = job, MaxHP = hp, HP = hp, Skills = Data.Classes[(int)job].SkillList.GetRange(0, 2).FindAll(s => s != null),
             str = stat, vit = stat, agi = stat, iq = stat, pie = stat, luc = stat,
         };
         return player;

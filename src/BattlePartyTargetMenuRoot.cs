@@ -7,9 +7,17 @@ public class BattlePartyTargetMenuRoot : MenuRoot
         if (GameManager.IsRememberCommand)
         {
             int party = RPGSceneManager.BattleSystem.NowInputtingParty;
-            // The remembered TargetParty is used directly as the row, so it has to be a valid
-            // member index.
-            Index = RPGSceneManager.BattleManager.Party[party].PreInputCommand.TargetParty;
+            // The remembered TargetParty is a party slot; its row counts the members before it.
+            int target = RPGSceneManager.BattleManager.Party[party].PreInputCommand.TargetParty;
+            int row = 0;
+            for (int i = 0; i < target; i++)
+            {
+                if (RPGSceneManager.BattleManager.Party[i] != null)
+                {
+                    row++;
+                }
+            }
+            Index = row;
         }
     }
 }

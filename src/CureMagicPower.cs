@@ -70,11 +70,11 @@ public class CureMagicPower : Magic
         bool skipFlag = true;
 
         // If every level is full the spell does nothing; skipFlag remains true only when no level
-        // differs from MaxMP.
+        // is below MaxMPHosei.
         for (var j = 0; j < BattleManager.Party[targetNumber].BattleParameter.MP.Length; j++)
         {
-            if (BattleManager.Party[targetNumber].BattleParameter.MP[j] !=
-            BattleManager.Party[targetNumber].BattleParameter.MaxMP[j])
+            if (BattleManager.Party[targetNumber].BattleParameter.MP[j] <
+            BattleManager.Party[targetNumber].BattleParameter.MaxMPHosei[j])
             {
                 skipFlag = false;
             }
@@ -88,10 +88,9 @@ public class CureMagicPower : Magic
         {
             for (var j = 0; j < BattleManager.Party[targetNumber].BattleParameter.MP.Length; j++)
             {
-                // This compares with MaxMP, not MaxMPHosei as in battle, so the two paths may cap
-                // differently.
-                if (BattleManager.Party[targetNumber].BattleParameter.MP[j] !=
-                BattleManager.Party[targetNumber].BattleParameter.MaxMP[j])
+                // Each level is capped by MaxMPHosei, as in battle.
+                if (BattleManager.Party[targetNumber].BattleParameter.MP[j] <
+                BattleManager.Party[targetNumber].BattleParameter.MaxMPHosei[j])
                 {
                     BattleManager.Party[targetNumber].BattleParameter.MP[j]++;
                 }

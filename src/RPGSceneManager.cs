@@ -81,12 +81,23 @@ public class RPGSceneManager : MonoBehaviour
     public CharaMake CharaMake { get => Town.Guild.CharaMake; }
 
     /// <summary>
-    /// Set by menu actions to run a coroutine after the main menu closes. The main loop runs it and
-    /// then resets it to the dummy.
+    /// Set by menu actions to run a coroutine after the main menu closes. Each one set in the same
+    /// menu visit runs after those set before it. The main loop runs them and then resets to the dummy.
     /// </summary>
     public IEnumerator EndMenuCroutine
     {
-        set => enumerator = value;
+        set
+        {
+            enumerator = isEndMenuCroutineSet ? EndMenuCroutines(enumerator, value) : value;
+            isEndMenuCroutineSet = true;
+        }
+    }
+    private bool isEndMenuCroutineSet;
+
+    IEnumerator EndMenuCroutines(IEnumerator first, IEnumerator next)
+    {
+        yield return first;
+        yield return next;
     }
 
     //先頭のキャラクター名の取得
@@ -246,6 +257,7 @@ public class RPGSceneManager : MonoBehaviour
                     // Zenmetsu. Otherwise the dummy only plays the cancel sound.
                     yield return enumerator;
                     enumerator = DummyCoroutine();
+                    isEndMenuCroutineSet = false;
                     // Blocks the shortcut key for a short time so repeated cancel presses used to
                     // leave the menu do not open the shortcut panel.
                     StartCoroutine(MashCancelCo());

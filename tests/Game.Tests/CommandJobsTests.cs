@@ -191,6 +191,7 @@ public class CommandJobsTests
         Assert.Contains("けんじゃ\n？？？\n王", Runner.Screen());
         Scene.PresetCharacters.AddSecondCharacter("B");                     // as they join on 1F and 2F
         Scene.PresetCharacters.AddThirdCharacter("C");
+        Assert.Contains((Skill)Ui.Get(Scene.SkillManager, "equipSword"), Scene.BattleManager.Party[2].BattleParameter.Skills);   // his level-1 skill
         Scene.SubMenu.ResetSubMenu();
         Lines(runner, "cancel", "decide");
         Assert.Contains("けんじゃ\nけんせい\n王", Runner.Screen());

@@ -45,6 +45,7 @@ public class DungeonEventsTests
         Lines(runner, "right", "right");                                        // through it, into the room
         Assert.True(scene.ActiveMap.InRoomTile.IsInRoom);                       // the room view
         Assert.True(scene.MapManager.MapSaveData.IsMapped[0][12 + 6 * 20]);     // the whole room mapped, to its far corner
+        Assert.True(scene.MapManager.MapSaveData.IsMapped[0][Dungeon.ElevatorPos.x + Dungeon.ElevatorPos.y * 20]);   // and its events
         Lines(runner, "right", "right", "right", "up", "up", "up");             // on to the elevator's box
         Assert.Equal(Dungeon.ElevatorBoxPos, scene.Player.Pos);
         Assert.Contains("ENENT_MESSAGE59", Runner.Screen());

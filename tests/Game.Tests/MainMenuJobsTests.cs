@@ -26,18 +26,24 @@ public class MainMenuJobsTests
     }
 
     [Fact]
-    public void ATorchUsedFromTheMainMenuActsOnceTheMenuCloses()
+    public void ATorchAndASpellUsedFromTheMainMenuBothActOnceTheMenuCloses()
     {
         var runner = ToTown();
         Buy(runner, 1);                                   // TORCH
         ToDungeon(runner);
+        Hero.MageMagic[8] = true;                         // TOUSHI, with a cast of its level's MP
+        Hero.MaxMP[2] = Hero.MP[2] = 1;
         Lines(runner, "menu", "decide");                  // Items
         Assert.Contains(">   TORCH", Runner.Screen());
         Lines(runner, "decide");                          // no member to pick: the torch is used at once
         Assert.DoesNotContain(Data.Torch, Scene.BattleManager.Items);
         Assert.DoesNotContain("MAGIC_FIELD_MESSAGE06", Runner.Screen());
-        Lines(runner, "cancel", "cancel");                // the menu closes, then the light's message (EndMenuCroutine)
+        Lines(runner, "cancel", "down", "decide", "decide", "decide", "down", "down", "right", "right", "decide");   // Magic -> member 1 -> Mage -> TOUSHI
+        Assert.Equal(0, Hero.MP[2]);
+        Lines(runner, "cancel", "cancel", "cancel", "cancel");   // the menu closes, then each effect in turn (EndMenuCroutine)
         Assert.Contains("MAGIC_FIELD_MESSAGE06", Runner.Screen());
+        Lines(runner, "decide");
+        Assert.Contains("MAGIC_FIELD_MESSAGE09", Runner.Screen());
         Lines(runner, "decide");
         Assert.False(Scene.MainMenu.gameObject.activeSelf);
         Assert.True(Scene.InDungeon);
@@ -101,6 +107,8 @@ public class MainMenuJobsTests
         Assert.Contains("MAINMENU_SPELL", Runner.Screen());
         Assert.Contains("HERO_MAGIC1", Runner.Screen());
         Assert.DoesNotContain("MAINMENU_STATUS_ATTRIBUTES", Runner.Screen());
+        Lines(runner, "decide");                                             // the last page: the skills of his level, from the new game on
+        Assert.Contains("MAINMENU_SKILL\nHERO_SPELLS1", Runner.Screen());
         Lines(runner, "down", "decide", "cancel");                           // back, back to the first menu
         Lines(runner, "down", "decide", "decide");                           // Skills -> member 1
         screen = Runner.Screen();

@@ -69,6 +69,14 @@ public class SpellJobsTests
         Cast(runner, MagicClass.Priest, 5);                          // HEAL_ALL: no member to pick
         Assert.True(Hero.HP > 5 && second.HP > 1);
         CloseMenu(runner);
+        second.Skills.Add((Skill)Ui.Get(scene.SkillManager, "doubleMP"));   // each level holds twice its MaxMP
+        second.MaxMP[0] = second.MaxMP[2] = 9;
+        second.MP[0] = 18;
+        second.MP[2] = 9;
+        Cast(runner, MagicClass.Priest, 9, 1);                       // MP_UP -> member 3: up to the doubled maximum, not past it
+        Assert.Equal(18, second.MP[0]);
+        Assert.Equal(10, second.MP[2]);
+        CloseMenu(runner);
 
         Cast(runner, MagicClass.Mage, 8);                            // TOUSHI acts once the menu closes
         CloseMenu(runner);
@@ -172,6 +180,36 @@ public class SpellJobsTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>With "remember command" on and slot 2 empty, the heal's target opens on the member healed the turn before.</summary>
+    [Fact]
+    public void TheRememberedTargetIsTheSameMemberAcrossAGapInTheParty()
+    {
+        var runner = ToDungeon();
+        Scene.PresetCharacters.AddSecondCharacter("B");              // slot 3
+        Scene.PresetCharacters.AddThirdCharacter("C");               // slot 4; slot 2 stays empty
+        GameManager.IsRememberCommand = true;
+        try
+        {
+            Scene.Player.StartCoroutine(Scene.BattleSystem.EncountEnemy(Data.OgreEncounter));
+            runner.Settle();
+            foreach (var member in Scene.BattleManager.Party)
+            {
+                if (member == null) continue;
+                member.BattleParameter.MaxHP = 999;
+                member.BattleParameter.HP = 999;
+            }
+            Lines(runner, "down", "decide", "decide", "decide", "down", "decide");   // Magic -> Hero -> HERO_MAGIC1 -> B
+            Lines(runner, "decide", "decide", "decide", "decide");                   // B and C strike; the turn runs
+            Lines(runner, "decide", "decide", "decide");                             // the hero's remembered magic, class and spell
+            Assert.Contains("> B\n", Runner.Screen());
+        }
+        finally
+        {
+            GameManager.IsRememberCommand = false;
+        }
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Fact]
     public void ABookIsReadAndTeachesItsSpell()
     {
@@ -219,7 +257,7 @@ public class SpellJobsTests
         var second = Scene.BattleManager.Party[2].BattleParameter;
         second.HP = 0;
         second.Condition = Condition.し;
-        EngineHost.Seed(3);                                          // a battle whose slime drops its tama
+        EngineHost.Seed(2);                                          // a battle whose slime drops its tama
         Encounter(runner);
         for (int i = 0; i < 30 && !Runner.Screen().Contains("BATTLE_SYSTEM_MESSAGE26"); i++) runner.Line("decide");
         Assert.Contains("INOCHINOTAMA", Runner.Screen());
