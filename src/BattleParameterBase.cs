@@ -783,6 +783,7 @@ public class BattleParameterBase : ParameterBase
         dest.Shield = Shield;
         dest.Armor = Armor;
         dest.Helmet = Helmet;
+        dest.CursedItem = CursedItem;
 
         // Buffs are cleared and caches dropped last, so the copy recomputes its race and class
         // data.
