@@ -597,9 +597,8 @@ public class BattlePlayer : MonoBehaviour
         // 現在のレベルまでに覚えるはずの特性を覚えていない場合、覚えさせておく
         for (int i = 0; i <= BattleParameter.Level; i++)
         {
-            // This indexes SkillList with no length check, so SkillList needs more than Level
-            // entries here.
-            if (BattleParameter.ClassParameter.SkillList[i] != null && !BattleParameter.Skills.Contains(BattleParameter.ClassParameter.SkillList[i]))
+            // Any index past the end of SkillList is skipped.
+            if (BattleParameter.ClassParameter.SkillList.Count > i && BattleParameter.ClassParameter.SkillList[i] != null && !BattleParameter.Skills.Contains(BattleParameter.ClassParameter.SkillList[i]))
             {
                 BattleParameter.Skills.Add(BattleParameter.ClassParameter.SkillList[i]);
             }
