@@ -44,9 +44,10 @@ public class ClassChangeMenuRoot : AllPlayersMenuRoot
     public override void ChangeMenuRoot()
     {
         base.ChangeMenuRoot();
-        // Passing false clears the preview text. This assumes the slot under the cursor holds a
-        // player, because BattleParameter is read unconditionally.
-        SetParameterText(((MenuItemPlayer)MenuItems[_index]).BattlePlayer, ((MenuItemPlayer)MenuItems[_index]).BattlePlayer.BattleParameter.ClassJob, false);
+        // Passing false clears the preview text. An empty slot under the cursor passes the
+        // default class, which is never read.
+        BattlePlayer battlePlayer = ((MenuItemPlayer)MenuItems[_index]).BattlePlayer;
+        SetParameterText(battlePlayer, battlePlayer != null ? battlePlayer.BattleParameter.ClassJob : default(ClassJob), false);
     }
 
     public override void UpdateMenuList()
