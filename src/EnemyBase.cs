@@ -1008,8 +1008,8 @@ public class Enemy : ScriptableObject {
             n.Action.Add(Action[i]);
         }
 
-        // Copies by index into the new instance's array, which its initializer makes 8 long. If
-        // this list is longer than the target array, the copy throws.
+        // Copies by index into a new array sized to match this list.
+        n.DropItemList = new Item[DropItemList.Length];
         for (int i = 0; i < DropItemList.Length; i++)
         {
             n.DropItemList[i] = DropItemList[i];
