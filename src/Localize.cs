@@ -96,9 +96,8 @@ public class Localize : MonoBehaviour
         // used as the lookup key, so it is replaced in place.
         foreach (TextMeshProUGUI text in Resources.FindObjectsOfTypeAll(typeof(TextMeshProUGUI)))
         {
-            // JP font texts are switched to ENFont unless the language is JP and the text already
-            // uses ENFont, which means they also switch while JP is selected.
-            if (_localizeKey != JP || text.font != ENFont)
+            // JP font texts are switched to ENFont unless the language is JP.
+            if (_localizeKey != JP)
             {
                 if (text.font == JPFont)
                 {
