@@ -50,8 +50,9 @@ public class SelectKeishoSkill : MenuRoot
     {
         base.IndexSetting();
         UpdateMenuList();
-        // With no player or no listed skills the list is empty, so this lookup throws.
-        description.text = skills[Index + Scroll * column].Description;
+        // A cursor past the end of the list (no player, no listed skills, or a remembered cursor
+        // on a shorter list) clears the description.
+        description.text = (Index + Scroll * column) < skills.Count ? skills[Index + Scroll * column].Description : string.Empty;
     }
 
     /// <summary>
