@@ -38,7 +38,7 @@ public class MapTests
         player = scene.Player;
         Furnish(maps.DungeonMaps[0]);
         Play.ToDungeon(runner);                 // no random battles while walking
-        Assert.Equal(new Vector3Int(1, 1, 0), player.Pos);
+        Assert.Equal(Dungeon.StartPos, player.Pos);
         Assert.Empty(EngineHost.Errors);
     }
 
