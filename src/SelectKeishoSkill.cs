@@ -50,9 +50,10 @@ public class SelectKeishoSkill : MenuRoot
     {
         base.IndexSetting();
         UpdateMenuList();
-        // A cursor past the end of the list (no player, no listed skills, or a remembered cursor
-        // on a shorter list) clears the description.
-        description.text = (Index + Scroll * column) < skills.Count ? skills[Index + Scroll * column].Description : string.Empty;
+        // With no player, no listed skills (no row is shown, so Index is -1) or a remembered scroll
+        // past a shorter list, the cursor is outside the list and the description is cleared.
+        int skillIndex = Index + Scroll * column;
+        description.text = skillIndex >= 0 && skillIndex < skills.Count ? skills[skillIndex].Description : string.Empty;
     }
 
     /// <summary>
